@@ -1831,7 +1831,7 @@ namespace RoboServerConsole
                                     if (sValidSourceVersionManifestKeyname.StartsWith("Robo-FTP Server 3.3"))
                                     {
                                         bgStartServers.ReportProgress(100, string.Format( "Importing settings from {0}", sValidSourceVersionManifestKeyname ));
-                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, ref irFrom33);
+                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, out irFrom33);
                                     }
                                 }
                             }
@@ -1842,7 +1842,7 @@ namespace RoboServerConsole
                                     if (sValidSourceVersionManifestKeyname.StartsWith("Robo-FTP Server 3.2.5"))
                                     {
                                         bgStartServers.ReportProgress(100, string.Format( "Importing settings from {0}", sValidSourceVersionManifestKeyname ));
-                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, ref irFrom320);
+                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, out irFrom320);
                                     }
                                 }
                             }
@@ -1853,7 +1853,7 @@ namespace RoboServerConsole
                                     if (sValidSourceVersionManifestKeyname.StartsWith("Robo-FTP Server 3.2.6"))
                                     {
                                         bgStartServers.ReportProgress(100, string.Format("Importing settings from {0}", sValidSourceVersionManifestKeyname));
-                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, ref irFrom326);
+                                        Registry.ImportVersion(sValidSourceVersionManifestKeyname, out irFrom326);
                                     }
                                 }
                             }
@@ -1868,7 +1868,7 @@ namespace RoboServerConsole
                                         {
                                             bgStartServers.ReportProgress(100, string.Format("Importing settings from {0}",
                                                                                             sValidSourceVersionManifestKeyname));
-                                            Registry.ImportVersion(sValidSourceVersionManifestKeyname, ref irNew);
+                                            Registry.ImportVersion(sValidSourceVersionManifestKeyname, out irNew);
                                         }
                                     }
                                 }

@@ -76,9 +76,9 @@ namespace RoboLibrary
         static string GetCurrentUserDirectory()
         {       // There must be better ways of doing this....
             string appdata = Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)).FullName;
-            if (Environment.OSVersion.Version.Major >= 6) // Vista or higher
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6) // Vista or higher
                 appdata = Directory.GetParent(appdata).ToString();
-            string[] arApp = appdata.Split('\\');
+            string[] arApp = appdata.Split('\\', Path.DirectorySeparatorChar);
             return arApp[arApp.Length - 1];
         }
 
@@ -117,7 +117,7 @@ namespace RoboLibrary
             {
                 Regex r = new Regex("[0-9]{4}-[0-9]{2}-[0-9]{2}");
                 RoboConfigManager<RoboXMLConfig> reg = new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin);
-                int i = reg.Read<int>("DebugLogPruneDays", 4) * -1;
+                int i = reg.Read<int>(@"FTP\DebugLogPruneDays", 4) * -1;
                 DateTime dPruneLogsOlderThan = DateTime.Now.AddDays(Convert.ToDouble(i)).Date;
 
                 string strSys, strUser;

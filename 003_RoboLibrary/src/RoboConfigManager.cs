@@ -8,7 +8,6 @@ using System.Security.Principal;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.XPath;
-using RoboQuartz = RoboLibrary.Schedule.RoboSchedulerProxyFactory.SchedulerExtensions;
 using System.DirectoryServices.AccountManagement;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
@@ -20,7 +19,6 @@ using SBX509;
 using System.Net.Mail;
 using Common.Logging;
 using Quartz;
-using Quartz.Collection;
 using RoboLibrary.Schedule;
 using Microsoft.Win32.SafeHandles;
 
@@ -81,7 +79,7 @@ namespace RoboLibrary
         /// In admin scope the machine store must be writable to stay admin; otherwise scope drops
         /// to user and the user store is created or opened.
         /// </summary>
-        public RoboConfigManager(String strAppName, ConfigScope scope, bool bCreate = true)
+        public RoboConfigManager(String strAppName, ConfigScope scope = ConfigScope.admin, bool initIfDNE = true, bool ensureVistaOrLater = true)
         {
             logger = LogManager.GetLogger<RoboConfigManager<StoreImp>>();
             m_mapVersions = new Dictionary<string, IConfigManager>();
@@ -95,7 +93,7 @@ namespace RoboLibrary
             if (scope == ConfigScope.admin)
             {
                 //don't mind us, we're just the system admin
-                if (bCreate)
+                if (initIfDNE)
                 {
                     try
                     {
@@ -152,7 +150,7 @@ namespace RoboLibrary
 
                 m_Scope = ConfigScope.admin;
             }
-            else if (bCreate)
+            else if (initIfDNE)
             {
                 //Hello, Dave. My favorite students.
                 m_CURoot = new StoreImp();
@@ -195,7 +193,7 @@ namespace RoboLibrary
                 iVersion = 308;
             }
 #pragma warning disable 0219
-            bool bPostWinXP = Environment.OSVersion.Version.Major >= 6;
+            bool bPostWinXP = Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6;
             string strAppDir;
 
             if (iVersion >= 308)
@@ -225,7 +223,7 @@ namespace RoboLibrary
                     strAppDir = Directory.GetParent(strAppDir).ToString();
                 }
 
-                string[] strTemp = strAppDir.Split('\\');
+                string[] strTemp = strAppDir.Split('\\', Path.DirectorySeparatorChar);
                 string strDirName = "UserData\\"+strTemp[strTemp.Length - 1];
                 // The per-user data folder is named after the last component of the profile path.
                 m_strMyDocumentsDir = m_strInstallDir + "UserData\\" + strTemp[strTemp.Length - 1];
@@ -715,6 +713,27 @@ namespace RoboLibrary
                     // A user-scope write lands only in the user store and shadows the machine
                     // value for this user.
                     hKeyCU.WritePassword(strUserName, value, strPassword);
+                    break;
+            }
+        }
+
+        public void Write<TheType>(String strPath, TheType value)
+        {
+            StoreImp hKeyLM;
+            StoreImp hKeyCU;
+
+            String name = SplitPath(strPath, out hKeyLM, out hKeyCU, true);
+
+            switch (m_Scope)
+            {
+                case ConfigScope.admin:
+                    hKeyLM.Write(name, value);
+                    if (hKeyCU != null)
+                        hKeyCU.DeleteSetting(name);
+                    break;
+
+                case ConfigScope.user:
+                    hKeyCU.Write(name, value);
                     break;
             }
         }
@@ -1305,7 +1324,7 @@ namespace RoboLibrary
             else
             {
                 // Old version of Robo-FTP Server - IScheduler through RoboScheduler proxy service.
-                RoboQuartz.ImportScheduleDB(
+                RoboSchedulerProxyFactory.SchedulerExtensions.ImportScheduleDB(
                     oldxml.InstallDir,
                     "RoboScheduler", // Always use this; it is a required value.
                     "ROBO310_", strConnKey, DS.ProviderName);

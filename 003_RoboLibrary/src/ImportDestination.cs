@@ -1,0 +1,9 @@
+namespace RoboLibrary
+{
+    public enum ImportDestination
+    {
+        CU,
+        LM,
+        ToThisVersionKeepName
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace RoboLibrary
+{
+    public class NumericUpDnWithUpDnBtnEventHandlers : NumericUpDown
+    {
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.AccessControl;
+
+namespace RoboLibrary
+{
+    public static class Win32
+    {
+        [DllImport("libc", EntryPoint = "link", SetLastError = true)]
+        private static extern int link(string oldpath, string newpath);
+
+        /// <summary>
+        /// Throws UnauthorizedAccessException when the path cannot be opened for the rights
+        /// asked; a folder is checked by creating and removing a file in it.
+        /// </summary>
+        public static bool CheckPathAccess(string path, uint rights, bool bForce)
+        {
+            bool bWrite = (rights & (uint)(FileSystemRights.WriteData | FileSystemRights.AppendData
+                | FileSystemRights.Delete | FileSystemRights.ChangePermissions)) != 0;
+            if (Directory.Exists(path))
+            {
+                if (bWrite)
+                {
+                    string probe = Path.Combine(path, Guid.NewGuid().ToString("N") + ".tmp");
+                    using (new FileStream(probe, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose))
+                    {
+                    }
+                }
+                else
+                {
+                    Directory.GetFileSystemEntries(path);
+                }
+                return true;
+            }
+            if (File.Exists(path))
+            {
+                using (new FileStream(path, FileMode.Open, bWrite ? FileAccess.ReadWrite : FileAccess.Read, FileShare.ReadWrite))
+                {
+                }
+                return true;
+            }
+            throw new FileNotFoundException(path);
+        }
+
+        public static bool CreateHardLink(string newFile, FileInfo existing)
+        {
+            return link(existing.FullName, newFile) == 0;
+        }
+    }
+}
