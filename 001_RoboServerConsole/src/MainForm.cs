@@ -19,11 +19,11 @@ using Microsoft.Win32;
 
 using RoboLibrary;
 
-using BlackBoxSBUtils = SecureBlackbox.SBUtils;
-using BlackBoxSBX509 = SecureBlackbox.SBX509;
-using BlackBoxSBAlgorithmIdentifier = SecureBlackbox.SBAlgorithmIdentifier;
-using BlackBoxSBSSHKeyStorage = SecureBlackbox.SBSSHKeyStorage;
-using BlackBoxSBX509Ex = SecureBlackbox.SBX509Ex;
+using BlackBoxSBUtils = SBUtils;
+using BlackBoxSBX509 = SBX509;
+using BlackBoxSBAlgorithmIdentifier = SBAlgorithmIdentifier;
+using BlackBoxSBSSHKeyStorage = SBSSHKeyStorage;
+using BlackBoxSBX509Ex = SBX509Ex;
 
 namespace RoboServerConsole
 {
