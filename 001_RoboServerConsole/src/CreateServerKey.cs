@@ -36,8 +36,7 @@ namespace RoboServerConsole
         {
             try
             {
-                Type type = Type.GetTypeFromCLSID(new Guid("65C6DABF-AF6E-4468-BF5F-948762FDD4CE"));
-                RoboFTPServer.RSGlobalConfig config = (RoboFTPServer.RSGlobalConfig)Activator.CreateInstance(type);
+                RoboFTPServer.RSGlobalConfig config = new RoboFTPServer.RSGlobalConfig();
                 // If the configuration object cannot be created, Load returns before the labels,
                 // filter and default file name are set.
                 strInstallDir = config.InstallDir;

@@ -1178,10 +1178,7 @@ namespace RoboServerConsole
 
                 bgStartServers.ReportProgress(100, "Initializing config (may take several minutes).");
 
-                // Class obtainer required for COM interop
-                Type serverConfigType = Type.GetTypeFromCLSID(new System.Guid("65c6dabf-af6e-4468-bf5f-948762fdd4ce"));
-                // The configuration objects are COM classes created from their CLSIDs.
-                serverConfig = (RoboFTPServer.RSGlobalConfig)Activator.CreateInstance(serverConfigType);
+                serverConfig = new RoboFTPServer.RSGlobalConfig();
 
                 // Get the server list, if no servers exist, this must be the first time running
                 servers  = serverConfig.Servers;
@@ -1211,8 +1208,7 @@ namespace RoboServerConsole
                     {
                         bgStartServers.ReportProgress(100, "Setting initial defaults");
 
-                        Type serverType = Type.GetTypeFromCLSID(new System.Guid("6fb3b489-1180-4b34-a386-5c49d43dadec"));
-                        ftpServer = (RoboFTPServer.RSServerConfig)Activator.CreateInstance(serverType);
+                        ftpServer = new RoboFTPServer.RSServerConfig();
                         ftpServer.Name = "FTP Server";
                         // Port 0 leaves a listener off. The FTP entry disables SSH and implicit
                         // FTPS; the SFTP entry below disables FTP, implicit FTPS, HTTP and HTTPS.
@@ -1226,8 +1222,7 @@ namespace RoboServerConsole
                         serverConfig.Servers.Add(ftpServer);
                         ftpServer = null;
 
-                        serverType = Type.GetTypeFromCLSID(new System.Guid("6fb3b489-1180-4b34-a386-5c49d43dadec"));
-                        sshServer = (RoboFTPServer.RSServerConfig)Activator.CreateInstance(serverType);
+                        sshServer = new RoboFTPServer.RSServerConfig();
                         sshServer.Name = "SFTP Server";
                         sshServer.FTPPort = 0;
                         sshServer.ImplicitPort = 0;
@@ -1469,8 +1464,7 @@ namespace RoboServerConsole
                                 if (FTPEn != 0)  // FTP server enabled for this user
                                 {
                                     RoboFTPServer.RSUserConfig userConfig;
-                                    Type userConfigType = Type.GetTypeFromCLSID(new System.Guid("2a99999a-7928-469a-8f00-c5742351cff1"));
-                                    userConfig = (RoboFTPServer.RSUserConfig)Activator.CreateInstance(userConfigType);
+                                    userConfig = new RoboFTPServer.RSUserConfig();
 
                                     userConfig.Name = UserName;
                                     userConfig.PasswordHash = FTPPassword;
@@ -1508,8 +1502,7 @@ namespace RoboServerConsole
                                         // of imported.
                                         if (sName.Length > 0)
                                         {
-                                            Type virtualFolderType = Type.GetTypeFromCLSID(new System.Guid("20943741-2951-4fe9-92d9-809eb46e1040"));
-                                            virtualFolder = (RoboFTPServer.RSVirtualFolder)Activator.CreateInstance(virtualFolderType);
+                                            virtualFolder = new RoboFTPServer.RSVirtualFolder();
 
                                             // Doubled backslashes from the INI are collapsed, e.g.
                                             // "C:\\\\data" becomes "C:\\data".
@@ -1532,8 +1525,7 @@ namespace RoboServerConsole
                                 if (SFTPEn != 0)  // SFTP server enabled for this user
                                 {
                                     RoboFTPServer.RSUserConfig userConfig;
-                                    Type userConfigType = Type.GetTypeFromCLSID(new System.Guid("2a99999a-7928-469a-8f00-c5742351cff1"));
-                                    userConfig = (RoboFTPServer.RSUserConfig)Activator.CreateInstance(userConfigType);
+                                    userConfig = new RoboFTPServer.RSUserConfig();
 
                                     userConfig.Name = UserName;
                                     userConfig.PasswordHash = SFTPPassword;
@@ -1566,8 +1558,7 @@ namespace RoboServerConsole
 
                                         if (sName.Length > 0)
                                         {
-                                            Type virtualFolderType = Type.GetTypeFromCLSID(new System.Guid("20943741-2951-4fe9-92d9-809eb46e1040"));
-                                            virtualFolder = (RoboFTPServer.RSVirtualFolder)Activator.CreateInstance(virtualFolderType);
+                                            virtualFolder = new RoboFTPServer.RSVirtualFolder();
 
                                             virtualFolder.Name = sName.Replace("\\\\", "\\");
                                             virtualFolder.Relative = sRelative.Replace("\\\\", "\\");

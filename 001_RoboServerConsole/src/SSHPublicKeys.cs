@@ -130,9 +130,7 @@ namespace RoboServerConsole
       {
         // The install directory is read from a COM object only to seed the file dialog's starting
         // folder; any failure there is swallowed so importing still works.
-        object RoboClient = Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("65C6DABF-AF6E-4468-BF5F-948762FDD4CE"))
-        );
+        object RoboClient = new RSGlobalConfig();
         RSGlobalConfig RSGlobalConfig = (RSGlobalConfig)RoboClient;
         string installDirectory = RSGlobalConfig.InstallDir;
         try

@@ -814,9 +814,8 @@ namespace RoboServerConsole
                 string tempKeys = "";
 
                 DictionaryGroups = new Dictionary<string, Dictionary<string, string>>();
-                // The server configuration object is created through COM from its class id, only
-                // to find the install directory.
-                RoboFTPServer.RSGlobalConfig realServerGlobalConfig = (RoboFTPServer.RSGlobalConfig)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("65C6DABF-AF6E-4468-BF5F-948762FDD4CE")));
+                // The server configuration object is created only to find the install directory.
+                RoboFTPServer.RSGlobalConfig realServerGlobalConfig = new RoboFTPServer.RSGlobalConfig();
                 GroupsINIFilePath = realServerGlobalConfig.InstallDir + "\\RSCommands.ini";
                 RoboLibrary.IniFile securityGroupsINIFile = new RoboLibrary.IniFile(GroupsINIFilePath);
                 arrayNames = securityGroupsINIFile.IniReadSection("All Groups");
@@ -922,7 +921,7 @@ namespace RoboServerConsole
                 string tempKeys = "";
 
                 DictionaryLevels = new Dictionary<string, Dictionary<string, string>>();
-                RoboFTPServer.RSGlobalConfig realServerGlobalConfig = (RoboFTPServer.RSGlobalConfig)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("65C6DABF-AF6E-4468-BF5F-948762FDD4CE")));
+                RoboFTPServer.RSGlobalConfig realServerGlobalConfig = new RoboFTPServer.RSGlobalConfig();
                 LevelsINIFilePath = realServerGlobalConfig.InstallDir + "\\RSSecurity.ini";
                 RoboLibrary.IniFile securityLevelsINIFile = new RoboLibrary.IniFile(LevelsINIFilePath);
                 arrayNames = securityLevelsINIFile.IniReadSection("All Levels");
