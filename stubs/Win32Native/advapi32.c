@@ -159,12 +159,25 @@ static int registry_install_dir(char *out, size_t size)
         }
         for (o = out; *value != '\0' && o < out + size - 1; value++)
         {
-            if (strncmp(value, "&amp;", 5) == 0) { *o++ = '&'; value += 4; }
-            else if (strncmp(value, "&lt;", 4) == 0) { *o++ = '<'; value += 3; }
-            else if (strncmp(value, "&gt;", 4) == 0) { *o++ = '>'; value += 3; }
-            else if (strncmp(value, "&quot;", 6) == 0) { *o++ = '"'; value += 5; }
-            else if (strncmp(value, "&apos;", 6) == 0) { *o++ = '\''; value += 5; }
-            else { *o++ = *value == '\\' ? '/' : *value; }
+            static const char *entities[] = { "&amp;", "&lt;", "&gt;", "&quot;", "&apos;" };
+            static const char characters[] = "&<>\"'";
+            int e;
+            for (e = 0; e < 5; e++)
+            {
+                if (strncmp(value, entities[e], strlen(entities[e])) == 0)
+                {
+                    break;
+                }
+            }
+            if (e < 5)
+            {
+                *o++ = characters[e];
+                value += strlen(entities[e]) - 1;
+            }
+            else
+            {
+                *o++ = *value == '\\' ? '/' : *value;
+            }
         }
         *o = '\0';
         while (o > out + 1 && o[-1] == '/')
