@@ -119,7 +119,7 @@ namespace RoboLibrary
         /// <param name="progress">the progress bar value.</param>
         void ImportZipStream(TempFileStream stream, string destination, int progress)
         {
-            NTAccount account = WindowsIdentity.GetCurrent().User.Translate(typeof(NTAccount)) as NTAccount;
+            NTAccount account = new NTAccount(WindowsIdentity.GetCurrent().Name);
             bool bNeedsWinLogon = false;
             if (destination == null)
             { // this is an import all settings.
@@ -248,14 +248,14 @@ namespace RoboLibrary
             ReportProgress(progress++, "Setting file permissions in " + destination);
             DirectoryInfo di = new DirectoryInfo(destination);
 
-            sec = di.GetAccessControl();
-            sec.AddAccessRule(new FileSystemAccessRule(account, FileSystemRights.FullControl,
-                InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
-                PropagationFlags.None, AccessControlType.Allow));
-
-            di.SetAccessControl(sec);
             try
             {
+                sec = di.GetAccessControl();
+                sec.AddAccessRule(new FileSystemAccessRule(account, FileSystemRights.FullControl,
+                    InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
+                    PropagationFlags.None, AccessControlType.Allow));
+
+                di.SetAccessControl(sec);
                 using (new SeRestorePrivilege())
                 {
                     UpdateDirectoryOwner(di, account);
@@ -271,7 +271,7 @@ namespace RoboLibrary
         private static bool IsInsideDirectory(string baseDir, string path)
         {
             string root = Path.GetFullPath(baseDir);
-            if (!root.EndsWith("\\")) root += "\\";
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString())) root += Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 

@@ -208,11 +208,6 @@ namespace RoboLibrary
 
             if (iVersion >= 310)
             {
-                if (iVersion >= 311)
-                    FWDataDir = Path.Combine(m_strSysDocumentsDir, "Framework", "data");
-                else
-                    FWDataDir = Path.Combine(AppDataDir, "WorkFlow", "data");
-
                 strAppDir = Directory.GetParent(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)).FullName;
 
@@ -227,12 +222,17 @@ namespace RoboLibrary
                 string strDirName = "UserData\\"+strTemp[strTemp.Length - 1];
                 // The per-user data folder is named after the last component of the profile path.
                 m_strMyDocumentsDir = m_strInstallDir + "UserData\\" + strTemp[strTemp.Length - 1];
+
+                if (iVersion >= 311)
+                    FWDataDir = Path.Combine(m_strSysDocumentsDir, "Framework", "data");
+                else
+                    FWDataDir = Path.Combine(AppDataDir, "WorkFlow", "data");
             }
             else
             {
-                FWDataDir = Path.Combine(AppDataDir, "WorkFlow", "data");
                 m_strMyDocumentsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                      strAppName);
+                FWDataDir = Path.Combine(AppDataDir, "WorkFlow", "data");
             }
 
             if (!m_strMyDocumentsDir.EndsWith("\\")) m_strMyDocumentsDir += "\\";
@@ -1318,7 +1318,7 @@ namespace RoboLibrary
                     ScheduleStore.Store.ImportGroups(DS.ProviderName, strConnKey, "ROBO310_");
                     RoboLibrary.Schedule.ImportExport.PutSchedulerData(oldxml.InstallDir, this.InstallDir, schJobs, scheduler);
                 } finally {
-                    (scheduler as Quartz.Impl.StdScheduler).Dispose();
+                    (scheduler as Quartz.Impl.StdScheduler).Shutdown().GetAwaiter().GetResult();
                 }
             }
             else
@@ -1618,14 +1618,14 @@ namespace RoboLibrary
         private void CreateDirectoryCopy(string src, string dst)
         {
             DirectoryInfo di = new DirectoryInfo(src);
-            DirectorySecurity ds = di.GetAccessControl(AccessControlSections.Access);
 
             if (!Directory.Exists(dst))
             {
-                di = Directory.CreateDirectory(dst);
+                DirectoryInfo created = Directory.CreateDirectory(dst);
                 try
                 {
-                    di.SetAccessControl(ds);
+                    DirectorySecurity ds = di.GetAccessControl(AccessControlSections.Access);
+                    created.SetAccessControl(ds);
                 }
                 catch (Exception e)
                 {

@@ -43,11 +43,11 @@ namespace RoboLibrary
 
             public string TransformFile(string name)
             {
-                if (name.EndsWith("PGP Keys\\Robo-FTP.skr"))
+                if (name.EndsWith(Path.Combine("PGP Keys", "Robo-FTP.skr")))
                 {
                     return name.Substring(length_).Replace("Robo-FTP.skr", "Export.skr").Replace('\\', '/');
                 }
-                else if (name.EndsWith("PGP Keys\\Robo-FTP.pkr"))
+                else if (name.EndsWith(Path.Combine("PGP Keys", "Robo-FTP.pkr")))
                 {
                     return name.Substring(length_).Replace("Robo-FTP.pkr", "Export.pkr").Replace('\\', '/');
                 }
@@ -75,7 +75,7 @@ namespace RoboLibrary
                 if (exportConfig && depth == 0 && (fsinfo.Name == "export.xml" || fsinfo.Name == "config.xml")
                     || exportPGP && depth == 0 && fsinfo.Name == "PGP Keys"
                     || exportScheduler && depth == 0 && (fsinfo.Name == "SchedulerExport.sdf" || fsinfo.Name == "FrameWork")
-                    || exportScheduler && fsinfo.FullName.Contains("\\FrameWork\\ini")
+                    || exportScheduler && fsinfo.FullName.Contains(Path.DirectorySeparatorChar + Path.Combine("FrameWork", "ini"))
                     || exportFiles && fsinfo.Name != "export.xml" && fsinfo.Name != "config.xml" && fsinfo.Name != "PGP Keys" && fsinfo.Name != "SchedulerService.sdf" && fsinfo.Name != "SchedulerExport.sdf" && fsinfo.Name != "FrameWork")
                 {
                     // The data path is compared case-insensitively and the others are not. The
@@ -190,7 +190,7 @@ namespace RoboLibrary
             {
                 // This drops the last 10 characters, the length of "export.xml", leaving the
                 // config directory with its trailing separator.
-                string exportPath = fileName.Substring(0, fileName.Length - 10);
+                string exportPath = fileName.Substring(0, fileName.Length - 10).Replace('\\', Path.DirectorySeparatorChar);
                 DirectoryInfo exportDir = new DirectoryInfo(exportPath);
 
                 if (backgroundWorker != null)
@@ -200,7 +200,7 @@ namespace RoboLibrary
 
                 // Any config outside ProgramData is treated as a user profile, even when its scope
                 // isn't CurrentUser.
-                if (config.Scope == ConfigScope.CurrentUser || !fileName.Contains(@"\ProgramData\"))
+                if (config.Scope == ConfigScope.CurrentUser || !fileName.Replace('/', '\\').Contains(@"\ProgramData\"))
                 {
                     ownerName = FindOwnerOfProfile(exportDir);
 
@@ -371,7 +371,7 @@ namespace RoboLibrary
                                     // If the live scheduler can't be reached, a separate sandbox
                                     // scheduler reads the store directly.
                                     StdSchedulerFactory factory = new StdSchedulerFactory(ImportExport.SandboxQuartzConfig);
-                                    StdScheduler scheduler = factory.GetScheduler() as StdScheduler;
+                                    StdScheduler scheduler = factory.GetScheduler().GetAwaiter().GetResult() as StdScheduler;
 
                                     try
                                     {
@@ -379,7 +379,7 @@ namespace RoboLibrary
                                     }
                                     finally
                                     {
-                                        scheduler.Dispose();
+                                        scheduler.Shutdown().GetAwaiter().GetResult();
                                     }
                                 }
 
