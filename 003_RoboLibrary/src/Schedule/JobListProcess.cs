@@ -176,7 +176,7 @@ namespace RoboLibrary.Schedule
 
         protected void UpdateWithResult()
         {
-            IJobDetail job = scheduler.GetJobDetail(key);
+            IJobDetail job = scheduler.GetJobDetail(key).GetAwaiter().GetResult();
 
             if (job != null)
             {
@@ -408,7 +408,7 @@ namespace RoboLibrary.Schedule
         {
             var max = DateTimeOffset.MaxValue;
 
-            IEnumerable<ITrigger> triggers = scheduler.GetTriggersOfJob(jobKey);
+            IEnumerable<ITrigger> triggers = scheduler.GetTriggersOfJob(jobKey).GetAwaiter().GetResult();
             foreach (ITrigger trigger in triggers)
             {
                 var next = trigger.GetNextFireTimeUtc();

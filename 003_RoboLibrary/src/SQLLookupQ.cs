@@ -1,0 +1,19 @@
+namespace RoboLibrary
+{
+    public enum SQLLookupQ
+    {
+        CREATE_DBVERS,
+        UPDATE_DBVERS,
+        UPDATE_QUARTZ25TO26,
+        CREATE_QUARTZ26,
+        CREATE_SCHEDULER311,
+        GET_CONFIG_DBVERSION,
+        GET_CONFIG_ORIGDB,
+        CLEAR_CONFIG_ORIGDB,
+        SELECT_TIMESTAMP,
+        TIMESTAMP_FUNCTION,
+        SELECT_JOBHISTORY_FORMAT,
+        DEFAULT_PAGE_GET_JOBS,
+        LISTRUNS_PAGE_GET_RUNS
+    }
+}

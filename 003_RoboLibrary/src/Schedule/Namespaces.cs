@@ -1,0 +1,11 @@
+namespace RoboLibrary.Receipt
+{
+}
+
+namespace RoboLibrary.Expressions
+{
+}
+
+namespace RoboLibrary.Schedule.Impl
+{
+}
