@@ -47,7 +47,7 @@ namespace RoboLibrary.Schedule
                     .WithDescription("Hang detected, restarting")
                     .Build();
                 trigger.JobDataMap[RoboJob.PropertyRunID] = Convert.ToString(run);
-                ScheduleStore.Store.Scheduler.ScheduleJob(trigger);
+                ScheduleStore.Store.Scheduler.ScheduleJob(trigger).GetAwaiter().GetResult();
             }
             catch(Exception ex)
             {
@@ -112,7 +112,7 @@ namespace RoboLibrary.Schedule
                     try
                     {
                         JobKey other = new JobKey(message.Substring(17), key.Group);
-                        IJobDetail jobDetail = ScheduleStore.Store.Scheduler.GetJobDetail(other);
+                        IJobDetail jobDetail = ScheduleStore.Store.Scheduler.GetJobDetail(other).GetAwaiter().GetResult();
                         if (jobDetail == null)
                             WriteResponse("Job not found");
                         else
@@ -128,7 +128,7 @@ namespace RoboLibrary.Schedule
                     try
                     {
                         JobKey other = new JobKey(message.Substring(14), key.Group);
-                        IJobDetail jobDetail = ScheduleStore.Store.Scheduler.GetJobDetail(other);
+                        IJobDetail jobDetail = ScheduleStore.Store.Scheduler.GetJobDetail(other).GetAwaiter().GetResult();
                         if (jobDetail != null)
                         {
                             String id = String.Format("{0}_R{1}", key.Name, run);
@@ -138,7 +138,7 @@ namespace RoboLibrary.Schedule
                                 .WithDescription("Runjobed by " + key.Name)
                                 .WithIdentity(id, key.Group)
                                 .Build();
-                            ScheduleStore.Store.Scheduler.ScheduleJob(trigger);
+                            ScheduleStore.Store.Scheduler.ScheduleJob(trigger).GetAwaiter().GetResult();
                             WriteResponse("done");
                         }
                         else

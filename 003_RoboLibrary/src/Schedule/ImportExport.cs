@@ -17,8 +17,6 @@ using Quartz.Util;
 
 namespace RoboLibrary.Schedule
 {
-    using Quartz.Collection;
-
     /// <summary>
     /// Exports scheduler state to new data store (for use with upgrade) and runs local scheduler in process
     /// </summary>
@@ -146,7 +144,7 @@ namespace RoboLibrary.Schedule
             {
                 // no scheduler remote interface has been activated, so get one for now and stuff in a local scheduler 
                 StdSchedulerFactory factory = new StdSchedulerFactory(SandboxQuartzConfig);
-                return factory.GetScheduler();
+                return factory.GetScheduler().GetAwaiter().GetResult();
             }
         }
 
@@ -225,7 +223,7 @@ namespace RoboLibrary.Schedule
 
             // note: this will fail if JobSerializeOption=1 for any job
             StdSchedulerFactory factory = new StdSchedulerFactory(nvc);
-            IScheduler nscheduler = factory.GetScheduler();
+            IScheduler nscheduler = factory.GetScheduler().GetAwaiter().GetResult();
             // The factory is given a new instance name each time via the caller, so returning null
             // means the configuration failed.
             if (nscheduler == null)
@@ -287,11 +285,11 @@ namespace RoboLibrary.Schedule
 
                 // Replace is true, so existing jobs and triggers with the same keys are
                 // overwritten.
-                nscheduler.ScheduleJob(job, triggers, true);
+                nscheduler.ScheduleJob(job, triggers.ToList(), true).GetAwaiter().GetResult();
 
                 // now that it's added, pause the triggers for this job
-                foreach (ITrigger tr in nscheduler.GetTriggersOfJob(job.Key))
-                    nscheduler.PauseTrigger(tr.Key);
+                foreach (ITrigger tr in nscheduler.GetTriggersOfJob(job.Key).GetAwaiter().GetResult())
+                    nscheduler.PauseTrigger(tr.Key).GetAwaiter().GetResult();
             }
         }
 
@@ -346,16 +344,16 @@ namespace RoboLibrary.Schedule
             Dictionary<IJobDetail, ISet<ITrigger>> jobsAndTriggers
                 = new Dictionary<IJobDetail, ISet<ITrigger>>();
 
-            foreach (string jobGroupName in oscheduler.GetJobGroupNames())
+            foreach (string jobGroupName in oscheduler.GetJobGroupNames().GetAwaiter().GetResult())
             {
                 // GroupContains also matches groups whose names contain this one, so a job can be
                 // reached from more than one group; the duplicate check below keeps each job once.
                 GroupMatcher<JobKey> jmatcher = GroupMatcher<JobKey>.GroupContains(jobGroupName);
                 
-                foreach (JobKey jkey in oscheduler.GetJobKeys(jmatcher))
+                foreach (JobKey jkey in oscheduler.GetJobKeys(jmatcher).GetAwaiter().GetResult())
                 {
                     {
-                        IJobDetail job = oscheduler.GetJobDetail(jkey);
+                        IJobDetail job = oscheduler.GetJobDetail(jkey).GetAwaiter().GetResult();
 
                         // A duplicate only logs a warning; the first entry and its triggers are
                         // kept.
@@ -376,7 +374,7 @@ namespace RoboLibrary.Schedule
                         {
                             jobsAndTriggers.Add(job, new HashSet<ITrigger>());
 
-                            foreach (ITrigger tr in oscheduler.GetTriggersOfJob(jkey))
+                            foreach (ITrigger tr in oscheduler.GetTriggersOfJob(jkey).GetAwaiter().GetResult())
                             {
                                 jobsAndTriggers[job].Add(tr);
                             }

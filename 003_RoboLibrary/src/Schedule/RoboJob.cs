@@ -7,6 +7,7 @@ using System.IO;
 using System.Data.Common;
 using System.ServiceProcess;
 using System.Collections.Specialized;
+using System.Threading.Tasks;
 using Microsoft.Win32;
 using Common.Logging;
 using Quartz;
@@ -18,7 +19,7 @@ namespace RoboLibrary.Schedule
 {
     [DisallowConcurrentExecution]
     [PersistJobDataAfterExecution]
-    public class RoboJob : IInterruptableJob
+    public class RoboJob : IJob
     {
         #region Original Globals
 
@@ -115,8 +116,9 @@ namespace RoboLibrary.Schedule
             }
         }
 
-        public virtual void Execute(IJobExecutionContext context)
+        public virtual Task Execute(IJobExecutionContext context)
         {
+            context.CancellationToken.Register(Interrupt);
             try
             {
                 jobKey = context.JobDetail.Key;
@@ -141,6 +143,7 @@ namespace RoboLibrary.Schedule
                 Log.Error("Job execution failed", e);
                 throw;
             } 
+            return Task.CompletedTask;
         }
 
         private int RunNativeCommand(string command, string parameters, string workingDirectory, JobDataMap data)

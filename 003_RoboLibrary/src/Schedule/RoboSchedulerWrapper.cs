@@ -318,7 +318,7 @@ namespace RoboLibrary.Schedule
             throw new NotImplementedException("Clear is disabled by Robo-FTP wrapper");
         }
 
-        public IList<IJobExecutionContext> CurrentlyExecutingJobs
+        public IReadOnlyCollection<IJobExecutionContext> CurrentlyExecutingJobs
         {
             get
             {
@@ -459,11 +459,11 @@ namespace RoboLibrary.Schedule
                 x =>
                 {
                     int count = 0;
-                    IList<string> groups = m_sched.GetJobGroupNames();
+                    IReadOnlyCollection<string> groups = m_sched.GetJobGroupNames();
                     foreach (var group in groups)
                     {
                         GroupMatcher<JobKey> matcher = GroupMatcher<JobKey>.GroupEquals(group);
-                        Quartz.Collection.ISet<JobKey> jobs = m_sched.GetJobKeys(matcher);
+                        IReadOnlyCollection<JobKey> jobs = m_sched.GetJobKeys(matcher);
                         foreach (var jk in jobs)
                         {
                             if (m_sched.GetJobDetail(jk).JobType != typeof(FrameWorkJob))
@@ -623,7 +623,7 @@ namespace RoboLibrary.Schedule
                 (x, y) => x.ResumeTrigger(y));
         }
 
-        public Quartz.Collection.ISet<string> GetPausedTriggerGroups()
+        public IReadOnlyCollection<string> GetPausedTriggerGroups()
         {
             return this.FilterAllowed(Permission.Read,
                 x => x.GetPausedTriggerGroups());
@@ -655,32 +655,32 @@ namespace RoboLibrary.Schedule
                 x.ResumeAll());
         }
 
-        public IList<string> GetJobGroupNames()
+        public IReadOnlyCollection<string> GetJobGroupNames()
         {
             return this.FilterAllowed(Permission.Read,
                 x => x.GetJobGroupNames());
         }
 
-        public Quartz.Collection.ISet<JobKey> GetJobKeys(GroupMatcher<JobKey> matcher)
+        public IReadOnlyCollection<JobKey> GetJobKeys(GroupMatcher<JobKey> matcher)
         {
             return this.FilterAllowed(Permission.Read,
                 x => x.GetJobKeys(matcher),
                 x => m_sched.GetJobDetail(x));
         }
 
-        public IList<ITrigger> GetTriggersOfJob(JobKey jobKey)
+        public IReadOnlyCollection<ITrigger> GetTriggersOfJob(JobKey jobKey)
         {
             return this.FilterAllowed(Permission.Read,
                 x => x.GetTriggersOfJob(jobKey),
                 x => m_sched.GetJobDetail(x.JobKey));
         }
 
-        public IList<string> GetTriggerGroupNames()
+        public IReadOnlyCollection<string> GetTriggerGroupNames()
         {
             return this.IfAdmin(x => x.GetTriggerGroupNames());
         }
 
-        public Quartz.Collection.ISet<TriggerKey> GetTriggerKeys(GroupMatcher<TriggerKey> matcher)
+        public IReadOnlyCollection<TriggerKey> GetTriggerKeys(GroupMatcher<TriggerKey> matcher)
         {
             return this.FilterAllowed(Permission.Read,
                 x => x.GetTriggerKeys(matcher),
@@ -725,7 +725,7 @@ namespace RoboLibrary.Schedule
             return m_sched.GetCalendar(calName);
         }
 
-        public IList<string> GetCalendarNames()
+        public IReadOnlyCollection<string> GetCalendarNames()
         {
             return m_sched.GetCalendarNames();
         }
@@ -757,7 +757,7 @@ namespace RoboLibrary.Schedule
                 x => x.CheckExists(triggerKey));
         }
 
-        public bool DeleteJobs(IList<JobKey> jobKeys)
+        public bool DeleteJobs(IReadOnlyCollection<JobKey> jobKeys)
         {
             var filteredkeys = this.FilterAllowed(Permission.Delete,
                 x => jobKeys, // ignored
@@ -766,20 +766,20 @@ namespace RoboLibrary.Schedule
             return m_sched.DeleteJobs(filteredkeys);
         }
 
-        public void ScheduleJobs(IDictionary<IJobDetail, Quartz.Collection.ISet<ITrigger>> triggersAndJobs, bool replace)
+        public void ScheduleJobs(IReadOnlyDictionary<IJobDetail, IReadOnlyCollection<ITrigger>> triggersAndJobs, bool replace)
         {
             foreach (var entry in triggersAndJobs)
                 ScheduleJob(entry.Key, entry.Value, replace);
         }
 
-        public void ScheduleJob(IJobDetail jobDetail, Quartz.Collection.ISet<ITrigger> triggersForJob, bool replace)
+        public void ScheduleJob(IJobDetail jobDetail, IReadOnlyCollection<ITrigger> triggersForJob, bool replace)
         {
             IfAllowed(Permission.Execute,
                 jobDetail,
                 x => x.ScheduleJob(jobDetail, triggersForJob, replace));
         }
 
-        public bool UnscheduleJobs(IList<TriggerKey> triggerKeys)
+        public bool UnscheduleJobs(IReadOnlyCollection<TriggerKey> triggerKeys)
         {
             var filteredkeys = this.FilterAllowed(Permission.Write,
                 x => triggerKeys, // ignored
@@ -920,10 +920,10 @@ namespace RoboLibrary.Schedule
                 {
                     if (IsAllowed(Permission.Write, key.Group))
                     {
-                        if (ScheduleStore.Store.Scheduler.CheckExists(key))
+                        if (ScheduleStore.Store.Scheduler.CheckExists(key).GetAwaiter().GetResult())
                             throw new ObjectAlreadyExistsException(m_sched.GetJobDetail(key));
 
-                        foreach (IJobExecutionContext context in ScheduleStore.Store.Scheduler.GetCurrentlyExecutingJobs())
+                        foreach (IJobExecutionContext context in ScheduleStore.Store.Scheduler.GetCurrentlyExecutingJobs().GetAwaiter().GetResult())
                             if (context.JobDetail.Key.Equals(old))
                                 throw new InvalidOperationException("Can't rename running job");
 
@@ -1178,7 +1178,7 @@ namespace RoboLibrary.Schedule
 
                     // make it go into stand-by
                     if (restart)
-                        ScheduleStore.Store.Scheduler.Standby();
+                        ScheduleStore.Store.Scheduler.Standby().GetAwaiter().GetResult();
 
                     HashSet<JobKey> keys = new HashSet<JobKey>();
                     try
@@ -1188,7 +1188,7 @@ namespace RoboLibrary.Schedule
                         foreach (var entry in items)
                         {
                             IJobDetail detail = entry.Key;
-                            Quartz.Collection.ISet<ITrigger> triggers = entry.Value;
+                            ISet<ITrigger> triggers = entry.Value;
 
                             // fix up install directory for the scripts
                             if (detail.JobDataMap.Contains("script"))
@@ -1201,13 +1201,13 @@ namespace RoboLibrary.Schedule
                                     ScheduleStore.Store.InstallDir);
                             }
 
-                            ScheduleStore.Store.Scheduler.ScheduleJob(detail, triggers, true);
+                            ScheduleStore.Store.Scheduler.ScheduleJob(detail, triggers.ToList(), true).GetAwaiter().GetResult();
 
                             // make sure the tiggers are paused, otherwise there might already running jobs 
                             foreach (ITrigger trigger in
-                                ScheduleStore.Store.Scheduler.GetTriggersOfJob(detail.Key))
+                                ScheduleStore.Store.Scheduler.GetTriggersOfJob(detail.Key).GetAwaiter().GetResult())
                             {
-                                ScheduleStore.Store.Scheduler.PauseTrigger(trigger.Key);
+                                ScheduleStore.Store.Scheduler.PauseTrigger(trigger.Key).GetAwaiter().GetResult();
                             }
 
                             keys.Add(detail.Key);
@@ -1221,7 +1221,7 @@ namespace RoboLibrary.Schedule
                     finally
                     {
                         if (restart)
-                            ScheduleStore.Store.Scheduler.Start();
+                            ScheduleStore.Store.Scheduler.Start().GetAwaiter().GetResult();
                     }
                 });
         }
@@ -1350,7 +1350,7 @@ namespace RoboLibrary.Schedule
         /// <param name="selector"></param>
         /// <param name="jobber"></param>
         /// <returns></returns>
-        protected IList<T> FilterAllowed<T>(Permission required, Func<IRemotableQuartzScheduler, IList<T>> selector, Func<T, IJobDetail> jobber)
+        protected IReadOnlyCollection<T> FilterAllowed<T>(Permission required, Func<IRemotableQuartzScheduler, IReadOnlyCollection<T>> selector, Func<T, IJobDetail> jobber)
         {
             List<T> allowedJobs = new List<T>();
             foreach (var job in selector(m_sched))
@@ -1361,25 +1361,7 @@ namespace RoboLibrary.Schedule
             return allowedJobs;
         }
 
-        protected Quartz.Collection.ISet<T> FilterAllowed<T>(Permission required, Func<IRemotableQuartzScheduler, Quartz.Collection.ISet<T>> selector, Func<T, IJobDetail> jobber)
-        {
-            Quartz.Collection.HashSet<T> allowedJobs = new Quartz.Collection.HashSet<T>();
-            foreach (var job in selector(m_sched))
-                if (IsAllowed(required, jobber(job)))
-                    allowedJobs.Add(job);
-            return allowedJobs;
-        }
-
-        protected Quartz.Collection.ISet<string> FilterAllowed(Permission required, Func<IRemotableQuartzScheduler, Quartz.Collection.ISet<string>> selector)
-        {
-            Quartz.Collection.HashSet<string> allowedJobs = new Quartz.Collection.HashSet<string>();
-            foreach (var job in selector(m_sched))
-                if (IsAllowed(required, job))
-                    allowedJobs.Add(job);
-            return allowedJobs;
-        }
-
-        protected IList<string> FilterAllowed(Permission required, Func<IRemotableQuartzScheduler, IList<string>> selector)
+        protected IReadOnlyCollection<string> FilterAllowed(Permission required, Func<IRemotableQuartzScheduler, IReadOnlyCollection<string>> selector)
         {
             List<string> allowedJobs = new List<string>();
             foreach (var job in selector(m_sched))

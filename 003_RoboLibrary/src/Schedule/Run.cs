@@ -31,7 +31,7 @@ namespace RoboLibrary.Schedule
         private JobKey m_JobKey;
 
         public int ID { get { return m_nID; } }
-		public IJobDetail Job { get { return m_Store.Scheduler.GetJobDetail(m_JobKey); } }
+		public IJobDetail Job { get { return m_Store.Scheduler.GetJobDetail(m_JobKey).GetAwaiter().GetResult(); } }
 		public string TriggerName { get { return m_TriggerKey.Name; } }
 		public string TriggerGroup { get { return m_TriggerKey.Group; } }
 		public string Scheduler { get { return m_strScheduler; } set { lock(this) {

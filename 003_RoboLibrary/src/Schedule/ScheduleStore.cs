@@ -14,7 +14,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using Quartz;
-using Quartz.Collection;
 using RoboLibrary.Schedule.Impl;
 
 namespace RoboLibrary.Schedule
@@ -90,9 +89,15 @@ namespace RoboLibrary.Schedule
 			m_eReload = new EventWaitHandle(false, EventResetMode.AutoReset, "Global\\RoboScheduler0311Reload", out bCreatedNewFlag);
 			if (bCreatedNewFlag)
 			{
-				EventWaitHandleSecurity securitySettings = m_eReload.GetAccessControl();
-				securitySettings.AddAccessRule(new EventWaitHandleAccessRule("Everyone", EventWaitHandleRights.FullControl, AccessControlType.Allow));
-				m_eReload.SetAccessControl(securitySettings);
+				try
+				{
+					EventWaitHandleSecurity securitySettings = m_eReload.GetAccessControl();
+					securitySettings.AddAccessRule(new EventWaitHandleAccessRule("Everyone", EventWaitHandleRights.FullControl, AccessControlType.Allow));
+					m_eReload.SetAccessControl(securitySettings);
+				}
+				catch (PlatformNotSupportedException)
+				{
+				}
 			}
 
 			// Only the first instance becomes the static Store and runs the creation or upgrade
@@ -227,7 +232,7 @@ namespace RoboLibrary.Schedule
 			throw new System.NotImplementedException(string.Format("data import from {0}.{1} not implemented", major, minor));
 		}
 		// perform any format changes from the original Robo-FTP 3.9
-		private void Convert310JobsTo311(Dictionary<IJobDetail, Quartz.Collection.ISet<ITrigger>>.KeyCollection jobdetails)
+		private void Convert310JobsTo311(Dictionary<IJobDetail, ISet<ITrigger>>.KeyCollection jobdetails)
 		{
 			foreach (Quartz.IJobDetail jobDetail in jobdetails)
 			{
@@ -448,8 +453,8 @@ namespace RoboLibrary.Schedule
 								  .Build();
 
 							// Add the trigger and job to the scheduler
-							scheduler.ScheduleJob(jobDetail, new Quartz.Collection.HashSet<ITrigger>(new ITrigger[] { trigger }), true);
-							scheduler.PauseTrigger(trigger.Key);
+							scheduler.ScheduleJob(jobDetail, new HashSet<ITrigger>(new ITrigger[] { trigger }), true).GetAwaiter().GetResult();
+							scheduler.PauseTrigger(trigger.Key).GetAwaiter().GetResult();
 						}
 						else
 						{
@@ -467,8 +472,8 @@ namespace RoboLibrary.Schedule
 								jobDetail.JobDataMap.Put("uistate", new JobScheduleCron(false, quartzSchedule).Serialize());
 
 								// Add the trigger and job to the scheduler
-								scheduler.ScheduleJob(jobDetail, new Quartz.Collection.HashSet<ITrigger>(new ITrigger[] { trigger }), true);
-								scheduler.PauseTrigger(trigger.Key);
+								scheduler.ScheduleJob(jobDetail, new HashSet<ITrigger>(new ITrigger[] { trigger }), true).GetAwaiter().GetResult();
+								scheduler.PauseTrigger(trigger.Key).GetAwaiter().GetResult();
 							}
 							catch (Exception e)
 							{
@@ -483,8 +488,8 @@ namespace RoboLibrary.Schedule
 								  .Build();
 
 								// Add the trigger and job to the scheduler
-								scheduler.ScheduleJob(jobDetail, new Quartz.Collection.HashSet<ITrigger>(new ITrigger[] { trigger }), true);
-								scheduler.PauseTrigger(trigger.Key);
+								scheduler.ScheduleJob(jobDetail, new HashSet<ITrigger>(new ITrigger[] { trigger }), true).GetAwaiter().GetResult();
+								scheduler.PauseTrigger(trigger.Key).GetAwaiter().GetResult();
 							}
 						}
 
