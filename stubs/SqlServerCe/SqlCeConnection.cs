@@ -89,7 +89,6 @@ namespace System.Data.SqlServerCe
 
         public override void Open()
         {
-            GC.KeepAlive(SqlCeProviderFactory.Instance);
             inner.Open();
             using (SqliteCommand pragma = inner.CreateCommand())
             {

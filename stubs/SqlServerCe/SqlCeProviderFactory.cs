@@ -18,8 +18,8 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Adds the provider name to the table DbProviderFactories.GetFactory reads, unless a
-        /// configuration file has already registered it.
+        /// Adds the provider name to the table DbProviderFactories.GetFactory reads (which
+        /// GetFactoryClasses fills first), unless a configuration file has already registered it.
         /// </summary>
         private static void Register()
         {
