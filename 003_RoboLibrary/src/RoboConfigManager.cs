@@ -1318,7 +1318,7 @@ namespace RoboLibrary
                     ScheduleStore.Store.ImportGroups(DS.ProviderName, strConnKey, "ROBO310_");
                     RoboLibrary.Schedule.ImportExport.PutSchedulerData(oldxml.InstallDir, this.InstallDir, schJobs, scheduler);
                 } finally {
-                    (scheduler as Quartz.Impl.StdScheduler).Shutdown().GetAwaiter().GetResult();
+                    (scheduler as Quartz.Impl.StdScheduler).Dispose();
                 }
             }
             else

@@ -379,7 +379,7 @@ namespace RoboLibrary
                                     }
                                     finally
                                     {
-                                        scheduler.Shutdown().GetAwaiter().GetResult();
+                                        scheduler.Dispose();
                                     }
                                 }
 
