@@ -426,7 +426,7 @@ namespace SBPGPKeys
             bool protect = !string.IsNullOrEmpty(passphrase);
             PgpKeyRingGenerator generator = new PgpKeyRingGenerator(PgpSignature.PositiveCertification, master, userId,
                 protect ? SymmetricKeyAlgorithmTag.Aes256 : SymmetricKeyAlgorithmTag.Null, HashAlgorithmTag.Sha256,
-                (passphrase ?? "").ToCharArray(), true, hashed.Generate(), null, KeyGen.Random);
+                (passphrase ?? "").ToCharArray(), protect, hashed.Generate(), null, KeyGen.Random);
             if (subkeyBits > 0)
             {
                 PgpSignatureSubpacketGenerator subkeyHashed = new PgpSignatureSubpacketGenerator();
@@ -464,7 +464,7 @@ namespace SBPGPKeys
             subkeys.Clear();
             foreach (PgpSecretKey key in secretRing.GetSecretKeys())
             {
-                if (!key.IsMasterKey)
+                if (key.KeyId != Key.KeyId)
                 {
                     TElPGPPublicSubkey publicSubkey = publicKey.Subkeys.Find(candidate => candidate.Key.KeyId == key.KeyId);
                     if (publicSubkey == null)
