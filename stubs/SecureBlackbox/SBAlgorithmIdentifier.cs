@@ -6,13 +6,10 @@ namespace SBAlgorithmIdentifier
 {
     public class TElAlgorithmIdentifier
     {
-        private TElAlgorithmIdentifier(int algorithm, string oid)
+        private TElAlgorithmIdentifier(string oid)
         {
-            Algorithm = algorithm;
             AlgorithmOID = SBConstants.__Global.OidToBytes(oid);
         }
-
-        public int Algorithm { get; private set; }
 
         public byte[] AlgorithmOID { get; private set; }
 
@@ -27,7 +24,7 @@ namespace SBAlgorithmIdentifier
             {
                 if (entry.Item1 == algorithm)
                 {
-                    return new TElAlgorithmIdentifier(algorithm, entry.Item2);
+                    return new TElAlgorithmIdentifier(entry.Item2);
                 }
             }
             throw new ArgumentException("Unknown algorithm " + algorithm);
@@ -35,14 +32,7 @@ namespace SBAlgorithmIdentifier
 
         internal static TElAlgorithmIdentifier CreateByOid(string oid)
         {
-            foreach (Tuple<int, string, string> entry in SBConstants.__Global.Algorithms)
-            {
-                if (entry.Item2 == oid)
-                {
-                    return new TElAlgorithmIdentifier(entry.Item1, oid);
-                }
-            }
-            return new TElAlgorithmIdentifier(-1, oid);
+            return new TElAlgorithmIdentifier(oid);
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for SecureBlackbox unit SBPGPEntities: OpenPGP signature subpackets, written by
 // BouncyCastle.
-using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Bcpg.Sig;
 

@@ -7,7 +7,6 @@ using System.Text;
 using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Bcpg.Sig;
-using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Utilities;
 using SBPGPEntities;
 using SBPGPUtils;
@@ -288,7 +287,7 @@ namespace SBPGPKeys
             Passphrase = "";
         }
 
-        public string Passphrase { get; set; }
+        internal string Passphrase { get; set; }
 
         internal virtual TElPGPCustomPublicKey OwnPublicKey
         {

@@ -34,28 +34,22 @@ namespace SBSSHKeyStorage
         internal const int SB_ERROR_SSHKEY_INVALID_PASSPHRASE = 0x0D09;
         internal const int SB_ERROR_SSHKEY_PEM_ALGORITHM_UNSUPPORTED = 0x0D0A;
 
-        public const int ALGORITHM_RSA = 0;
-        public const int ALGORITHM_DSS = 1;
-        public const int ALGORITHM_ECDSA = 2;
-        public const int ALGORITHM_ED25519 = 3;
+        private const int ALGORITHM_RSA = 0;
+        private const int ALGORITHM_DSS = 1;
+        private const int ALGORITHM_ECDSA = 2;
+        private const int ALGORITHM_ED25519 = 3;
 
         private AsymmetricKeyParameter publicKey;
         private AsymmetricKeyParameter privateKey;
+        private string comment = "";
 
         public TElSSHKey()
         {
-            Comment = "";
             KeyFormat = TSBSSHKeyFormat.kfOpenSSH;
         }
 
         public TSBSSHKeyFormat KeyFormat { get; set; }
 
-        public string Comment { get; set; }
-
-        public bool IsPrivate
-        {
-            get { return privateKey != null; }
-        }
 
         public int Algorithm
         {
@@ -122,7 +116,7 @@ namespace SBSSHKeyStorage
             }
             publicKey = pair.Public;
             privateKey = pair.Private;
-            Comment = "";
+            comment = "";
             return 0;
         }
 
@@ -239,15 +233,15 @@ namespace SBSSHKeyStorage
             string text;
             if (KeyFormat == TSBSSHKeyFormat.kfOpenSSH)
             {
-                text = SshTypeName(blob) + " " + body + (Comment.Length > 0 ? " " + Comment : "") + newLine;
+                text = SshTypeName(blob) + " " + body + (comment.Length > 0 ? " " + comment : "") + newLine;
             }
             else
             {
                 string lineBreak = newLine.Length > 0 ? newLine : "\n";
                 StringBuilder sb = new StringBuilder("---- BEGIN SSH2 PUBLIC KEY ----" + lineBreak);
-                if (Comment.Length > 0)
+                if (comment.Length > 0)
                 {
-                    sb.Append("Comment: \"" + Comment + "\"" + lineBreak);
+                    sb.Append("Comment: \"" + comment + "\"" + lineBreak);
                 }
                 for (int i = 0; i < body.Length; i += 70)
                 {
@@ -293,7 +287,7 @@ namespace SBSSHKeyStorage
             }
             publicKey = pub;
             privateKey = key;
-            Comment = "";
+            comment = "";
             return 0;
         }
 
@@ -301,14 +295,14 @@ namespace SBSSHKeyStorage
         {
             string[] lines = text.Replace("\r", "").Split('\n');
             StringBuilder body = new StringBuilder();
-            string comment = "";
+            string headerComment = "";
             bool continued = false;
             for (int i = 1; i < lines.Length; i++)
             {
                 string line = lines[i].Trim();
                 if (line.StartsWith("---- END SSH2 PUBLIC KEY ----"))
                 {
-                    return SetPublicBlob(body.ToString(), comment, null);
+                    return SetPublicBlob(body.ToString(), headerComment, null);
                 }
                 bool header = continued || line.Contains(":");
                 continued = header && line.EndsWith("\\");
@@ -316,7 +310,7 @@ namespace SBSSHKeyStorage
                 {
                     if (line.StartsWith("Comment:", StringComparison.OrdinalIgnoreCase))
                     {
-                        comment = line.Substring(8).Trim().TrimEnd('\\').Trim('"');
+                        headerComment = line.Substring(8).Trim().TrimEnd('\\').Trim('"');
                     }
                 }
                 else
@@ -354,11 +348,11 @@ namespace SBSSHKeyStorage
             }
             publicKey = key;
             privateKey = null;
-            Comment = "";
+            comment = "";
             return 0;
         }
 
-        private int SetPublicBlob(string base64, string comment, string typeName)
+        private int SetPublicBlob(string base64, string keyComment, string typeName)
         {
             byte[] blob;
             try
@@ -387,7 +381,7 @@ namespace SBSSHKeyStorage
                 return SB_ERROR_SSHKEY_INVALID_PUBLIC_KEY;
             }
             privateKey = null;
-            Comment = comment;
+            comment = keyComment;
             return 0;
         }
 
