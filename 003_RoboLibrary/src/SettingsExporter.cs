@@ -136,22 +136,28 @@ namespace RoboLibrary
 
         private static string FindOwnerOfProfile(DirectoryInfo exportDir)
         {
-            DirectorySecurity ds = exportDir.GetAccessControl();
-            // The folder owner is trusted only when its user name appears in the folder name.
-            // Profiles owned by SYSTEM or Administrators fall through to the registry lookup.
-            NTAccount acc = ds.GetOwner(typeof(NTAccount)) as NTAccount;
-            string[] names = acc.Value.Split(new[]{'\\'});
-            string owner = names[names.Length-1];
-            if (exportDir.Name.Contains(owner))
+            try
             {
-                return acc.Value;
+                DirectorySecurity ds = exportDir.GetAccessControl();
+                // The folder owner is trusted only when its user name appears in the folder name.
+                // Profiles owned by SYSTEM or Administrators fall through to the registry lookup.
+                NTAccount acc = ds.GetOwner(typeof(NTAccount)) as NTAccount;
+                string[] names = acc.Value.Split(new[]{'\\'});
+                string owner = names[names.Length-1];
+                if (exportDir.Name.Contains(owner))
+                {
+                    return acc.Value;
+                }
+            }
+            catch (PlatformNotSupportedException)
+            {
             }
 
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList");
 
             // The ProfileList subkeys are SIDs, and each one's ProfileImagePath points at that
             // user's profile folder.
-            foreach (string subkeyName in key.GetSubKeyNames())
+            foreach (string subkeyName in key == null ? new string[0] : key.GetSubKeyNames())
             {
                 RegistryKey subkey = key.OpenSubKey(subkeyName);
 
