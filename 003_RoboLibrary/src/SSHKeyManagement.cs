@@ -24,5 +24,28 @@ namespace RoboLibrary
             sshRegistry.WritePassword("", name, strPassphrase);
             return name;
         }
+
+        /// <summary>
+        /// True when the key read from the file is a private RSA, DSS or ECDSA key that opens
+        /// again with the passphrase and has the same fingerprint, and the file is one the SSH
+        /// Keys store resolves.
+        /// </summary>
+        public static bool IsSSHKeyValid(TElSSHKey key, string strKeyPath, string strPassphrase, IConfigManager sshRegistry)
+        {
+            if (key == null || !key.IsPrivate || key.Bits == 0)
+                return false;
+            if (key.Algorithm != TElSSHKey.ALGORITHM_RSA && key.Algorithm != TElSSHKey.ALGORITHM_DSS
+                && key.Algorithm != TElSSHKey.ALGORITHM_ECDSA)
+                return false;
+
+            string name = Path.GetFileName(strKeyPath.Replace('\\', Path.DirectorySeparatorChar));
+            if (sshRegistry.GetLoadFilePath("SSH Keys", name).Length == 0)
+                return false;
+
+            TElSSHKey reloaded = new TElSSHKey();
+            if (reloaded.LoadPrivateKey(strKeyPath, strPassphrase) != 0)
+                return false;
+            return reloaded.FingerprintMD5.Equals(key.FingerprintMD5);
+        }
     }
 }
