@@ -131,6 +131,8 @@ namespace RoboLibrary
                 }
                 if (password.Length > 0)
                     sslRegistry.WritePassword("", name, password);
+                else
+                    sslRegistry.DeleteSetting(name);
             }
             else
             {

@@ -723,6 +723,8 @@ namespace RoboLibrary
 		/// </summary>
 		private void dataGridViewCertificates_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
 		{
+			if (dataGridViewCertificates.Rows[e.RowIndex].Cells[(int)dataGridViewColumnCertificatesColumns.CommonName].Value == null)
+				return;
 			if (dataGridViewCertificates.Rows[e.RowIndex].Cells[(int)dataGridViewColumnCertificatesColumns.ImportExportButton].Value.ToString() != "Import")
 			{
 				string CertDir = m_SSLRegistry.GetStoreFilePath("SSL Certificates", "");

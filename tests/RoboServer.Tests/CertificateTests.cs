@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using RoboLibrary;
+using Xunit;
+
+namespace RoboServer.Tests
+{
+    public class CertificateTests
+    {
+        [Fact]
+        public void ImportedPemCertificateAndKeyAreListedAndCanBeMadeTheSelectedOne()
+        {
+            string dir = TestInstall.NewFolder("pem");
+            DateTime notAfter = WritePem(dir, "import.example", "pem-pass");
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4");
+
+            string stored = SSLCertManagement.ImportCertificate(Path.Combine(dir, "server.crt"), Path.Combine(dir, "server.key"),
+                "pem-pass", registry.DescendPath("SSL Certificates", true), null);
+
+            using (Form form = new Form())
+            {
+                SSLCertificates control = new SSLCertificates();
+                form.Controls.Add(control);
+                form.Show();
+                control.Initialize(registry, "Robo-FTP Server", "Selected");
+                DataGridViewRow row = Row(control, "import.example");
+                Assert.Equal(stored, row.Cells[0].Value + ".pfx");
+                Assert.Equal(notAfter.ToLocalTime().Date, ((DateTime)row.Cells[1].Value).Date);
+                Assert.False((bool)row.Cells[2].Value);
+
+                control.Default = stored;
+
+                Assert.True((bool)Row(control, "import.example").Cells[2].Value);
+                Assert.Equal("pem-pass", control.GetPassword(stored));
+            }
+        }
+
+        private static DataGridViewRow Row(SSLCertificates control, string name)
+        {
+            DataGridView grid = (DataGridView)control.Controls.Find("dataGridViewCertificates", true)[0];
+            return grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name);
+        }
+
+        private static DateTime WritePem(string dir, string commonName, string password)
+        {
+            SecureRandom random = new SecureRandom();
+            RsaKeyPairGenerator keys = new RsaKeyPairGenerator();
+            keys.Init(new KeyGenerationParameters(random, 1024));
+            AsymmetricCipherKeyPair pair = keys.GenerateKeyPair();
+            X509Name name = new X509Name("CN=" + commonName + ",O=Tests");
+            DateTime notAfter = DateTime.UtcNow.Date.AddDays(90);
+            X509V3CertificateGenerator generator = new X509V3CertificateGenerator();
+            generator.SetSerialNumber(BigInteger.ValueOf(7));
+            generator.SetIssuerDN(name);
+            generator.SetSubjectDN(name);
+            generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(notAfter);
+            generator.SetPublicKey(pair.Public);
+            X509Certificate cert = generator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private, random));
+
+            using (StreamWriter writer = new StreamWriter(Path.Combine(dir, "server.crt")))
+            {
+                new PemWriter(writer).WriteObject(cert);
+            }
+            using (StreamWriter writer = new StreamWriter(Path.Combine(dir, "server.key")))
+            {
+                new PemWriter(writer).WriteObject(pair.Private, "DES-EDE3-CBC", password.ToCharArray(), random);
+            }
+            return notAfter;
+        }
+    }
+}
