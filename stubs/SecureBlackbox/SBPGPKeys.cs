@@ -464,7 +464,7 @@ namespace SBPGPKeys
             subkeys.Clear();
             foreach (PgpSecretKey key in secretRing.GetSecretKeys())
             {
-                if (!key.IsMasterKey)
+                if (key.KeyId != Key.KeyId)
                 {
                     TElPGPPublicSubkey publicSubkey = publicKey.Subkeys.Find(candidate => candidate.Key.KeyId == key.KeyId);
                     if (publicSubkey == null)
