@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace RoboServer.Tests
@@ -38,7 +39,12 @@ namespace RoboServer.Tests
         public Dialogs ThenMessage(Action<string> read)
         {
             answers.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(form => form.GetType().Name == "MessageBoxForm",
-                form => { read(string.Join(" ", Texts(form))); form.Close(); }));
+                form =>
+                {
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    read(text != null ? (string)text.GetValue(form) : string.Join(" ", Texts(form)));
+                    form.Close();
+                }));
             return this;
         }
 

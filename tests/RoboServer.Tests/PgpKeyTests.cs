@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RoboLibrary;
+using SBPGPKeys;
+using Xunit;
+
+namespace RoboServer.Tests
+{
+    public class PgpKeyTests
+    {
+        private const string AppName = "Robo-FTP_Server 3.4";
+
+        [Fact]
+        public void CreatedKeyIsListedAsPublicAndPrivateWithItsExpiryAndSavedPassphrase()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            Assert.Equal("New PGP keypair successfully created.", CreateKey(registry, "Listed Key", "pgp-pass-1", 30));
+
+            using (Form host = new Form())
+            {
+                ManagePGPKeys keys = new ManagePGPKeys();
+                host.Controls.Add(keys);
+                host.Show();
+                keys.InitManagePGPKeys(registry, "Robo-FTP");
+
+                DataGridViewRow pub = Row(keys, "dataGridViewPublicKeys", "Listed Key <listed@example.test>");
+                DataGridViewRow priv = Row(keys, "dataGridViewPrivateKeys", "Listed Key <listed@example.test>");
+                TElPGPPublicKey key = ((ManagePGPKeys.KeyData)priv.Tag).publicKey;
+                string keyID = PGPKeyManagement.ConvertKeyID(key.KeyID());
+                Assert.Equal(keyID, (string)priv.Cells[2].Value);
+                Assert.Equal(keyID, (string)pub.Cells[2].Value);
+                Assert.Equal(1, key.SubkeyCount);
+                Assert.InRange((DateTime.Parse((string)priv.Cells[0].Value) - DateTime.Today).TotalDays, 29, 31);
+
+                using (PGPExportWarningDialog warning = new PGPExportWarningDialog(registry.DescendPath("PGPKeys", true), key))
+                {
+                    Assert.Equal("pgp-pass-1", Dialogs.Find<TextBox>(warning, "Passphrase_textBox").Text);
+                }
+            }
+        }
+
+        [Fact]
+        public void PrivateKeyExportWritesOneArmoredSecretKeyAndShowsItsPassphrase()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            CreateKey(registry, "Exported Key", "pgp-pass-2", 0);
+            string folder = TestInstall.NewFolder("export");
+            string shown = null;
+
+            using (Form host = new Form())
+            {
+                ManagePGPKeys keys = new ManagePGPKeys();
+                host.Controls.Add(keys);
+                host.Show();
+                keys.InitManagePGPKeys(registry, "Robo-FTP");
+                Dialogs.Find<TabControl>(keys, "tabControl1").SelectedIndex = 1;
+                DataGridView grid = Dialogs.Find<DataGridView>(keys, "dataGridViewPrivateKeys");
+                DataGridViewRow row = Row(keys, "dataGridViewPrivateKeys", "Exported Key <exported@example.test>");
+                grid.CurrentCell = row.Cells[1];
+                row.Selected = true;
+                typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, row.Index) });
+
+                using (Dialogs dialogs = new Dialogs()
+                    .Then<ExportPGPKey>(export =>
+                    {
+                        Assert.Equal("Exported Key", export.ExportFilenamePrefix);
+                        export.ExportFolder = folder;
+                        Dialogs.Find<Button>(export, "buttonOK").PerformClick();
+                    })
+                    .ThenMessage(text => { })
+                    .Then<PGPExportWarningDialog>(warning =>
+                    {
+                        shown = Dialogs.Find<TextBox>(warning, "Passphrase_textBox").Text;
+                        warning.Close();
+                    }))
+                {
+                    Dialogs.Find<Button>(keys, "buttonPrivateKeyExport").PerformClick();
+                    Assert.Equal(0, dialogs.Left);
+                    Assert.Empty(dialogs.Unexpected);
+                }
+            }
+
+            string exported = Path.Combine(folder, "Exported Key.asc");
+            Assert.StartsWith("-----BEGIN PGP PRIVATE KEY BLOCK-----", File.ReadAllText(exported));
+            Assert.False(File.Exists(Path.Combine(folder, "Exported Key_pub.asc")));
+            TElPGPKeyring ring = new TElPGPKeyring();
+            ring.Load(exported, null, true);
+            Assert.Equal(1, ring.SecretCount);
+            Assert.Equal("Exported Key <exported@example.test>", ring.get_PublicKeys(0).get_UserIDs(0).Name);
+            Assert.Equal("pgp-pass-2", shown);
+        }
+
+        private static string CreateKey(IConfigManager registry, string name, string passphrase, int expiresInDays)
+        {
+            string result = null;
+            using (CreatePGPKey create = new CreatePGPKey(registry, "Robo-FTP"))
+            using (Dialogs dialogs = new Dialogs().ThenMessage(text => result = text))
+            {
+                create.Show();
+                Dialogs.Find<TextBox>(create, "KeyUserName_textBox").Text = name;
+                Dialogs.Find<TextBox>(create, "KeyEMailAddress_textBox").Text = name.Split(' ')[0].ToLowerInvariant() + "@example.test";
+                Dialogs.Find<TextBox>(create, "KeyPassphrase_textBox").Text = passphrase;
+                Dialogs.Find<TextBox>(create, "KeyValidation_textBox").Text = passphrase;
+                Dialogs.Find<RadioButton>(create, "Bits1024_radioButton").Checked = true;
+                if (expiresInDays > 0)
+                {
+                    Dialogs.Find<RadioButton>(create, "Date_radioButton").Checked = true;
+                    Dialogs.Find<DateTimePicker>(create, "KeyExpires_dateTimePicker").Value = DateTime.Today.AddDays(expiresInDays);
+                }
+                Dialogs.Find<Button>(create, "OK_button").PerformClick();
+                Assert.Equal(0, dialogs.Left);
+                Assert.Empty(dialogs.Unexpected);
+            }
+            return result;
+        }
+
+        private static DataGridViewRow Row(ManagePGPKeys keys, string grid, string name)
+        {
+            return Dialogs.Find<DataGridView>(keys, grid).Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == name);
+        }
+    }
+}
