@@ -41,6 +41,7 @@ namespace RoboLibrary
             this.textBoxUserID.Location = new System.Drawing.Point(90, 12);
             this.textBoxUserID.Name = "textBoxUserID";
             this.textBoxUserID.ReadOnly = true;
+            this.textBoxUserID.TabStop = false;
             this.textBoxUserID.Size = new System.Drawing.Size(290, 20);
             this.textBoxUserID.TabIndex = 0;
             // 
@@ -56,6 +57,7 @@ namespace RoboLibrary
             this.textBoxKeyID.Location = new System.Drawing.Point(90, 40);
             this.textBoxKeyID.Name = "textBoxKeyID";
             this.textBoxKeyID.ReadOnly = true;
+            this.textBoxKeyID.TabStop = false;
             this.textBoxKeyID.Size = new System.Drawing.Size(290, 20);
             this.textBoxKeyID.TabIndex = 1;
             // 
@@ -71,6 +73,7 @@ namespace RoboLibrary
             this.textBoxExpires.Location = new System.Drawing.Point(90, 68);
             this.textBoxExpires.Name = "textBoxExpires";
             this.textBoxExpires.ReadOnly = true;
+            this.textBoxExpires.TabStop = false;
             this.textBoxExpires.Size = new System.Drawing.Size(290, 20);
             this.textBoxExpires.TabIndex = 2;
             // 

@@ -39,6 +39,7 @@ namespace RoboLibrary
             this.textBoxSubject.Multiline = true;
             this.textBoxSubject.Name = "textBoxSubject";
             this.textBoxSubject.ReadOnly = true;
+            this.textBoxSubject.TabStop = false;
             this.textBoxSubject.Size = new System.Drawing.Size(360, 110);
             this.textBoxSubject.TabIndex = 0;
             // 
@@ -55,6 +56,7 @@ namespace RoboLibrary
             this.textBoxIssuer.Multiline = true;
             this.textBoxIssuer.Name = "textBoxIssuer";
             this.textBoxIssuer.ReadOnly = true;
+            this.textBoxIssuer.TabStop = false;
             this.textBoxIssuer.Size = new System.Drawing.Size(360, 110);
             this.textBoxIssuer.TabIndex = 1;
             // 
@@ -78,6 +80,7 @@ namespace RoboLibrary
             this.textBoxPassword.Name = "textBoxPassword";
             this.textBoxPassword.PasswordChar = '*';
             this.textBoxPassword.ReadOnly = true;
+            this.textBoxPassword.TabStop = false;
             this.textBoxPassword.Size = new System.Drawing.Size(170, 20);
             this.textBoxPassword.TabIndex = 2;
             // 
