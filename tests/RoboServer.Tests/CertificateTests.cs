@@ -18,14 +18,11 @@ namespace RoboServer.Tests
     public class CertificateTests
     {
         [Fact]
-        public void ImportedPemCertificateAndKeyAreListedAndCanBeMadeTheSelectedOne()
+        public void PemCertificateAndKeyImportedThroughTheControlAreListedAndSelected()
         {
             string dir = TestInstall.NewFolder("pem");
             DateTime notAfter = WritePem(dir, "import.example", "pem-pass");
             IConfigManager registry = new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4");
-
-            string stored = SSLCertManagement.ImportCertificate(Path.Combine(dir, "server.crt"), Path.Combine(dir, "server.key"),
-                "pem-pass", registry.DescendPath("SSL Certificates", true), null);
 
             using (Form form = new Form())
             {
@@ -33,15 +30,25 @@ namespace RoboServer.Tests
                 form.Controls.Add(control);
                 form.Show();
                 control.Initialize(registry, "Robo-FTP Server", "Selected");
+                using (Dialogs dialogs = new Dialogs().Then<ChooseSSLCert>(choose =>
+                {
+                    Dialogs.Find<TextBox>(choose, "textBoxCertFile").Text = Path.Combine(dir, "server.crt");
+                    Dialogs.Find<TextBox>(choose, "textBoxKeyFile").Text = Path.Combine(dir, "server.key");
+                    Dialogs.Find<TextBox>(choose, "textBoxPassword").Text = "pem-pass";
+                    Dialogs.Find<Button>(choose, "buttonOK").PerformClick();
+                }))
+                {
+                    Dialogs.Find<Button>(control, "buttonImport").PerformClick();
+                    Assert.Equal(0, dialogs.Left);
+                    Assert.Empty(dialogs.Unexpected);
+                }
+
                 DataGridViewRow row = Row(control, "import.example");
-                Assert.Equal(stored, row.Cells[0].Value + ".pfx");
+                Assert.Equal("import.example.pfx", control.Default);
+                Assert.True(File.Exists(registry.GetLoadFilePath("SSL Certificates", row.Cells[0].Value + ".pfx")));
                 Assert.Equal(notAfter.ToLocalTime().Date, ((DateTime)row.Cells[1].Value).Date);
-                Assert.False((bool)row.Cells[2].Value);
-
-                control.Default = stored;
-
-                Assert.True((bool)Row(control, "import.example").Cells[2].Value);
-                Assert.Equal("pem-pass", control.GetPassword(stored));
+                Assert.True((bool)row.Cells[2].Value);
+                Assert.Equal("pem-pass", control.GetPassword(control.Default));
             }
         }
 

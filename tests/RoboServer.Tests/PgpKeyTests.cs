@@ -94,6 +94,31 @@ namespace RoboServer.Tests
             Assert.Equal("pgp-pass-2", shown);
         }
 
+        [Fact]
+        public void ImportDialogRefusesAMissingFileAndHandsOnAnExistingOne()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            string file = Path.Combine(TestInstall.NewFolder("import"), "partner.asc");
+            string refused = null;
+
+            using (ImportPGPKey import = new ImportPGPKey(registry, "Robo-FTP"))
+            using (Dialogs dialogs = new Dialogs().ThenMessage(text => refused = text))
+            {
+                import.Show();
+                Assert.NotNull(Dialogs.Find<Button>(import, "SSHKeyFile_button").Image);
+                TextBox name = Dialogs.Find<TextBox>(import, "ImportFileName_textBox");
+                name.Text = file;
+                Dialogs.Find<Button>(import, "OK_button").PerformClick();
+                Assert.Equal("Key file does not exist or cannot be opened.", refused);
+                Assert.True(import.Visible);
+
+                File.WriteAllText(file, "-----BEGIN PGP PUBLIC KEY BLOCK-----");
+                Dialogs.Find<Button>(import, "OK_button").PerformClick();
+                Assert.Equal(DialogResult.OK, import.DialogResult);
+                Assert.Equal(file, import.ImportFileName);
+            }
+        }
+
         private static string CreateKey(IConfigManager registry, string name, string passphrase, int expiresInDays)
         {
             string result = null;
