@@ -57,12 +57,7 @@ namespace RoboServer.Tests
                 host.Show();
                 keys.InitManagePGPKeys(registry, "Robo-FTP");
                 Dialogs.Find<TabControl>(keys, "tabControl1").SelectedIndex = 1;
-                DataGridView grid = Dialogs.Find<DataGridView>(keys, "dataGridViewPrivateKeys");
-                DataGridViewRow row = Row(keys, "dataGridViewPrivateKeys", "Exported Key <exported@example.test>");
-                grid.CurrentCell = row.Cells[1];
-                row.Selected = true;
-                typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, row.Index) });
+                Click(keys, "dataGridViewPrivateKeys", "Exported Key <exported@example.test>");
 
                 using (Dialogs dialogs = new Dialogs()
                     .Then<ExportPGPKey>(export =>
@@ -92,6 +87,40 @@ namespace RoboServer.Tests
             Assert.Equal(1, ring.SecretCount);
             Assert.Equal("Exported Key <exported@example.test>", ring.get_PublicKeys(0).get_UserIDs(0).Name);
             Assert.Equal("pgp-pass-2", shown);
+        }
+
+        [Fact]
+        public void FingerprintOfAListedKeyIsShownWithItsSubkeys()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            CreateKey(registry, "Printed Key", "pgp-pass-3", 0);
+            string shown = null;
+
+            using (Form host = new Form())
+            {
+                ManagePGPKeys keys = new ManagePGPKeys();
+                host.Controls.Add(keys);
+                host.Show();
+                keys.InitManagePGPKeys(registry, "Robo-FTP");
+                DataGridViewRow row = Click(keys, "dataGridViewPublicKeys", "Printed Key <printed@example.test>");
+                TElPGPPublicKey key = ((ManagePGPKeys.KeyData)row.Tag).publicKey;
+
+                using (Dialogs dialogs = new Dialogs().Then<KeyFingerprint>(print =>
+                {
+                    shown = Dialogs.Find<TextBox>(print, "textBoxFingerprint").Text;
+                    print.Close();
+                }))
+                {
+                    row.DataGridView.ContextMenuStrip.Items["showKeyFingerprintToolStripMenuItem"].PerformClick();
+                    Assert.Equal(0, dialogs.Left);
+                }
+
+                string[] lines = shown.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+                Assert.Equal(2, lines.Length);
+                Assert.Matches("^[0-9A-F]{40}$", lines[0]);
+                Assert.EndsWith((string)row.Cells[2].Value, lines[0]);
+                Assert.Equal("Sub key:" + PGPKeyManagement.ConvertKeyID(key.get_Subkeys(0).KeyFP()), lines[1]);
+            }
         }
 
         [Fact]
@@ -141,6 +170,16 @@ namespace RoboServer.Tests
                 Assert.Empty(dialogs.Unexpected);
             }
             return result;
+        }
+
+        private static DataGridViewRow Click(ManagePGPKeys keys, string grid, string name)
+        {
+            DataGridViewRow row = Row(keys, grid, name);
+            row.DataGridView.CurrentCell = row.Cells[1];
+            row.Selected = true;
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(row.DataGridView, new object[] { new DataGridViewCellEventArgs(1, row.Index) });
+            return row;
         }
 
         private static DataGridViewRow Row(ManagePGPKeys keys, string grid, string name)
