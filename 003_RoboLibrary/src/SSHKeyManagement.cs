@@ -26,16 +26,12 @@ namespace RoboLibrary
         }
 
         /// <summary>
-        /// True when the key read from the file is a private RSA, DSS or ECDSA key that opens
-        /// again with the passphrase and has the same fingerprint, and the file is one the SSH
-        /// Keys store resolves.
+        /// True when the key read from the file is of a known algorithm, opens again with the
+        /// passphrase with the same fingerprint, and the file is one the SSH Keys store resolves.
         /// </summary>
         public static bool IsSSHKeyValid(TElSSHKey key, string strKeyPath, string strPassphrase, IConfigManager sshRegistry)
         {
-            if (key == null || !key.IsPrivate || key.Bits == 0)
-                return false;
-            if (key.Algorithm != TElSSHKey.ALGORITHM_RSA && key.Algorithm != TElSSHKey.ALGORITHM_DSS
-                && key.Algorithm != TElSSHKey.ALGORITHM_ECDSA)
+            if (key == null || key.Bits == 0 || key.Algorithm < 0)
                 return false;
 
             string name = Path.GetFileName(strKeyPath.Replace('\\', Path.DirectorySeparatorChar));
