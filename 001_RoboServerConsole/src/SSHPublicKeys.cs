@@ -7,6 +7,7 @@ using System.IO;
 
 using RoboFTPServer;
 using RoboServerLib;
+using RoboLibrary;
 using System.Drawing;
 
 namespace RoboServerConsole
