@@ -67,8 +67,7 @@ namespace System.ServiceProcess
                 ServiceEntry entry = ServiceTable.Find(entries, m_Name);
                 if (entry == null)
                 {
-                    error = new InvalidOperationException(string.Format("Cannot open {0} service on computer '.'.", m_Name),
-                        new Win32Exception(ERROR_SERVICE_DOES_NOT_EXIST));
+                    error = CannotOpen();
                 }
                 else if (string.Equals(entry.StartMode, "Disabled", StringComparison.OrdinalIgnoreCase))
                 {
@@ -101,8 +100,7 @@ namespace System.ServiceProcess
                 ServiceEntry entry = ServiceTable.Find(entries, m_Name);
                 if (entry == null)
                 {
-                    error = new InvalidOperationException(string.Format("Cannot open {0} service on computer '.'.", m_Name),
-                        new Win32Exception(ERROR_SERVICE_DOES_NOT_EXIST));
+                    error = CannotOpen();
                 }
                 else if (ParseState(entry.State) == ServiceControllerStatus.Stopped)
                 {
@@ -145,6 +143,12 @@ namespace System.ServiceProcess
         public void Close()
         {
             m_StatusKnown = false;
+        }
+
+        private Exception CannotOpen()
+        {
+            return new InvalidOperationException(string.Format("Cannot open {0} service on computer '.'.", m_Name),
+                new Win32Exception(ERROR_SERVICE_DOES_NOT_EXIST));
         }
 
         private Exception CannotStart(int error)
