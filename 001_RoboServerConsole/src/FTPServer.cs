@@ -443,7 +443,7 @@ namespace RoboServerConsole
                         // The license check and the in-use check run only for a nonzero HTTP port.
                         if (entry_Val != 0)
                         {
-                            switch (LicenseUtils.IsEnterpriseOrEval())
+                            switch (ProcessUtils.IsEnterpriseOrEval())
                             {
                                 // A result of 0 forces HTTP off. A result of -1 only warns and
                                 // keeps the port. Any other value passes silently.

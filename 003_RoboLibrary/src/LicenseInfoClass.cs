@@ -226,7 +226,13 @@ namespace RoboLibrary
 
 			XE = 4,
 
-			Enterprise = 5
+			Enterprise = 5,
+
+			FirstAttemptToActivateFailed = 6,
+
+			FirstTimeModeServerNeverActivated = 7,
+
+			Time_Limited_Trial_Expired = 8
 		}
 
 		private const uint RTT_FLAG = 0x01020304;

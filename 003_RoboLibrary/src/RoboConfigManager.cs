@@ -171,7 +171,7 @@ namespace RoboLibrary
 
             m_strInstallDir = m_LMRoot.InstallDir;
             // Paths below are built by concatenation, so the install dir must end in a separator.
-            if (!m_strInstallDir.EndsWith("\\")) m_strInstallDir += "\\";
+            if (!m_strInstallDir.EndsWith("\\") && !m_strInstallDir.EndsWith(Path.DirectorySeparatorChar.ToString())) m_strInstallDir += Path.DirectorySeparatorChar;
 
             // The app name determines the folder layout; names matching no pattern are treated as
             // the oldest layout.

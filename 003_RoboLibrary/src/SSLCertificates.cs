@@ -1276,6 +1276,11 @@ namespace RoboLibrary
 			this.PerformLayout();
 		}
 
+		public System.Windows.Forms.DataGridView CertList
+		{
+			get { return dataGridViewCertificates; }
+		}
+
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.Button buttonCreate;
 		private System.Windows.Forms.Button buttonImport;

@@ -303,7 +303,7 @@ namespace RoboLibrary
         /// An empty password creates an unencrypted archive, and password must not be null. The
         /// first entry is always version.txt. It is followed by one inner zip per exported scope.
         /// </summary>
-        public static void ExportAll(string fileName, bool exportForCurrentUser, string password, RoboConfigManager<RoboXMLConfig> configManager, BackgroundWorker backgroundWorker, ILog logger, bool decryptPasswords, bool exportConfig, bool exportPGP, bool exportScheduler, bool exportFiles)
+        public static void ExportAll(string fileName, bool exportForCurrentUser, string password, RoboConfigManager<RoboXMLConfig> configManager, BackgroundWorker backgroundWorker, ILog logger, bool decryptPasswords, bool exportConfig = true, bool exportPGP = true, bool exportScheduler = true, bool exportFiles = true)
         {
             if (backgroundWorker != null)
             {
