@@ -1197,7 +1197,7 @@ namespace RoboServerConsole
 
         /// <summary>
         /// The initial folder is created so the browser can preselect it, then deleted if the user
-        /// picked a different folder. The result is stored relative to the root, so the root always
+        /// picked a different folder and left it empty. The result is stored relative to the root, so the root always
         /// ends with a backslash.
         /// </summary>
         private void buttonHomeFolder_Click(object sender, EventArgs e)
@@ -1237,7 +1237,7 @@ namespace RoboServerConsole
                 DialogResult dr = folderbrowserEx.ShowDialog(this);
                 if (dr == DialogResult.OK)
                 {
-                    if (!initialFolderExists && di.FullName != folderbrowserEx.SelectedPath)
+                    if (!initialFolderExists && di.FullName != folderbrowserEx.SelectedPath && Directory.GetFileSystemEntries(initialFolder).Length == 0)
                     {
                         Directory.Delete(initialFolder);
                     }
