@@ -1,8 +1,6 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using RoboFTPServer;
-using RoboLibrary;
 using RoboServerConsole;
 using Xunit;
 
@@ -10,23 +8,10 @@ namespace RoboServer.Tests
 {
     public class UsersPageTests
     {
-        private static MainForm OpenConsole()
-        {
-            Directory.CreateDirectory(TestInstall.Dir);
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(UsersPageTests).Assembly.Location), "RoboFTPServer.exe"), Path.Combine(TestInstall.Dir, "RoboFTPServer.exe"), true);
-            MainForm form = new MainForm(new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin), new string[0]);
-            typeof(MainForm).Assembly.GetType("RoboServerConsole.Program").GetProperty("MainForm").SetValue(null, form);
-            form.Show();
-            return form;
-        }
-
         [Fact]
         public void AUserAddedThroughUserSettingsIsListedAndStoredOnBothServersThenDeleted()
         {
-            MainForm form = OpenConsole();
-            TreeView tree = Dialogs.Find<TreeView>(form, "treeViewMainForm");
-            tree.SelectedNode = tree.Nodes.Find("NodeUsers", true)[0];
-            Users page = form.Controls.Find("panelMainForm", true)[0].Controls.OfType<Users>().Single();
+            Users page = ConsoleStart.Page<Users>(ConsoleStart.Open(), "NodeUsers");
             ListView list = Dialogs.Find<ListView>(page, "listViewUsers");
 
             using (Dialogs dialogs = new Dialogs().Then<UserSettings>(settings =>
