@@ -23,32 +23,48 @@ namespace RoboServer.Tests
             string dir = TestInstall.NewFolder("pem");
             DateTime notAfter = WritePem(dir, "import.example", "pem-pass");
             IConfigManager registry = new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4");
-
-            using (Form form = new Form())
+            string store = Path.GetDirectoryName(registry.GetStoreFilePath("SSL Certificates", "none.pfx"));
+            string[] others = Directory.Exists(store) ? Directory.GetFiles(store, "*.pfx") : new string[0];
+            foreach (string pfx in others)
             {
-                SSLCertificates control = new SSLCertificates();
-                form.Controls.Add(control);
-                form.Show();
-                control.Initialize(registry, "Robo-FTP Server", "Selected");
-                using (Dialogs dialogs = new Dialogs().Then<ChooseSSLCert>(choose =>
-                {
-                    Dialogs.Find<TextBox>(choose, "textBoxCertFile").Text = Path.Combine(dir, "server.crt");
-                    Dialogs.Find<TextBox>(choose, "textBoxKeyFile").Text = Path.Combine(dir, "server.key");
-                    Dialogs.Find<TextBox>(choose, "textBoxPassword").Text = "pem-pass";
-                    Dialogs.Find<Button>(choose, "buttonOK").PerformClick();
-                }))
-                {
-                    Dialogs.Find<Button>(control, "buttonImport").PerformClick();
-                    Assert.Equal(0, dialogs.Left);
-                    Assert.Empty(dialogs.Unexpected);
-                }
+                File.Move(pfx, pfx + ".aside");
+            }
 
-                DataGridViewRow row = Row(control, "import.example");
-                Assert.Equal("import.example.pfx", control.Default);
-                Assert.True(File.Exists(registry.GetLoadFilePath("SSL Certificates", row.Cells[0].Value + ".pfx")));
-                Assert.Equal(notAfter.ToLocalTime().Date, ((DateTime)row.Cells[1].Value).Date);
-                Assert.True((bool)row.Cells[2].Value);
-                Assert.Equal("pem-pass", control.GetPassword(control.Default));
+            try
+            {
+                using (Form form = new Form())
+                {
+                    SSLCertificates control = new SSLCertificates();
+                    form.Controls.Add(control);
+                    form.Show();
+                    control.Initialize(registry, "Robo-FTP Server", "Selected");
+                    using (Dialogs dialogs = new Dialogs().Then<ChooseSSLCert>(choose =>
+                    {
+                        Dialogs.Find<TextBox>(choose, "textBoxCertFile").Text = Path.Combine(dir, "server.crt");
+                        Dialogs.Find<TextBox>(choose, "textBoxKeyFile").Text = Path.Combine(dir, "server.key");
+                        Dialogs.Find<TextBox>(choose, "textBoxPassword").Text = "pem-pass";
+                        Dialogs.Find<Button>(choose, "buttonOK").PerformClick();
+                    }))
+                    {
+                        Dialogs.Find<Button>(control, "buttonImport").PerformClick();
+                        Assert.Equal(0, dialogs.Left);
+                        Assert.Empty(dialogs.Unexpected);
+                    }
+
+                    DataGridViewRow row = Row(control, "import.example");
+                    Assert.Equal("import.example.pfx", control.Default);
+                    Assert.True(File.Exists(registry.GetLoadFilePath("SSL Certificates", row.Cells[0].Value + ".pfx")));
+                    Assert.Equal(notAfter.ToLocalTime().Date, ((DateTime)row.Cells[1].Value).Date);
+                    Assert.True((bool)row.Cells[2].Value);
+                    Assert.Equal("pem-pass", control.GetPassword(control.Default));
+                }
+            }
+            finally
+            {
+                foreach (string pfx in others)
+                {
+                    File.Move(pfx + ".aside", pfx);
+                }
             }
         }
 
