@@ -61,12 +61,15 @@ namespace RoboServerConsole
         }
 
         /// <summary>
-        /// Delete starts disabled. It is enabled only when a '*' custom entry is selected.
+        /// Delete starts disabled. It is enabled only when a '*' custom entry is selected. Both
+        /// files are loaded once, when the form opens.
         /// </summary>
         private void SecuritySettings_Load(object sender, EventArgs e)
         {
             buttonLevelDelete.Enabled = false;
             buttonGroupDelete.Enabled = false;
+            LoadSecurityGroupsSettings();
+            LoadSecurityLevelsSettings();
         }
 
         /// <summary>
@@ -94,6 +97,7 @@ namespace RoboServerConsole
                     newGroupDesc = customSecuritySettingsForm.CustomDescription;
                     if (DictionaryGroups.TryGetValue("All Commands", out dictionaryGroup))
                     {
+                        dictionaryGroup = new Dictionary<string, string>(dictionaryGroup);
                         dictionaryGroup["SectionDescription"] = newGroupDesc;
                         DictionaryGroups[newGroupName] = dictionaryGroup;
                         dataGridViewGroupAvailableCommands.Rows.Clear();
@@ -149,6 +153,7 @@ namespace RoboServerConsole
                     newLevelDesc = customSecuritySettingsForm.CustomDescription;
                     if (DictionaryLevels.TryGetValue("All Groups", out dictionaryLevel))
                     {
+                        dictionaryLevel = new Dictionary<string, string>(dictionaryLevel);
                         dictionaryLevel["SectionDescription"] = newLevelDesc;
                         DictionaryLevels[newLevelName] = dictionaryLevel;
                         dataGridViewLevelMemberGroups.Rows.Clear();
@@ -1075,6 +1080,7 @@ namespace RoboServerConsole
                 // The Count line is the first entry in the section, which is why the loaders start
                 // reading at index 1.
                 securityGroupsINIFile.IniWriteSection("All Groups", "Count=" + keyCounter.ToString());
+                securityLevelsINIFile.IniWriteSection("All Groups", "Count=" + keyCounter.ToString());
                 DictionaryGroups.Keys.CopyTo(groupNames, 0);
                 for (int i = 0; i < groupNames.Length; i++)
                 {
@@ -1132,7 +1138,7 @@ namespace RoboServerConsole
                 DictionaryLevels.Keys.CopyTo(groupNames, 0);
                 for (int i = 0; i < groupNames.Length; i++)
                 {
-                    if (DictionaryLevels.TryGetValue(groupNames[i], out dictionaryGroup))
+                    if (groupNames[i] != "All Groups" && DictionaryLevels.TryGetValue(groupNames[i], out dictionaryGroup))
                     {
                         int keyCounter = dictionaryGroup.Count - 1;
                         securityLevelsINIFile.IniWriteSection(groupNames[i], "Count=" + keyCounter.ToString());
@@ -1169,22 +1175,6 @@ namespace RoboServerConsole
             {
                 Program.HandleException(excep, this, "Error saving security levels.");
             }
-        }
-
-        /// <summary>
-        /// The dictionaries and combo boxes are reloaded from the files each time either tab is
-        /// entered, and both tabs load both files.
-        /// </summary>
-        private void tabPageSecurityGroups_Enter(object sender, EventArgs e)
-        {
-            LoadSecurityGroupsSettings();
-            LoadSecurityLevelsSettings();
-        }
-
-        private void tabPageSecurityLevels_Enter(object sender, EventArgs e)
-        {
-            LoadSecurityGroupsSettings();
-            LoadSecurityLevelsSettings();
         }
 
         protected override void Dispose(bool disposing)
@@ -1274,7 +1264,6 @@ namespace RoboServerConsole
             this.tabPageSecurityGroups.TabIndex = 0;
             this.tabPageSecurityGroups.Text = "Security Groups";
             this.tabPageSecurityGroups.UseVisualStyleBackColor = true;
-            this.tabPageSecurityGroups.Enter += new System.EventHandler(this.tabPageSecurityGroups_Enter);
             // 
             // buttonGroupRemoveAll
             // 
@@ -1469,7 +1458,6 @@ namespace RoboServerConsole
             this.tabPageSecurityLevels.TabIndex = 1;
             this.tabPageSecurityLevels.Text = "Security Levels";
             this.tabPageSecurityLevels.UseVisualStyleBackColor = true;
-            this.tabPageSecurityLevels.Enter += new System.EventHandler(this.tabPageSecurityLevels_Enter);
             // 
             // buttonLevelRemoveAll
             // 
