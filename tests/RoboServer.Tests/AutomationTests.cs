@@ -12,26 +12,6 @@ namespace RoboServer.Tests
 {
     public class AutomationTests
     {
-        internal static MainForm OpenConsole()
-        {
-            Directory.CreateDirectory(TestInstall.Dir);
-            string server = Path.Combine(TestInstall.Dir, "RoboFTPServer.exe");
-            if (!File.Exists(server))
-            {
-                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AutomationTests).Assembly.Location), "RoboFTPServer.exe"), server);
-            }
-            MainForm form = new MainForm(new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin), new string[0]);
-            typeof(MainForm).Assembly.GetType("RoboServerConsole.Program").GetProperty("MainForm").SetValue(null, form);
-            form.Show();
-            return form;
-        }
-
-        internal static void ShowPage(MainForm console, string node)
-        {
-            TreeView tree = Dialogs.Find<TreeView>(console, "treeViewMainForm");
-            tree.SelectedNode = tree.Nodes[node];
-        }
-
         private static List<string> Items(Control form, string comboBox)
         {
             return Dialogs.Find<ComboBox>(form, comboBox).Items.Cast<object>().Select(item => item.ToString()).ToList();
@@ -42,9 +22,9 @@ namespace RoboServer.Tests
         {
             string script = Path.Combine(TestInstall.NewFolder("scripts"), "upload.s");
             File.WriteAllText(script, "LOG \"uploaded\"");
-            using (MainForm console = OpenConsole())
+            using (MainForm console = ConsoleStart.Open())
             {
-                ShowPage(console, "NodeAutomation");
+                ConsoleStart.Page<Automation>(console, "NodeAutomation");
                 Dialogs.Find<RadioButton>(console, "radioButtonScriptsAll").Checked = true;
                 Dialogs.Find<ComboBox>(console, "comboBoxSelectEvent").SelectedItem = "Upload Complete";
                 Dialogs.Find<TextBox>(console, "textBoxScriptFilename").Text = script;
@@ -63,10 +43,10 @@ namespace RoboServer.Tests
             File.Delete(Path.Combine(TestInstall.Dir, "RSCommands.ini"));
             File.Delete(Path.Combine(TestInstall.Dir, "RSSecurity.ini"));
             List<string> groups = null, levels = null;
-            using (MainForm console = OpenConsole())
+            using (MainForm console = ConsoleStart.Open())
             using (Dialogs dialogs = new Dialogs())
             {
-                ShowPage(console, "NodeAutomation");
+                ConsoleStart.Page<Automation>(console, "NodeAutomation");
                 dialogs.Then<SecuritySettings>(form =>
                 {
                     groups = Items(form, "comboBoxGroupName");

@@ -13,9 +13,9 @@ namespace RoboServer.Tests
             IConfigManager ftp = new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin).DescendPath("FTP", true);
             ftp.Write<bool>("TraceLog", true);
             ftp.Write<string>("TraceLogName", "trace-test.log");
-            using (MainForm console = AutomationTests.OpenConsole())
+            using (MainForm console = ConsoleStart.Open())
             {
-                AutomationTests.ShowPage(console, "NodeInformation");
+                ConsoleStart.Page<Information>(console, "NodeInformation");
                 TextBox trace = Dialogs.Find<TextBox>(console, "TraceLog_textBox");
                 Assert.Equal("trace-test.log", trace.Text);
                 Assert.True(trace.Enabled);
