@@ -1,11 +1,16 @@
-using System;
-using System.Windows.Forms;
+using RoboLibrary;
 
 namespace RoboServerConsole
 {
-    public partial class Progress : Form
+    /// <summary>
+    /// The status dialog shown while the servers start; the starting worker sets Status and
+    /// closes it.
+    /// </summary>
+    public class Progress : ProgressBarForm
     {
-        // SCAFFOLD
-        public string Status { set { } }
+        public Progress()
+            : base("Robo-FTP Server Console", null)
+        {
+        }
     }
 }

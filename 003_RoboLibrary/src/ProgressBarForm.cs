@@ -6,7 +6,8 @@ namespace RoboLibrary
 {
     /// <summary>
     /// Runs the work on a worker thread once shown, handing it this form, and closes when the work
-    /// returns. Status may be set from the worker; a string is shown under the bar.
+    /// returns; without work it stays open until its owner closes it. Status may be set from the
+    /// worker; a string is shown under the bar.
     /// </summary>
     public partial class ProgressBarForm : Form
     {
@@ -29,11 +30,15 @@ namespace RoboLibrary
                 string text = value as string;
                 if (text != null && IsHandleCreated)
                     BeginInvoke(new Action(() => labelStatus.Text = text));
+                else if (text != null)
+                    labelStatus.Text = text;
             }
         }
 
         private void ProgressBarForm_Shown(object sender, EventArgs e)
         {
+            if (m_Work == null)
+                return;
             Thread worker = new Thread(() =>
             {
                 try
