@@ -5,7 +5,6 @@ namespace RoboServerConsole
 {
     // SCAFFOLD
     public class AboutRoboFTPServer : Form { }
-    public class ChooseSSHKey : Form { public static int KeyBits(string p) { return 0; } }
     public class CustomSecuritySettings : Form { public CustomSecuritySettings(bool g) { } public string CustomName { get; set; } public string CustomDescription { get; set; } }
     public class ExportSettings : Form { public ExportSettings(IConfigManager r, string p) { } public ConfigScope Destination { get; set; } }
     public class FolderBrowserDialogEx { public string RootFolder, SelectedPath; public bool ShowNewFolderButton, ShowEditBox; public DialogResult ShowDialog(IWin32Window o) { return DialogResult.Cancel; } }

@@ -1,0 +1,43 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RoboLibrary;
+using RoboServerConsole;
+
+namespace RoboServer.Tests
+{
+    /// <summary>
+    /// Builds and shows the console's main window as Program.Main does, with the server's
+    /// executable installed where the console runs it. Showing it runs the start-up: the service
+    /// is registered and started, and a new install gets the default server config.
+    /// </summary>
+    public static class ConsoleStart
+    {
+        private static MainForm open;
+
+        public static MainForm Open()
+        {
+            if (open != null)
+            {
+                open.Dispose();
+            }
+            Directory.CreateDirectory(TestInstall.Dir);
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ConsoleStart).Assembly.Location), "RoboFTPServer.exe"), Path.Combine(TestInstall.Dir, "RoboFTPServer.exe"), true);
+
+            open = new MainForm(new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin), new string[0]);
+            typeof(MainForm).Assembly.GetType("RoboServerConsole.Program").GetProperty("MainForm").SetValue(null, open);
+            open.Show();
+            return open;
+        }
+
+        /// <summary>
+        /// Selects a page in the tree, as a click on it does, and returns the page shown.
+        /// </summary>
+        public static T Page<T>(MainForm form, string node) where T : Control
+        {
+            TreeView tree = Dialogs.Find<TreeView>(form, "treeViewMainForm");
+            tree.SelectedNode = tree.Nodes.Find(node, true)[0];
+            return form.Controls.Find("panelMainForm", true)[0].Controls.OfType<T>().Single();
+        }
+    }
+}
