@@ -5,6 +5,5 @@ namespace RoboServerConsole
 {
     // SCAFFOLD
     public class CustomSecuritySettings : Form { public CustomSecuritySettings(bool g) { } public string CustomName { get; set; } public string CustomDescription { get; set; } }
-    public class ExportSettings : Form { public ExportSettings(IConfigManager r, string p) { } public ConfigScope Destination { get; set; } }
     public class FolderBrowserDialogEx { public string RootFolder, SelectedPath; public bool ShowNewFolderButton, ShowEditBox; public DialogResult ShowDialog(IWin32Window o) { return DialogResult.Cancel; } }
 }
