@@ -10,7 +10,7 @@ using Common.Logging;
 using System.Threading;
 using RoboLibrary;
 using RoboLibrary.Schedule;
-using RoboLibrary.Schedule.RoboSchedulerProxyFactory;
+using static RoboLibrary.Schedule.RoboSchedulerProxyFactory;
 using System.Collections;
 
 namespace RoboLibrary
@@ -146,7 +146,7 @@ namespace RoboLibrary
         /// </summary>
         public void UpdateList(object state)
         {
-            IList<string> allgrps = state as IList<string>;
+            IEnumerable<string> allgrps = state as IEnumerable<string>;
             ISet<JobKey> jobs = new HashSet<JobKey>();
 
             //create an index of joblist
@@ -163,10 +163,10 @@ namespace RoboLibrary
                 // GroupContains matches every group whose name contains grp, so a job can be found
                 // under more than one name; the HashSet keeps each key once.
                 GroupMatcher<JobKey> matcher = GroupMatcher<JobKey>.GroupContains(grp);
-                Quartz.Collection.ISet<JobKey> jobkeys = m_sched.GetJobKeys(matcher);
+                IReadOnlyCollection<JobKey> jobkeys = m_sched.GetJobKeys(matcher).GetAwaiter().GetResult();
                 foreach (JobKey k in jobkeys)
                 {
-                    IJobDetail detail = m_sched.GetJobDetail(k);
+                    IJobDetail detail = m_sched.GetJobDetail(k).GetAwaiter().GetResult();
                     if (detail.JobType.FullName == "RoboLibrary.Schedule.RoboJob")
                     {
                         jobs.Add(k);
@@ -210,7 +210,7 @@ namespace RoboLibrary
                 if (m_sched != null)
                 {
                     //Start the work in parallel
-                    ThreadPool.QueueUserWorkItem(UpdateList, m_sched.GetJobGroupNames());
+                    ThreadPool.QueueUserWorkItem(UpdateList, m_sched.GetJobGroupNames().GetAwaiter().GetResult());
                 }
                 else
                 {
@@ -312,7 +312,7 @@ namespace RoboLibrary
                     {
                         // The job is removed from the scheduler before its row, so if the delete
                         // throws, the row stays in place.
-                        m_sched.DeleteJob(jobKey);
+                        m_sched.DeleteJob(jobKey).GetAwaiter().GetResult();
                         dataGridJobs.Rows.Remove(grdRow);
 
                         uint MaxNumberCopies;
@@ -325,7 +325,7 @@ namespace RoboLibrary
                                 if (DialogResult.Yes == MessageBox.Show(this, "Job count now at required level. Enable scheduling?",
                                     strProgramTitle, MessageBoxButtons.YesNo))
                                 {
-                                    m_sched.Start();
+                                    m_sched.Start().GetAwaiter().GetResult();
                                 }
                             }
                         }
@@ -351,7 +351,7 @@ namespace RoboLibrary
                     {
                         DataGridViewRow grdRow = dataGridJobs.CurrentRow;
                         JobKey jobKey = CurrentKey(grdRow);
-                        m_sched.Interrupt(jobKey);
+                        m_sched.Interrupt(jobKey).GetAwaiter().GetResult();
                         Run_button.Text = "Run";
                         ResetList();
                     }
@@ -367,7 +367,7 @@ namespace RoboLibrary
                     {
                         DataGridViewRow grdRow = dataGridJobs.CurrentRow;
                         JobKey jobKey = CurrentKey(grdRow);
-                        IJobDetail detail = m_sched.GetJobDetail(jobKey);
+                        IJobDetail detail = m_sched.GetJobDetail(jobKey).GetAwaiter().GetResult();
                         // The on-demand trigger is named from the job and placed in the job's
                         // group. The second WithDescription replaces the first, so the trigger
                         // ends up described by Environment.UserName.
@@ -376,7 +376,7 @@ namespace RoboLibrary
                                 .WithDescription(Thread.CurrentPrincipal.Identity.Name)
                                 .StartNow()
                                 .WithDescription(Environment.UserName)
-                            .Build());
+                            .Build()).GetAwaiter().GetResult();
                         Run_button.Text = "Stop";
                         ResetList();
                     }
@@ -430,7 +430,7 @@ namespace RoboLibrary
                     // The row has our job entry attached, display the log if the job is running
                     if (entry != null)
                     {
-                        if (entry.key.IsRunning() > 0)
+                        if (SchedulerExtensions.IsRunning(entry.key) > 0)
                         {
                             entry.ViewLog(this);
                         }
@@ -485,7 +485,7 @@ namespace RoboLibrary
                 // CurrentKey can throw here for a row without a key tag, since this handler has no
                 // try block.
                 JobKey jobKey = CurrentKey(grdRow);
-                if (jobKey.IsRunning() > 0)
+                if (SchedulerExtensions.IsRunning(jobKey) > 0)
                 {
                     Run_button.Text = "Stop";
                 }
