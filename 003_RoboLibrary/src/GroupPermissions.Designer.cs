@@ -121,7 +121,6 @@ namespace RoboLibrary
             this.Controls.Add(this.okButton);
             this.Name = "GroupPermissions";
             this.Text = "GroupPermissions";
-            this.Load += new System.EventHandler(this.GroupPermissions_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

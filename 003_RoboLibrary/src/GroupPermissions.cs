@@ -24,11 +24,19 @@ namespace RoboLibrary
             // Throws IOException when no ancestor of the permissions path exists, and fails inside
             // WindowsPrincipal when the logon name is not a local account. Either one aborts
             // construction.
-            LoadPermissions();
+            uint permissions = LoadPermissions();
+            viewCheckBox.Checked = (permissions & (uint)Permission.Read) != 0;
+            editCheckBox.Checked = (permissions & (uint)Permission.Write) != 0;
+            executeCheckBox.Checked = (permissions & (uint)Permission.Execute) != 0;
+            deleteCheckBox.Checked = (permissions & (uint)Permission.Delete) != 0;
+            createCheckBox.Checked = (permissions & (uint)Permission.Grant) != 0;
         }
 
         private void applyPermissions()
         {
+            SavePermissions();
+            DialogResult = DialogResult.OK;
+            Close();
         }
 
         private void okButton_Click(object sender, EventArgs e)
@@ -355,6 +363,7 @@ namespace RoboLibrary
                 FileSystemRights notfsRights = ~fsRights;
                 FileSystemAccessRule disabled = new FileSystemAccessRule(m_logonName, notfsRights, AccessControlType.Deny);
                 acl.AddAccessRule(disabled);
+                System.IO.Directory.SetAccessControl(path, acl);
             }
             catch (UnauthorizedAccessException e)
             {
@@ -364,12 +373,6 @@ namespace RoboLibrary
             {
                 logger.ErrorFormat("Could not set full permissions for path {0}", e, path);
             }
-        }
-
-        private void GroupPermissions_Load(object sender, EventArgs e)
-        {
-            SavePermissions();
-            Close();
         }
     }
 }
