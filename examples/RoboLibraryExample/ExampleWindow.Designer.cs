@@ -16,16 +16,32 @@ namespace RoboLibraryExample
         private void InitializeComponent()
         {
             this.tabs = new System.Windows.Forms.TabControl();
+            this.jobsTab = new System.Windows.Forms.TabPage();
+            this.jobList = new RoboLibrary.ScheduledJobList();
+            this.tabs.SuspendLayout();
+            this.jobsTab.SuspendLayout();
             this.SuspendLayout();
             //
             // tabs
             //
+            this.tabs.Controls.Add(this.jobsTab);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
             this.tabs.SelectedIndex = 0;
             this.tabs.Size = new System.Drawing.Size(900, 600);
             this.tabs.TabIndex = 0;
+            //
+            // jobsTab
+            //
+            this.jobsTab.Controls.Add(this.jobList);
+            this.jobsTab.Name = "jobsTab";
+            this.jobsTab.Text = "Scheduled jobs";
+            //
+            // jobList
+            //
+            this.jobList.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.jobList.Name = "jobList";
             //
             // ExampleWindow
             //
@@ -35,9 +51,13 @@ namespace RoboLibraryExample
             this.Controls.Add(this.tabs);
             this.Name = "ExampleWindow";
             this.Text = "RoboLibrary example";
+            this.jobsTab.ResumeLayout(false);
+            this.tabs.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 
         private System.Windows.Forms.TabControl tabs;
+        private System.Windows.Forms.TabPage jobsTab;
+        private RoboLibrary.ScheduledJobList jobList;
     }
 }

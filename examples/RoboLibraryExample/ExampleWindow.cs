@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using RoboLibrary;
 
 namespace RoboLibraryExample
 {
@@ -7,6 +8,7 @@ namespace RoboLibraryExample
         public ExampleWindow()
         {
             InitializeComponent();
+            jobList.Configure(new DataConfig(new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin), "SchedulerService.exe"), Text);
         }
     }
 }
