@@ -420,8 +420,6 @@ namespace RoboLibrary
 
                 if (dgh.Type == DataGridViewHitTestType.Cell)
                 {
-                    // Edit runs for every double-clicked cell, before the log check below.
-                    Edit_button_Click(sender, e);
                     // row is active
                     DataGridViewRow currentRow = dataGridJobs.Rows[dgh.RowIndex];
 
