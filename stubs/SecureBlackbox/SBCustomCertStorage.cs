@@ -1,14 +1,24 @@
-// Stand-in for SecureBlackbox unit SBCustomCertStorage: a certificate storage in memory with
-// PKCS#12 load and save and chain building.
+// Stand-in for SecureBlackbox unit SBCustomCertStorage: the certificate storage base and a storage
+// in memory with PKCS#12 load and save and chain building.
 using System.Collections.Generic;
 using System.IO;
 using SBX509;
 
 namespace SBCustomCertStorage
 {
-    public class TElMemoryCertStorage
+    public abstract class TElCustomCertStorage
+    {
+        public abstract int Count { get; }
+    }
+
+    public class TElMemoryCertStorage : TElCustomCertStorage
     {
         private readonly List<TElX509Certificate> certificates = new List<TElX509Certificate>();
+
+        public override int Count
+        {
+            get { return certificates.Count; }
+        }
 
         public int LoadFromStreamPFX(Stream stream, string password, int count)
         {
