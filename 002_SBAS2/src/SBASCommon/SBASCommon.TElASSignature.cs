@@ -6,13 +6,8 @@ using SBUtils;
 using SBMIME;
 
 namespace SBASCommon {
-using TSBASErrorNotifyEvent = SBASCommon.TSBASErrorNotifyEvent;
 
 using TSBProgressEvent = SBUtils.TSBProgressEvent;
-
-using TSBASMessageSignEvent = SBASCommon.TSBASMessageSignEvent;
-
-using TSBASMessageVerifyEvent = SBASCommon.TSBASMessageVerifyEvent;
 
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 public abstract class TElASSignature : SBUtils.TSBDisposableBase

@@ -10,7 +10,7 @@ using SBSMIMESignatures;
 namespace SBASCommon
 {
 	[Serializable]
-	public struct TSBASHeaderScopes
+	public partial struct TSBASHeaderScopes
 	{
 		public const int hsMessage = 0;
 		public const int hsEncryption = 1;

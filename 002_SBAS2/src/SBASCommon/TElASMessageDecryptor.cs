@@ -1,0 +1,6 @@
+namespace SBASCommon
+{
+    public abstract class TElASMessageDecryptor
+    {
+    }
+}
