@@ -100,7 +100,7 @@ namespace SBASCommon
 		protected internal override void DisassembleHeader(TElMessageHeader Header, ref TSBASHeaderScopes Scopes) {
 			var TmpScopes = Scopes;
 			
-			if ((TmpScopes == new TSBASHeaderScopes((TSBASHeaderScope.hsSignature))) || 
+			if ((TmpScopes == new TSBASHeaderScopes((TSBASHeaderScope.hsMessage))) || 
 				(TmpScopes == new TSBASHeaderScopes((TSBASHeaderScope.hsPart)))) {
 				FEnabled = false;
 				TElMessageHeaderField Field = Header.GetField("Content-Type");

@@ -1076,7 +1076,7 @@ namespace SBASCommon
                             return Result;
                         DoStepStart(TSBASMessageProcessingStep.mpsDecodingSignature, true);
                         Message = Multip.GetPart(1);
-                        Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsSignature });
+                        Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsSignatureData });
                         if ((FEncryption.Enabled))
                             Scopes = Scopes + TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsEncrypted });
                         DisassembleHeader(Message.Header, ref Scopes);
@@ -1264,7 +1264,7 @@ namespace SBASCommon
                         if (FCancelled)
                             return;
                         FSignature.WriteBoundary(Stream, false);
-                        Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsEncrypted, TSBASHeaderScope.hsSignature });
+                        Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsEncrypted, TSBASHeaderScope.hsSignatureData });
                         EncodeHeader(Scopes, Stream);
                         FSignature.Encode(Stream);
                         DoStepStart(TSBASMessageProcessingStep.mpsEncrypting, true);
@@ -1318,7 +1318,7 @@ namespace SBASCommon
                     if (FCancelled)
                         return;
                     FSignature.WriteBoundary(Dest, false);
-                    Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsSignature });
+                    Scopes = TSBASHeaderScopes.FromElements(new[] { TSBASHeaderScope.hsSignatureData });
                     EncodeHeader(Scopes, Dest);
                     FSignature.Encode(Dest);
                     FSignature.WriteBoundary(Dest, true);
