@@ -209,6 +209,7 @@ namespace SBHTTPSClient
                 request.Proxy = proxy;
             }
             request.ServicePoint.BindIPEndPointDelegate = Bind;
+            request.ServicePoint.Expect100Continue = false;
             request.SendChunked = Chunked;
 
             TElStringList headers = new TElStringList();
