@@ -414,7 +414,7 @@ namespace SBAS2
 		
 		public int SendReceipt(string URL, string ReceiptFile)
 		{
-			FileStream Rec = new FileStream(ReceiptFile, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
+			FileStream Rec = new FileStream(ReceiptFile, FileMode.Open, FileAccess.Read, FileShare.Read);
 			try
 			{
 				return SendReceipt(URL, Rec);
