@@ -70,32 +70,42 @@ namespace RoboServer.Tests
         [Fact]
         public void SendPostsTheMessageWithItsHeadersAndWritesTheAnswerToTheReceipt()
         {
-            using (Partner partner = new Partner())
-            using (TElAS2Client client = new TElAS2Client())
+            string message = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".as2");
+            string receipt = message + ".mdn";
+            File.WriteAllText(message, MessageHeader + MessageBody);
+            try
             {
-                client.HTTP.UserAgent = "AS2 test";
-                MemoryStream receipt = new MemoryStream();
-                Task answer = partner.Answer(200, "MDN body");
-                Assert.Equal(200, client.Send(partner.Url, Ascii(MessageHeader + MessageBody), receipt));
-                answer.Wait();
+                using (Partner partner = new Partner())
+                using (TElAS2Client client = new TElAS2Client())
+                {
+                    client.HTTP.UserAgent = "AS2 test";
+                    Task answer = partner.Answer(200, "MDN body");
+                    Assert.Equal(200, client.Send(partner.Url, message, receipt));
+                    answer.Wait();
 
-                Assert.Equal("\"My Company\"", partner.Headers["AS2-From"]);
-                Assert.Equal("Partner", partner.Headers["AS2-To"]);
-                Assert.Equal("<1@example>", partner.Headers["Message-ID"]);
-                Assert.Equal("application/edi-x12", partner.Headers["Content-Type"]);
-                Assert.Equal("attachment; filename=order.x12", partner.Headers["Content-Disposition"]);
-                Assert.Equal("AS2 test", partner.Headers["User-Agent"]);
-                Assert.Equal(MessageBody, partner.Body);
-                string text = Encoding.ASCII.GetString(receipt.ToArray());
-                Assert.Contains("AS2-From: Partner\r\n", text);
-                Assert.DoesNotContain("HTTP/", text);
-                Assert.EndsWith("\r\n\r\nMDN body", text);
+                    Assert.Equal("\"My Company\"", partner.Headers["AS2-From"]);
+                    Assert.Equal("Partner", partner.Headers["AS2-To"]);
+                    Assert.Equal("<1@example>", partner.Headers["Message-ID"]);
+                    Assert.Equal("application/edi-x12", partner.Headers["Content-Type"]);
+                    Assert.Equal("attachment; filename=order.x12", partner.Headers["Content-Disposition"]);
+                    Assert.Equal("AS2 test", partner.Headers["User-Agent"]);
+                    Assert.Equal(MessageBody, partner.Body);
+                    string text = File.ReadAllText(receipt);
+                    Assert.Contains("AS2-From: Partner\r\n", text);
+                    Assert.DoesNotContain("HTTP/", text);
+                    Assert.EndsWith("\r\n\r\nMDN body", text);
 
-                receipt = new MemoryStream();
-                answer = partner.Answer(500, "failed");
-                Assert.Equal(500, client.Send(partner.Url, Ascii(MessageHeader + MessageBody), receipt));
-                answer.Wait();
-                Assert.EndsWith("\r\n\r\nfailed", Encoding.ASCII.GetString(receipt.ToArray()));
+                    MemoryStream stream = new MemoryStream();
+                    answer = partner.Answer(500, "failed");
+                    Assert.Equal(500, client.Send(partner.Url, Ascii(MessageHeader + MessageBody), stream));
+                    answer.Wait();
+                    Assert.EndsWith("\r\n\r\nfailed", Encoding.ASCII.GetString(stream.ToArray()));
+                }
+            }
+            finally
+            {
+                File.Delete(message);
+                File.Delete(receipt);
             }
         }
 
