@@ -241,7 +241,6 @@ namespace RoboLibrary
             // 
             // PrivateDefaultKey_Column
             // 
-            this.PrivateDefaultKey_Column.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.ColumnHeader;
             this.PrivateDefaultKey_Column.HeaderText = "Default Key";
             this.PrivateDefaultKey_Column.MinimumWidth = 77;
             this.PrivateDefaultKey_Column.Name = "PrivateDefaultKey_Column";

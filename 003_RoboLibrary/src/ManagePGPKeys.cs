@@ -192,7 +192,7 @@ namespace RoboLibrary
             {
                 // Setting CurrentCell and then clearing the selection leaves no row selected. The
                 // action buttons stay disabled until the user clicks a row, since the CellClick
-                // handlers enable them only for a selected row.
+                // handlers enable them only for a clicked row.
                 dataGridViewPublicKeys.CurrentCell = dataGridViewPublicKeys.Rows[0].Cells[0];
                 dataGridViewPublicKeys.ClearSelection();
             }
@@ -419,13 +419,13 @@ namespace RoboLibrary
         }
 
         /// <summary>
-        /// Buttons and the context menu follow whether the clicked row is selected. Details exists
+        /// Buttons and the context menu follow whether a row, not the header, was clicked. Details exists
         /// only on the Public Keys tab.
         /// </summary>
         private void dataGridViewPublicKeys_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             bool b = false;
-            b = dataGridViewPublicKeys.CurrentRow.Selected;
+            b = e.RowIndex >= 0;
 
             if (b)
             {
@@ -452,7 +452,7 @@ namespace RoboLibrary
         private void dataGridViewPrivateKeys_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             bool b = false;
-            b = dataGridViewPrivateKeys.CurrentRow.Selected;
+            b = e.RowIndex >= 0;
 
             if (b)
             {

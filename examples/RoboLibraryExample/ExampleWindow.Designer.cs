@@ -16,16 +16,85 @@ namespace RoboLibraryExample
         private void InitializeComponent()
         {
             this.tabs = new System.Windows.Forms.TabControl();
+            this.tabPGP = new System.Windows.Forms.TabPage();
+            this.managePGPKeys = new RoboLibrary.ManagePGPKeys();
+            this.panelPGP = new System.Windows.Forms.FlowLayoutPanel();
+            this.buttonCreatePGP = new System.Windows.Forms.Button();
+            this.buttonImportPGP = new System.Windows.Forms.Button();
+            this.tabSSH = new System.Windows.Forms.TabPage();
+            this.listSSHKeys = new System.Windows.Forms.ListBox();
+            this.buttonSSHProperties = new System.Windows.Forms.Button();
+            this.tabs.SuspendLayout();
+            this.tabPGP.SuspendLayout();
+            this.panelPGP.SuspendLayout();
+            this.tabSSH.SuspendLayout();
             this.SuspendLayout();
             //
             // tabs
             //
+            this.tabs.Controls.Add(this.tabPGP);
+            this.tabs.Controls.Add(this.tabSSH);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
             this.tabs.SelectedIndex = 0;
             this.tabs.Size = new System.Drawing.Size(900, 600);
             this.tabs.TabIndex = 0;
+            this.tabs.SelectedIndexChanged += new System.EventHandler(this.tabs_SelectedIndexChanged);
+            //
+            // tabPGP
+            //
+            this.tabPGP.Controls.Add(this.managePGPKeys);
+            this.tabPGP.Controls.Add(this.panelPGP);
+            this.tabPGP.Name = "tabPGP";
+            this.tabPGP.Text = "PGP keys";
+            //
+            // managePGPKeys
+            //
+            this.managePGPKeys.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.managePGPKeys.Name = "managePGPKeys";
+            //
+            // panelPGP
+            //
+            this.panelPGP.AutoSize = true;
+            this.panelPGP.Controls.Add(this.buttonCreatePGP);
+            this.panelPGP.Controls.Add(this.buttonImportPGP);
+            this.panelPGP.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelPGP.Name = "panelPGP";
+            //
+            // buttonCreatePGP
+            //
+            this.buttonCreatePGP.Name = "buttonCreatePGP";
+            this.buttonCreatePGP.Size = new System.Drawing.Size(100, 25);
+            this.buttonCreatePGP.Text = "Create...";
+            this.buttonCreatePGP.Click += new System.EventHandler(this.buttonCreatePGP_Click);
+            //
+            // buttonImportPGP
+            //
+            this.buttonImportPGP.Name = "buttonImportPGP";
+            this.buttonImportPGP.Size = new System.Drawing.Size(100, 25);
+            this.buttonImportPGP.Text = "Import...";
+            this.buttonImportPGP.Click += new System.EventHandler(this.buttonImportPGP_Click);
+            //
+            // tabSSH
+            //
+            this.tabSSH.Controls.Add(this.listSSHKeys);
+            this.tabSSH.Controls.Add(this.buttonSSHProperties);
+            this.tabSSH.Name = "tabSSH";
+            this.tabSSH.Text = "SSH keys";
+            //
+            // listSSHKeys
+            //
+            this.listSSHKeys.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.listSSHKeys.Name = "listSSHKeys";
+            //
+            // buttonSSHProperties
+            //
+            this.buttonSSHProperties.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.buttonSSHProperties.Name = "buttonSSHProperties";
+            this.buttonSSHProperties.Size = new System.Drawing.Size(100, 25);
+            this.buttonSSHProperties.Text = "Properties...";
+            this.buttonSSHProperties.Click += new System.EventHandler(this.buttonSSHProperties_Click);
             //
             // ExampleWindow
             //
@@ -35,9 +104,22 @@ namespace RoboLibraryExample
             this.Controls.Add(this.tabs);
             this.Name = "ExampleWindow";
             this.Text = "RoboLibrary example";
+            this.tabs.ResumeLayout(false);
+            this.tabPGP.ResumeLayout(false);
+            this.tabPGP.PerformLayout();
+            this.panelPGP.ResumeLayout(false);
+            this.tabSSH.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 
         private System.Windows.Forms.TabControl tabs;
+        private System.Windows.Forms.TabPage tabPGP;
+        private RoboLibrary.ManagePGPKeys managePGPKeys;
+        private System.Windows.Forms.FlowLayoutPanel panelPGP;
+        private System.Windows.Forms.Button buttonCreatePGP;
+        private System.Windows.Forms.Button buttonImportPGP;
+        private System.Windows.Forms.TabPage tabSSH;
+        private System.Windows.Forms.ListBox listSSHKeys;
+        private System.Windows.Forms.Button buttonSSHProperties;
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -145,6 +146,36 @@ namespace RoboServer.Tests
                 Dialogs.Find<Button>(import, "OK_button").PerformClick();
                 Assert.Equal(DialogResult.OK, import.DialogResult);
                 Assert.Equal(file, import.ImportFileName);
+            }
+        }
+
+        [Fact]
+        public void DefaultKeyTickedInThePrivateListIsStoredInTheConfig()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            CreateKey(registry, "First Default", "pgp-pass-4", 0);
+            CreateKey(registry, "Second Default", "pgp-pass-5", 0);
+
+            using (Form host = new Form { ClientSize = new Size(500, 300) })
+            {
+                ManagePGPKeys keys = new ManagePGPKeys { Dock = DockStyle.Fill };
+                host.Controls.Add(keys);
+                host.Show();
+                keys.InitManagePGPKeys(registry, "Robo-FTP");
+                Dialogs.Find<TabControl>(keys, "tabControl1").SelectedIndex = 1;
+                DataGridViewRow row = Row(keys, "dataGridViewPrivateKeys", "Second Default <second@example.test>");
+                DataGridView grid = row.DataGridView;
+                Rectangle box = grid.GetCellDisplayRectangle(3, row.Index, false);
+                Assert.InRange(box.Width, 1, grid.ClientSize.Width);
+                Assert.InRange(box.Right, box.Width, grid.ClientSize.Width);
+
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, box.X + box.Width / 2, box.Y + box.Height / 2, 0);
+                foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                {
+                    typeof(DataGridView).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { click });
+                }
+                Assert.True(Dialogs.Find<Button>(keys, "buttonPrivateKeyEdit").Enabled);
+                Assert.Equal((string)row.Cells[2].Value, registry.DescendPath("PGPKeys", false).Read<string>("", ""));
             }
         }
 
