@@ -31,12 +31,18 @@ namespace RoboServer.Tests
             string name = SSHKeyManagement.ImportKey(file, "ssh-pass", ssh);
             ssh.WritePassword("", name, "stale");
             ILog logger = LogManager.GetLogger<SshKeyTests>();
-            string failed = null, algorithm = null, bits = null, shown = null;
+            string failed = null, kept = null, algorithm = null, bits = null, shown = null;
 
             using (Dialogs dialogs = new Dialogs()
                 .Then<SSHKeysProperties>(prop =>
                 {
                     failed = Dialogs.Find<Label>(prop, "KeySize_Text").Text;
+                    Dialogs.Find<TextBox>(prop, "password_textbox").Text = "not-the-pass";
+                    Dialogs.Find<Button>(prop, "buttonOK").PerformClick();
+                })
+                .Then<SSHKeysProperties>(prop =>
+                {
+                    kept = ssh.ReadPassword("", name);
                     Dialogs.Find<TextBox>(prop, "password_textbox").Text = "ssh-pass";
                     Dialogs.Find<Button>(prop, "buttonOK").PerformClick();
                 })
@@ -55,6 +61,7 @@ namespace RoboServer.Tests
                 Assert.Empty(dialogs.Unexpected);
             }
             Assert.StartsWith("Bits: Could not load key!", failed);
+            Assert.Equal("stale", kept);
             Assert.Equal("Algorithm: RSA", algorithm);
             Assert.Equal("Bits: 1024 bits", bits);
             Assert.Equal("FingerPrint: " + fingerprint, shown);
