@@ -204,6 +204,7 @@ namespace RoboLibrary
                 // thread the way UpdateStatus is.
                 m_ServiceRow.DataGridView.Rows.Remove(m_ServiceRow);
             };
+            p.Start();
 
         }
 

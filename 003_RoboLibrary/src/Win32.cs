@@ -49,6 +49,22 @@ namespace RoboLibrary
             return link(existing.FullName, newFile) == 0;
         }
 
+        /// <summary>
+        /// The exit codes of the service installer, SrvInstaller.exe.
+        /// </summary>
+        public enum SrvError
+        {
+            e_sstart_no_error,
+            e_sstart_license_failed,
+            e_sstart_max_svc_reached,
+            e_sstart_service_install,
+            e_sstart_reg_alter_failed,
+            e_sstart_reg_read_failed,
+            e_sstart_script_read_failed,
+            e_sstart_invalid_name,
+            e_sstart_already_installed
+        }
+
         public const int ERROR_FILE_NOT_FOUND = 2;
         public const int ERROR_PATH_NOT_FOUND = 3;
         public const int ERROR_PIPE_BUSY = 231;

@@ -24,16 +24,30 @@ namespace RoboLibraryExample
             this.tabSSH = new System.Windows.Forms.TabPage();
             this.listSSHKeys = new System.Windows.Forms.ListBox();
             this.buttonSSHProperties = new System.Windows.Forms.Button();
+            this.tabServices = new System.Windows.Forms.TabPage();
+            this.gridServices = new System.Windows.Forms.DataGridView();
+            this.columnService = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.columnStatus = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.columnIcon = new System.Windows.Forms.DataGridViewImageColumn();
+            this.panelServices = new System.Windows.Forms.FlowLayoutPanel();
+            this.buttonStartService = new System.Windows.Forms.Button();
+            this.buttonStopService = new System.Windows.Forms.Button();
+            this.buttonDeleteService = new System.Windows.Forms.Button();
+            this.buttonViewLog = new System.Windows.Forms.Button();
             this.tabs.SuspendLayout();
             this.tabPGP.SuspendLayout();
             this.panelPGP.SuspendLayout();
             this.tabSSH.SuspendLayout();
+            this.tabServices.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.gridServices)).BeginInit();
+            this.panelServices.SuspendLayout();
             this.SuspendLayout();
             //
             // tabs
             //
             this.tabs.Controls.Add(this.tabPGP);
             this.tabs.Controls.Add(this.tabSSH);
+            this.tabs.Controls.Add(this.tabServices);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
@@ -96,6 +110,86 @@ namespace RoboLibraryExample
             this.buttonSSHProperties.Text = "Properties...";
             this.buttonSSHProperties.Click += new System.EventHandler(this.buttonSSHProperties_Click);
             //
+            // tabServices
+            //
+            this.tabServices.Controls.Add(this.gridServices);
+            this.tabServices.Controls.Add(this.panelServices);
+            this.tabServices.Name = "tabServices";
+            this.tabServices.Text = "Services";
+            //
+            // gridServices
+            //
+            this.gridServices.AllowUserToAddRows = false;
+            this.gridServices.AllowUserToDeleteRows = false;
+            this.gridServices.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.gridServices.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.columnService,
+            this.columnStatus,
+            this.columnIcon});
+            this.gridServices.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.gridServices.MultiSelect = false;
+            this.gridServices.Name = "gridServices";
+            this.gridServices.ReadOnly = true;
+            this.gridServices.RowHeadersVisible = false;
+            this.gridServices.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.gridServices.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.gridServices_CellFormatting);
+            //
+            // columnService
+            //
+            this.columnService.HeaderText = "Service";
+            this.columnService.Name = "columnService";
+            //
+            // columnStatus
+            //
+            this.columnStatus.HeaderText = "Status";
+            this.columnStatus.Name = "columnStatus";
+            //
+            // columnIcon
+            //
+            this.columnIcon.DefaultCellStyle.NullValue = null;
+            this.columnIcon.FillWeight = 20F;
+            this.columnIcon.HeaderText = "";
+            this.columnIcon.Name = "columnIcon";
+            this.columnIcon.ValuesAreIcons = true;
+            //
+            // panelServices
+            //
+            this.panelServices.AutoSize = true;
+            this.panelServices.Controls.Add(this.buttonStartService);
+            this.panelServices.Controls.Add(this.buttonStopService);
+            this.panelServices.Controls.Add(this.buttonDeleteService);
+            this.panelServices.Controls.Add(this.buttonViewLog);
+            this.panelServices.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelServices.Name = "panelServices";
+            //
+            // buttonStartService
+            //
+            this.buttonStartService.Name = "buttonStartService";
+            this.buttonStartService.Size = new System.Drawing.Size(100, 25);
+            this.buttonStartService.Text = "Start";
+            this.buttonStartService.Click += new System.EventHandler(this.buttonStartService_Click);
+            //
+            // buttonStopService
+            //
+            this.buttonStopService.Name = "buttonStopService";
+            this.buttonStopService.Size = new System.Drawing.Size(100, 25);
+            this.buttonStopService.Text = "Stop";
+            this.buttonStopService.Click += new System.EventHandler(this.buttonStopService_Click);
+            //
+            // buttonDeleteService
+            //
+            this.buttonDeleteService.Name = "buttonDeleteService";
+            this.buttonDeleteService.Size = new System.Drawing.Size(100, 25);
+            this.buttonDeleteService.Text = "Delete";
+            this.buttonDeleteService.Click += new System.EventHandler(this.buttonDeleteService_Click);
+            //
+            // buttonViewLog
+            //
+            this.buttonViewLog.Name = "buttonViewLog";
+            this.buttonViewLog.Size = new System.Drawing.Size(100, 25);
+            this.buttonViewLog.Text = "View log";
+            this.buttonViewLog.Click += new System.EventHandler(this.buttonViewLog_Click);
+            //
             // ExampleWindow
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -109,6 +203,10 @@ namespace RoboLibraryExample
             this.tabPGP.PerformLayout();
             this.panelPGP.ResumeLayout(false);
             this.tabSSH.ResumeLayout(false);
+            this.tabServices.ResumeLayout(false);
+            this.tabServices.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.gridServices)).EndInit();
+            this.panelServices.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 
@@ -121,5 +219,15 @@ namespace RoboLibraryExample
         private System.Windows.Forms.TabPage tabSSH;
         private System.Windows.Forms.ListBox listSSHKeys;
         private System.Windows.Forms.Button buttonSSHProperties;
+        private System.Windows.Forms.TabPage tabServices;
+        private System.Windows.Forms.DataGridView gridServices;
+        private System.Windows.Forms.DataGridViewTextBoxColumn columnService;
+        private System.Windows.Forms.DataGridViewTextBoxColumn columnStatus;
+        private System.Windows.Forms.DataGridViewImageColumn columnIcon;
+        private System.Windows.Forms.FlowLayoutPanel panelServices;
+        private System.Windows.Forms.Button buttonStartService;
+        private System.Windows.Forms.Button buttonStopService;
+        private System.Windows.Forms.Button buttonDeleteService;
+        private System.Windows.Forms.Button buttonViewLog;
     }
 }

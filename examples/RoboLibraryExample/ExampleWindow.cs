@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.ServiceProcess;
+using System.Threading;
 using System.Windows.Forms;
 using Common.Logging;
 using RoboLibrary;
@@ -18,6 +22,90 @@ namespace RoboLibraryExample
             InitializeComponent();
             m_Registry = new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin);
             managePGPKeys.InitManagePGPKeys(m_Registry, ProgramTitle);
+            LoadServices();
+        }
+
+        private void LoadServices()
+        {
+            foreach (string name in m_Registry.GetItems("ServicesDefined"))
+            {
+                ServiceHandler handler = new ServiceHandler(m_Registry, gridServices.Rows[gridServices.Rows.Add(name, "", null)]);
+                if (IsRunning(name))
+                {
+                    new Thread(() => handler.StartThread(5)) { IsBackground = true }.Start();
+                }
+                else
+                {
+                    handler.StartServiceIfAuto();
+                }
+            }
+        }
+
+        private static bool IsRunning(string name)
+        {
+            try
+            {
+                return new ServiceController(name).Status == ServiceControllerStatus.Running;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+        }
+
+        private void gridServices_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        {
+            Icon icon = e.Value as Icon;
+            if (icon != null)
+            {
+                e.Value = icon.ToBitmap();
+                e.FormattingApplied = true;
+            }
+        }
+
+        private ServiceHandler SelectedService
+        {
+            get { return gridServices.CurrentRow == null ? null : (ServiceHandler)gridServices.CurrentRow.Tag; }
+        }
+
+        private void buttonStartService_Click(object sender, EventArgs e)
+        {
+            if (SelectedService != null)
+            {
+                SelectedService.StartService();
+            }
+        }
+
+        private void buttonStopService_Click(object sender, EventArgs e)
+        {
+            if (SelectedService == null)
+            {
+                return;
+            }
+            using (Process installer = SelectedService.StopService())
+            {
+                installer.WaitForExit();
+                if (installer.ExitCode != (int)Win32.SrvError.e_sstart_no_error)
+                {
+                    MessageBox.Show(this, "Could not stop the service: " + (Win32.SrvError)installer.ExitCode, "Dashboard");
+                }
+            }
+        }
+
+        private void buttonDeleteService_Click(object sender, EventArgs e)
+        {
+            if (SelectedService != null)
+            {
+                SelectedService.DeleteService(m_Registry);
+            }
+        }
+
+        private void buttonViewLog_Click(object sender, EventArgs e)
+        {
+            if (SelectedService != null)
+            {
+                SelectedService.ViewLog(this);
+            }
         }
 
         private void buttonCreatePGP_Click(object sender, EventArgs e)
