@@ -450,7 +450,7 @@ namespace RoboLibrary
                     {
                         logger.Info("ImportSettings");
                         ImportSettings importDiag = new ImportSettings(registry, sver);
-                        Application.Run(importDiag);
+                        importDiag.ShowDialog();
                     }
                     if (service != null)
                     {

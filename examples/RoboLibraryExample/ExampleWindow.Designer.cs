@@ -34,6 +34,8 @@ namespace RoboLibraryExample
             this.buttonStopService = new System.Windows.Forms.Button();
             this.buttonDeleteService = new System.Windows.Forms.Button();
             this.buttonViewLog = new System.Windows.Forms.Button();
+            this.tabImport = new System.Windows.Forms.TabPage();
+            this.buttonImportSettings = new System.Windows.Forms.Button();
             this.tabs.SuspendLayout();
             this.tabPGP.SuspendLayout();
             this.panelPGP.SuspendLayout();
@@ -48,6 +50,7 @@ namespace RoboLibraryExample
             this.tabs.Controls.Add(this.tabPGP);
             this.tabs.Controls.Add(this.tabSSH);
             this.tabs.Controls.Add(this.tabServices);
+            this.tabs.Controls.Add(this.tabImport);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
@@ -190,6 +193,20 @@ namespace RoboLibraryExample
             this.buttonViewLog.Text = "View log";
             this.buttonViewLog.Click += new System.EventHandler(this.buttonViewLog_Click);
             //
+            // tabImport
+            //
+            this.tabImport.Controls.Add(this.buttonImportSettings);
+            this.tabImport.Name = "tabImport";
+            this.tabImport.Text = "Import";
+            //
+            // buttonImportSettings
+            //
+            this.buttonImportSettings.Location = new System.Drawing.Point(8, 8);
+            this.buttonImportSettings.Name = "buttonImportSettings";
+            this.buttonImportSettings.Size = new System.Drawing.Size(300, 25);
+            this.buttonImportSettings.Text = "Import settings from an older version...";
+            this.buttonImportSettings.Click += new System.EventHandler(this.buttonImportSettings_Click);
+            //
             // ExampleWindow
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -229,5 +246,7 @@ namespace RoboLibraryExample
         private System.Windows.Forms.Button buttonStopService;
         private System.Windows.Forms.Button buttonDeleteService;
         private System.Windows.Forms.Button buttonViewLog;
+        private System.Windows.Forms.TabPage tabImport;
+        private System.Windows.Forms.Button buttonImportSettings;
     }
 }

@@ -108,6 +108,11 @@ namespace RoboLibraryExample
             }
         }
 
+        private void buttonImportSettings_Click(object sender, EventArgs e)
+        {
+            ConfigHelpers.ImportSettings(m_Registry, true, true, "");
+        }
+
         private void buttonCreatePGP_Click(object sender, EventArgs e)
         {
             using (CreatePGPKey dlg = new CreatePGPKey(m_Registry, ProgramTitle))
