@@ -36,6 +36,19 @@ namespace RoboLibraryExample
             this.buttonViewLog = new System.Windows.Forms.Button();
             this.tabImport = new System.Windows.Forms.TabPage();
             this.buttonImportSettings = new System.Windows.Forms.Button();
+            this.tabAutomation = new System.Windows.Forms.TabPage();
+            this.tableAutomation = new System.Windows.Forms.TableLayoutPanel();
+            this.buttonCreateSession = new System.Windows.Forms.Button();
+            this.buttonEndSession = new System.Windows.Forms.Button();
+            this.textWorkingDir = new System.Windows.Forms.TextBox();
+            this.buttonSetWorkingDir = new System.Windows.Forms.Button();
+            this.textVariable = new System.Windows.Forms.TextBox();
+            this.textValue = new System.Windows.Forms.TextBox();
+            this.buttonSetVariable = new System.Windows.Forms.Button();
+            this.buttonGetVariable = new System.Windows.Forms.Button();
+            this.textCommand = new System.Windows.Forms.TextBox();
+            this.buttonRunCommand = new System.Windows.Forms.Button();
+            this.labelAutomation = new System.Windows.Forms.Label();
             this.tabs.SuspendLayout();
             this.tabPGP.SuspendLayout();
             this.panelPGP.SuspendLayout();
@@ -51,6 +64,7 @@ namespace RoboLibraryExample
             this.tabs.Controls.Add(this.tabSSH);
             this.tabs.Controls.Add(this.tabServices);
             this.tabs.Controls.Add(this.tabImport);
+            this.tabs.Controls.Add(this.tabAutomation);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
@@ -207,6 +221,100 @@ namespace RoboLibraryExample
             this.buttonImportSettings.Text = "Import settings from an older version...";
             this.buttonImportSettings.Click += new System.EventHandler(this.buttonImportSettings_Click);
             //
+            // tabAutomation
+            //
+            this.tabAutomation.Controls.Add(this.tableAutomation);
+            this.tabAutomation.Name = "tabAutomation";
+            this.tabAutomation.Text = "Automation";
+            //
+            // tableAutomation
+            //
+            this.tableAutomation.ColumnCount = 3;
+            this.tableAutomation.Controls.Add(this.buttonCreateSession, 0, 0);
+            this.tableAutomation.Controls.Add(this.buttonEndSession, 1, 0);
+            this.tableAutomation.Controls.Add(this.textWorkingDir, 0, 1);
+            this.tableAutomation.Controls.Add(this.buttonSetWorkingDir, 2, 1);
+            this.tableAutomation.Controls.Add(this.textVariable, 0, 2);
+            this.tableAutomation.Controls.Add(this.textValue, 1, 2);
+            this.tableAutomation.Controls.Add(this.buttonSetVariable, 2, 2);
+            this.tableAutomation.Controls.Add(this.buttonGetVariable, 2, 3);
+            this.tableAutomation.Controls.Add(this.textCommand, 0, 4);
+            this.tableAutomation.Controls.Add(this.buttonRunCommand, 2, 4);
+            this.tableAutomation.Controls.Add(this.labelAutomation, 0, 5);
+            this.tableAutomation.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tableAutomation.Name = "tableAutomation";
+            this.tableAutomation.RowCount = 6;
+            this.tableAutomation.SetColumnSpan(this.textWorkingDir, 2);
+            this.tableAutomation.SetColumnSpan(this.textCommand, 2);
+            this.tableAutomation.SetColumnSpan(this.labelAutomation, 3);
+            //
+            // buttonCreateSession
+            //
+            this.buttonCreateSession.Name = "buttonCreateSession";
+            this.buttonCreateSession.Size = new System.Drawing.Size(200, 25);
+            this.buttonCreateSession.Text = "Create session";
+            this.buttonCreateSession.Click += new System.EventHandler(this.buttonCreateSession_Click);
+            //
+            // buttonEndSession
+            //
+            this.buttonEndSession.Name = "buttonEndSession";
+            this.buttonEndSession.Size = new System.Drawing.Size(200, 25);
+            this.buttonEndSession.Text = "End session";
+            this.buttonEndSession.Click += new System.EventHandler(this.buttonEndSession_Click);
+            //
+            // textWorkingDir
+            //
+            this.textWorkingDir.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textWorkingDir.Name = "textWorkingDir";
+            //
+            // buttonSetWorkingDir
+            //
+            this.buttonSetWorkingDir.Name = "buttonSetWorkingDir";
+            this.buttonSetWorkingDir.Size = new System.Drawing.Size(200, 25);
+            this.buttonSetWorkingDir.Text = "Set working folder";
+            this.buttonSetWorkingDir.Click += new System.EventHandler(this.buttonSetWorkingDir_Click);
+            //
+            // textVariable
+            //
+            this.textVariable.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textVariable.Name = "textVariable";
+            //
+            // textValue
+            //
+            this.textValue.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textValue.Name = "textValue";
+            //
+            // buttonSetVariable
+            //
+            this.buttonSetVariable.Name = "buttonSetVariable";
+            this.buttonSetVariable.Size = new System.Drawing.Size(200, 25);
+            this.buttonSetVariable.Text = "Set variable";
+            this.buttonSetVariable.Click += new System.EventHandler(this.buttonSetVariable_Click);
+            //
+            // buttonGetVariable
+            //
+            this.buttonGetVariable.Name = "buttonGetVariable";
+            this.buttonGetVariable.Size = new System.Drawing.Size(200, 25);
+            this.buttonGetVariable.Text = "Get variable";
+            this.buttonGetVariable.Click += new System.EventHandler(this.buttonGetVariable_Click);
+            //
+            // textCommand
+            //
+            this.textCommand.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.textCommand.Name = "textCommand";
+            //
+            // buttonRunCommand
+            //
+            this.buttonRunCommand.Name = "buttonRunCommand";
+            this.buttonRunCommand.Size = new System.Drawing.Size(200, 25);
+            this.buttonRunCommand.Text = "Run command";
+            this.buttonRunCommand.Click += new System.EventHandler(this.buttonRunCommand_Click);
+            //
+            // labelAutomation
+            //
+            this.labelAutomation.AutoSize = true;
+            this.labelAutomation.Name = "labelAutomation";
+            //
             // ExampleWindow
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -248,5 +356,18 @@ namespace RoboLibraryExample
         private System.Windows.Forms.Button buttonViewLog;
         private System.Windows.Forms.TabPage tabImport;
         private System.Windows.Forms.Button buttonImportSettings;
+        private System.Windows.Forms.TabPage tabAutomation;
+        private System.Windows.Forms.TableLayoutPanel tableAutomation;
+        private System.Windows.Forms.Button buttonCreateSession;
+        private System.Windows.Forms.Button buttonEndSession;
+        private System.Windows.Forms.TextBox textWorkingDir;
+        private System.Windows.Forms.Button buttonSetWorkingDir;
+        private System.Windows.Forms.TextBox textVariable;
+        private System.Windows.Forms.TextBox textValue;
+        private System.Windows.Forms.Button buttonSetVariable;
+        private System.Windows.Forms.Button buttonGetVariable;
+        private System.Windows.Forms.TextBox textCommand;
+        private System.Windows.Forms.Button buttonRunCommand;
+        private System.Windows.Forms.Label labelAutomation;
     }
 }

@@ -16,6 +16,7 @@ namespace RoboLibraryExample
 
         private ILog logger = LogManager.GetLogger<ExampleWindow>();
         private IConfigManager m_Registry;
+        private IAutomateSessionManager m_Session = new IAutomateSessionManager();
 
         public ExampleWindow()
         {
@@ -111,6 +112,56 @@ namespace RoboLibraryExample
         private void buttonImportSettings_Click(object sender, EventArgs e)
         {
             ConfigHelpers.ImportSettings(m_Registry, true, true, "");
+        }
+
+        private void Automation(Func<string> call)
+        {
+            try
+            {
+                labelAutomation.Text = call();
+            }
+            catch (Exception ex)
+            {
+                labelAutomation.Text = ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        private void buttonCreateSession_Click(object sender, EventArgs e)
+        {
+            Automation(() => "Session started: " + m_Session.RoboCreateSession());
+        }
+
+        private void buttonEndSession_Click(object sender, EventArgs e)
+        {
+            Automation(() =>
+            {
+                m_Session.RoboEndSession();
+                return "Session ended";
+            });
+        }
+
+        private void buttonSetWorkingDir_Click(object sender, EventArgs e)
+        {
+            Automation(() => "Working folder set: error " + m_Session.RoboSetWorkingDir(textWorkingDir.Text));
+        }
+
+        private void buttonSetVariable_Click(object sender, EventArgs e)
+        {
+            Automation(() =>
+            {
+                m_Session.RoboSetVariable(textVariable.Text, textValue.Text);
+                return textVariable.Text + " set";
+            });
+        }
+
+        private void buttonGetVariable_Click(object sender, EventArgs e)
+        {
+            Automation(() => textVariable.Text + " = " + m_Session.RoboGetVariable(textVariable.Text, "(not set)"));
+        }
+
+        private void buttonRunCommand_Click(object sender, EventArgs e)
+        {
+            Automation(() => "Command result: " + m_Session.RoboRunCommand(textCommand.Text, true, 30));
         }
 
         private void buttonCreatePGP_Click(object sender, EventArgs e)
