@@ -37,7 +37,6 @@ public class IAutomateSessionManager
 		if(s_robo != null)
 		{
 			s_robo.RoboEndSession();
-			s_robo = null;
 		}
 	}
 	public string RoboGetVariable(string strVarName, string strDefault) 

@@ -23,7 +23,8 @@ namespace RoboServer.Tests
             Assert.Equal("Unknown command: SEND report.txt", script.Message);
 
             session.RoboEndSession();
-            Assert.Throws<NullReferenceException>(() => session.RoboRunCommand("SET partner = acme", true, 10));
+            Exception ended = Assert.Throws<Exception>(() => session.RoboRunCommand("SET partner = acme", true, 10));
+            Assert.EndsWith("Automation Error -2", ended.Message);
         }
     }
 }
