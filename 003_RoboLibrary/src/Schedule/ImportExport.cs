@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Data;
 using System.Data.Common;
+using System.Data.SqlServerCe;
 using System.Configuration;
 using System.IO;
 using Common.Logging;
 using Quartz;
 using Quartz.Impl;
 using Quartz.Impl.AdoJobStore;
+using Quartz.Impl.AdoJobStore.Common;
 using System.Threading;
 using Quartz.Impl.Triggers;
 using Quartz.Impl.Matchers;
@@ -27,6 +30,26 @@ namespace RoboLibrary.Schedule
         /// </summary>
         static int _counter;
 
+        static ImportExport()
+        {
+            DbMetadata sqlCe = new DbMetadata
+            {
+                ProductName = "Microsoft SQL Server Compact 4.0",
+                ConnectionType = typeof(SqlCeConnection),
+                CommandType = typeof(SqlCeCommand),
+                ParameterType = SqlCeProviderFactory.Instance.CreateParameter().GetType(),
+                ParameterDbType = typeof(DbType),
+                ParameterDbTypePropertyName = "DbType",
+                ParameterNamePrefix = "@",
+                ExceptionType = typeof(DbException),
+                UseParameterNamePrefixInParameterCollection = true,
+                BindByName = true,
+                DbBinaryTypeName = "Binary"
+            };
+            sqlCe.Init();
+            DbProvider.RegisterDbMetadata("SqlServerCe-400", sqlCe);
+        }
+
         /// <summary>
         /// indicates the default scheduler config
         /// </summary>
@@ -39,7 +62,7 @@ namespace RoboLibrary.Schedule
                 {
                     // The service's own exe config is read so callers in other processes use the
                     // same job store settings.
-                    Configuration config = ConfigurationManager.OpenExeConfiguration(Path.Combine(ConfigHelpers.GetInstallDir(), "SchedulerService.exe"));
+                    Configuration config = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(ConfigHelpers.GetInstallDir(), "SchedulerService.exe.config") }, ConfigurationUserLevel.None);
                     nvc = new NameValueCollection(config.GetSection("quartz").Convert<NameValueCollection>());
 
                     // convert appsettings values
@@ -92,7 +115,10 @@ namespace RoboLibrary.Schedule
                     nvc["quartz.jobStore.lockHandler.type"] = @"Quartz.Impl.AdoJobStore.UpdateLockRowSemaphore, Quartz";
                     nvc["quartz.dataSource.default.connectionString"] = "Data source = \"|DataDirectory|SchedulerService.sdf\"";
                     nvc["quartz.dataSource.default.provider"] = "SqlServerCe-400";
+                    nvc["quartz.serializer.type"] = "binary";
                     nvc["quartz.scheduler.exporter.type"] = "RoboLibrary.Schedule.RoboSchedulerExporter, RoboLibrary";
+                    nvc["quartz.scheduler.exporter.port"] = "555";
+                    nvc["quartz.scheduler.exporter.rejectRemoteRequests"] = "true";
                 }
 
                 return nvc;

@@ -85,7 +85,7 @@ namespace RoboLibrary.Schedule
             {
                 // make sure we allow serialized objects to be remoted to client.
                 IDictionary properties = CreateConfiguration();
-                BinaryServerFormatterSinkProvider binSinkProvider = new BinaryServerFormatterSinkProvider(properties, null);
+                BinaryServerFormatterSinkProvider binSinkProvider = new BinaryServerFormatterSinkProvider();
                 binSinkProvider.TypeFilterLevel = TypeFilterLevel;
 
                 string registrationKey = ChannelType + "_" + Port;
