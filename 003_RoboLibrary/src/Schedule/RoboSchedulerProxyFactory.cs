@@ -46,9 +46,10 @@ namespace RoboLibrary.Schedule
             if (channel == null)
             {
                 var prop = CreateConfiguration();
-                var sinkProvider = new BinaryClientFormatterSinkProvider(prop, null);
-                channel = new TcpClientChannel(prop, sinkProvider);
-                ChannelServices.RegisterChannel(channel, true);
+                var sinkProvider = new BinaryClientFormatterSinkProvider();
+                var tcpChannel = new TcpClientChannel(prop, sinkProvider);
+                ChannelServices.RegisterChannel(tcpChannel, Secured);
+                channel = tcpChannel;
             }
 
             var proxy = (Quartz.Simpl.IRemotableQuartzScheduler)Activator.GetObject(typeof(Quartz.Simpl.IRemotableQuartzScheduler), this.Address);

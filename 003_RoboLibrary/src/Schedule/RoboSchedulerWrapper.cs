@@ -1376,12 +1376,12 @@ namespace RoboLibrary.Schedule
 
         public bool IsAllowed(Permission required, string group, string name = null)
         {
-            WindowsIdentity self = (WindowsIdentity)Thread.CurrentPrincipal.Identity;
+            WindowsIdentity self = Thread.CurrentPrincipal.Identity as WindowsIdentity;
             // we don't need to impersonate if we are the requestor
             WindowsIdentity cur = WindowsIdentity.GetCurrent();
 
             bool allowed;
-            if (self.User == cur.User)
+            if (self == null || self.User == cur.User)
             {
                 allowed = true;
             }
@@ -1395,7 +1395,7 @@ namespace RoboLibrary.Schedule
                 if (!allowed)
                     allowed = adminCache.IsAdministrator(self);
             }
-            log.DebugFormat("IsAllowed returning {0} for user {1} and group {2}", allowed, self.Name, group);
+            log.DebugFormat("IsAllowed returning {0} for user {1} and group {2}", allowed, self?.Name, group);
             return allowed;
         }
 
@@ -1417,12 +1417,12 @@ namespace RoboLibrary.Schedule
 
         public bool IsAdmin()
         {
-            WindowsIdentity self = (WindowsIdentity)Thread.CurrentPrincipal.Identity;
+            WindowsIdentity self = Thread.CurrentPrincipal.Identity as WindowsIdentity;
             // we don't need to impersonate if we are the requestor
             WindowsIdentity cur = System.Security.Principal.WindowsIdentity.GetCurrent();
 
             bool allowed;
-            if (self.User == cur.User)
+            if (self == null || self.User == cur.User)
             {
                 allowed = true;
             }
@@ -1437,7 +1437,7 @@ namespace RoboLibrary.Schedule
                     allowed = adminCache.IsAdministrator(self);
             }
 
-            log.DebugFormat("IsAdmin returning {0} for user {1}", allowed, self.Name);
+            log.DebugFormat("IsAdmin returning {0} for user {1}", allowed, self?.Name);
             return allowed;
         }
         #endregion

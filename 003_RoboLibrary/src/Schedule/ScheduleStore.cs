@@ -171,9 +171,9 @@ namespace RoboLibrary.Schedule
 								else
 								{
 									// Any version other than 3.8, 3.9 or 3.10 goes straight to
-									// UpdateDB. It throws NotImplementedException for those, and
-									// the catch below logs it as fatal, so the constructor still
-									// completes.
+									// UpdateDB. 3.11 needs nothing; it throws NotImplementedException
+									// for the others, and the catch below logs it as fatal, so the
+									// constructor still completes.
 									UpdateDB(Convert.ToInt32(strVersions[0]), Convert.ToInt32(strVersions[1]));
 								}
 
@@ -185,7 +185,7 @@ namespace RoboLibrary.Schedule
 							logger.Fatal("Could not update datebase", ex);
 						}
 					}
-					else if (Registry.InstallDir == ConfigHelpers.GetInstallDir())
+					else if (Registry.InstallDir.TrimEnd('\\', '/') == ConfigHelpers.GetInstallDir().TrimEnd('\\', '/'))
 					{
 						// be very paranoid not to start a scheduler in robomgmt.
 						// don't start scheduler if secondary process and there is configured agent portion
@@ -207,11 +207,11 @@ namespace RoboLibrary.Schedule
 		}
 		public void UpdateDB(int major,int minor)
 		{
-			// Only 3.8, 3.9 and 3.10 are accepted. 3.10 needs no data import, and every other
+			// Only 3.8 to 3.11 are accepted. 3.10 and 3.11 need no data import, and every other
 			// version throws.
 			if (major == 3)
 			{
-				if (minor == 10)
+				if (minor == 10 || minor == 11)
                 {
                     // no update needed
                     return;
