@@ -89,10 +89,29 @@ namespace System.Data.SqlServerCe
             return inner.ExecuteScalar();
         }
 
+        /// <summary>
+        /// Reads the rows at once: like SQL CE's, the reader leaves the file open to writers on
+        /// other connections while it is gone through.
+        /// </summary>
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             inner.CommandText = SqlCeSyntax.ToSqlite(commandText);
-            return inner.ExecuteReader(behavior);
+            DataTable rows = new DataTable();
+            using (DbDataReader reader = inner.ExecuteReader(behavior))
+            {
+                for (int i = 0; i < reader.FieldCount; i++)
+                {
+                    string name = reader.GetName(i);
+                    rows.Columns.Add(rows.Columns.Contains(name) ? name + "_" + i : name, reader.GetFieldType(i));
+                }
+                object[] values = new object[reader.FieldCount];
+                while (reader.Read())
+                {
+                    reader.GetValues(values);
+                    rows.Rows.Add(values);
+                }
+            }
+            return rows.CreateDataReader();
         }
 
         protected override void Dispose(bool disposing)

@@ -164,7 +164,7 @@ namespace RoboLibrary.Schedule
             try
             {
                 // is this scheduler loaded in this library?
-                return ScheduleStore.Store.Scheduler;
+                return ScheduleStore.Store.Scheduler ?? throw new InvalidOperationException("No scheduler in this library");
             }
             catch
             {
