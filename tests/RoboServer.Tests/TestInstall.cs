@@ -1,5 +1,12 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml.Linq;
+using RoboLibrary.Schedule;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,6 +20,36 @@ namespace RoboServer.Tests
     public static class TestInstall
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "Robo-FTP Server 3.5");
+
+        /// <summary>
+        /// The scheduler's port in this run's install: a free one, so no test reaches the
+        /// scheduler of another run or program.
+        /// </summary>
+        public static readonly int SchedulerPort;
+
+        static TestInstall()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            SchedulerPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            // The scheduler's built-in settings, with this port, as the scheduler service's
+            // settings file in the install folder.
+            NameValueCollection settings = ImportExport.QuartzConfig;
+            Directory.CreateDirectory(Dir);
+            new XElement("configuration",
+                new XElement("configSections", new XElement("section", new XAttribute("name", "quartz"),
+                    new XAttribute("type", typeof(AppSettingsSection).AssemblyQualifiedName))),
+                new XElement("quartz", settings.AllKeys.Select(key => Setting(key, settings[key]))),
+                new XElement("appSettings", Setting("quartz.scheduler.exporter.port", SchedulerPort.ToString())))
+                .Save(Path.Combine(Dir, "SchedulerService.exe.config"));
+        }
+
+        private static XElement Setting(string key, string value)
+        {
+            return new XElement("add", new XAttribute("key", key), new XAttribute("value", value));
+        }
 
         public static string NewFolder(string name)
         {
