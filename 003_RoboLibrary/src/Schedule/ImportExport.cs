@@ -236,12 +236,12 @@ namespace RoboLibrary.Schedule
             }
             else if (providerName.Contains("SqlClient"))
             {
-                nvc[that + "provider"] = "SqlServer-20";
+                nvc[that + "provider"] = "SqlServer";
                 nvc["quartz.jobStore.driverDelegateType"] = @"Quartz.Impl.AdoJobStore.SqlServerDelegate, Quartz";
             }
             else if (providerName.Contains("Oracle"))
             {
-                nvc[that + "provider"] = "OracleODPManaged-1211-40";
+                nvc[that + "provider"] = "OracleODPManaged";
                 nvc["quartz.jobStore.driverDelegateType"] = @"Quartz.Impl.AdoJobStore.OracleDelegate, Quartz";
             }
             else
