@@ -13,11 +13,24 @@ namespace RoboLibraryExample
         private static ILog logger = LogManager.GetLogger(typeof(Program));
 
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "-service")
+            {
+                HostScheduler();
+                return;
+            }
+
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new ExampleWindow());
+        }
 
+        /// <summary>
+        /// The scheduler service's part, until its standard input ends or a line is entered.
+        /// </summary>
+        static void HostScheduler()
+        {
             IScheduler scheduler = new StdSchedulerFactory(ImportExport.QuartzConfig).GetScheduler().GetAwaiter().GetResult();
             new ScheduleStore(new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin), scheduler);
             uint copies;
@@ -30,14 +43,9 @@ namespace RoboLibraryExample
                 logger.Error("License not valid, Scheduler can't start");
             }
 
-            try
-            {
-                Application.Run(new ExampleWindow());
-            }
-            finally
-            {
-                scheduler.Shutdown().GetAwaiter().GetResult();
-            }
+            Console.WriteLine("Scheduler exported; press Enter to stop it.");
+            Console.ReadLine();
+            scheduler.Shutdown().GetAwaiter().GetResult();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace RoboServer.Tests
 {
     /// <summary>
     /// RoboLibrary's example program, started on the test install as the scheduler service that
-    /// clients reach, and killed when disposed.
+    /// clients reach, and stopped when disposed.
     /// </summary>
     public sealed class ExampleHost : IDisposable
     {
@@ -21,7 +21,7 @@ namespace RoboServer.Tests
         public ExampleHost()
         {
             string exe = typeof(ExampleWindow).Assembly.Location;
-            process = Process.Start(new ProcessStartInfo(exe) { UseShellExecute = false });
+            process = Process.Start(new ProcessStartInfo(exe, "-service") { UseShellExecute = false, RedirectStandardInput = true });
             for (DateTime until = DateTime.Now.AddSeconds(60); ; Thread.Sleep(200))
             {
                 try
@@ -61,7 +61,8 @@ namespace RoboServer.Tests
 
         public void Dispose()
         {
-            if (!process.HasExited)
+            process.StandardInput.Close();
+            if (!process.WaitForExit(20000))
             {
                 process.Kill();
             }
