@@ -104,9 +104,8 @@ namespace RoboLibrary
 
             foreach (DataGridViewRow row in dataGridJobs.Rows)
             {
-                object rowtag = row.Tag;
-                // Every row is expected to carry a non-null Tag; a row without one throws here.
-                if (rowtag.Equals(key))
+                // Every row is expected to carry a job key or its JobEntryProcess; a row without one throws here.
+                if (CurrentKey(row).Equals(key))
                 {
                     if (dataGridJobs.InvokeRequired)
                     {
@@ -116,6 +115,7 @@ namespace RoboLibrary
                     {
                         dataGridJobs.Rows.Remove(row);
                     }
+                    break;
                 }
             }
         }

@@ -23,23 +23,21 @@ namespace RoboLibrary.Schedule
             scheduler = sched;
             m_jobView = view;
             m_jobView.RowsAdded += m_jobView_RowsAdded;
-            m_jobView.RowsRemoved += m_jobView_RowsRemoved;
+            m_jobView.Rows.CollectionChanged += m_jobView_RowsRemoved;
             m_connectorThread = new Thread(ConnectorThread);
             m_connectorThread.Priority = ThreadPriority.BelowNormal;
         }
 
-        void m_jobView_RowsRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
+        void m_jobView_RowsRemoved(object sender, System.ComponentModel.CollectionChangeEventArgs e)
         {
-            for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
+            DataGridViewRow row = e.Element as DataGridViewRow;
+            if (e.Action == System.ComponentModel.CollectionChangeAction.Remove && row != null)
             {
-                if (m_jobView.Rows.Count > i)
+                var oldRow = row.Tag;
+                row.Tag = null;
+                if (oldRow is IDisposable)
                 {
-                    var oldRow = m_jobView.Rows[i].Tag;
-                    m_jobView.Rows[i].Tag = null;
-                    if (oldRow is IDisposable)
-                    {
-                        (oldRow as IDisposable).Dispose();
-                    }
+                    (oldRow as IDisposable).Dispose();
                 }
             }
         }
