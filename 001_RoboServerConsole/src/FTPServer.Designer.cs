@@ -669,7 +669,7 @@ namespace RoboServerConsole
             // 
             this.sslCertificates1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.sslCertificates1.AutoScroll = true;
-            this.sslCertificates1.AutoSize = true;
+            this.sslCertificates1.AutoSize = false;
             this.sslCertificates1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.sslCertificates1.Default = "";
             this.sslCertificates1.Location = new System.Drawing.Point(6, 170);

@@ -1122,7 +1122,7 @@ namespace RoboLibrary
 			// 
 			// columnDefault
 			// 
-			this.columnDefault.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.ColumnHeader;
+			this.columnDefault.AutoSizeMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode.Fill;
 			this.columnDefault.FillWeight = 10F;
 			this.columnDefault.HeaderText = "Default";
 			this.columnDefault.MinimumWidth = 50;

@@ -2,7 +2,8 @@
 // listen address, banners, root folder, TLS certificate, SSH host keys, logging, host
 // restrictions, ConfigSync role, event scripts) and its user accounts. SaveConfig writes this
 // server into the configuration file (ConfigStore.cs); StartServer and StopServer record there
-// whether it runs. A key or certificate path must name an existing file.
+// whether it runs, and StartServer refuses while the service is not licensed. A key path must
+// name an existing file; the certificate is named as the console's certificate store names it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,7 @@ namespace RoboFTPServer
     public class RSServerConfig : IRSServerConfig
     {
         private const int E_FILE_NOT_FOUND = unchecked((int)0x80070002);
+        private const int E_ACCESSDENIED = unchecked((int)0x80070005);
 
         private static readonly Dictionary<string, string> Defaults = new Dictionary<string, string>
         {
@@ -80,7 +82,7 @@ namespace RoboFTPServer
         public string CertPath
         {
             get { return m_Settings.GetString("CertPath"); }
-            set { m_Settings.Set("CertPath", ExistingFile(value)); }
+            set { m_Settings.Set("CertPath", value); }
         }
 
         public string CertPassword
@@ -267,8 +269,17 @@ namespace RoboFTPServer
             set { m_Events[e] = value; }
         }
 
+        /// <summary>
+        /// A refused server is stored as not to run.
+        /// </summary>
         public void StartServer()
         {
+            if (!new RSGlobalConfig().IsLicensed)
+            {
+                RunServer = false;
+                SaveConfig();
+                throw new COMException("The server is not licensed.", E_ACCESSDENIED);
+            }
             ConfigStore.SetRunning(this, true);
         }
 

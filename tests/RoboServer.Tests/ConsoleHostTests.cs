@@ -1,5 +1,8 @@
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.ServiceProcess;
 using System.Windows.Forms;
@@ -59,6 +62,51 @@ namespace RoboServer.Tests
             Dialogs.Find<TextBox>(page, "textBoxIdleTimeout").Text = "9";
             Dialogs.Find<Button>(page, "buttonGeneralSettingsCancel").PerformClick();
             Assert.Equal("123", Dialogs.Find<TextBox>(page, "textBoxIdleTimeout").Text);
+        }
+
+        [Fact]
+        public void ACertificateChosenOnTheFtpPageIsSavedWithSslOnAndLoadedAgain()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            {
+                FTPServer page = ConsoleStart.Page<FTPServer>(ConsoleStart.Open(), "NodeFTPServer");
+                Dialogs.Find<TabControl>(page, "tabControlFTPServer").SelectedIndex = 1;
+                CheckBox useSsl = Dialogs.Find<CheckBox>(page, "checkBoxUseFTPSSL");
+                SSLCertificates certificates = Dialogs.Find<SSLCertificates>(page, "sslCertificates1");
+                DataGridView list = certificates.CertList;
+                Assert.True(list.Height > 3 * list.ColumnHeadersHeight);
+                Assert.True(list.Columns.Cast<DataGridViewColumn>().Sum(c => c.Width) <= list.ClientSize.Width);
+
+                useSsl.Checked = false;
+                Dialogs.Find<Button>(page, "buttonSSLOptionsOK").PerformClick();
+                Assert.Equal("", new RSGlobalConfig().Servers[1].CertPath);
+                useSsl.Checked = true;
+                int row = list.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Robo-FTP Server").Index;
+                typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list,
+                    new object[] { new DataGridViewCellMouseEventArgs(2, row, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)) });
+                Dialogs.Find<Button>(page, "buttonSSLOptionsOK").PerformClick();
+                Assert.Equal("Robo-FTP Server.pfx", new RSGlobalConfig().Servers[1].CertPath);
+
+                useSsl.Checked = false;
+                Dialogs.Find<Button>(page, "buttonSSLOptionsCancel").PerformClick();
+                Assert.True(useSsl.Checked);
+                Assert.Equal("Robo-FTP Server.pfx", certificates.Default);
+                Assert.Empty(dialogs.Unexpected);
+            }
+        }
+
+        [Fact]
+        public void AFirstStartReportsTheRefusedServerStartsAndLeavesTheServersNotRunning()
+        {
+            File.Delete(Path.Combine(TestInstall.Dir, "RSConfig.xml"));
+            MainForm form = ConsoleStart.Open();
+
+            Assert.Contains("Error starting SFTP server:\n\nThe server is not licensed.", ConsoleStart.StartMessage);
+            Assert.Contains("Error starting FTP server:\n\nThe server is not licensed.", ConsoleStart.StartMessage);
+            RSServerCollection servers = new RSGlobalConfig().Servers;
+            Assert.False(servers[1].RunServer);
+            Assert.False(servers[2].RunServer);
+            Assert.Equal("Start FTP", Dialogs.Find<Button>(ConsoleStart.Page<FTPServer>(form, "NodeFTPServer"), "buttonStartFTP").Text);
         }
     }
 }

@@ -9,11 +9,15 @@ namespace RoboServer.Tests
     /// <summary>
     /// Builds and shows the console's main window as Program.Main does, with the server's
     /// executable installed where the console runs it. Showing it runs the start-up: the service
-    /// is registered and started, and a new install gets the default server config.
+    /// is registered and started, and a new install gets the default server config. The servers'
+    /// start is refused while nothing is licensed; the box that reports it is read into
+    /// StartMessage.
     /// </summary>
     public static class ConsoleStart
     {
         private static MainForm open;
+
+        public static string StartMessage;
 
         public static MainForm Open()
         {
@@ -26,7 +30,11 @@ namespace RoboServer.Tests
 
             open = new MainForm(new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin), new string[0]);
             typeof(MainForm).Assembly.GetType("RoboServerConsole.Program").GetProperty("MainForm").SetValue(null, open);
-            open.Show();
+            StartMessage = null;
+            using (new Dialogs().ThenMessage(text => StartMessage = text))
+            {
+                open.Show();
+            }
             return open;
         }
 
