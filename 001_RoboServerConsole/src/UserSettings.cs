@@ -683,7 +683,7 @@ namespace RoboServerConsole
         /// <summary>
         /// Updates the existing account in place when nIndex is positive. Otherwise it builds a new
         /// one. A new protocol login needs a freshly typed password unless the password box is
-        /// hidden, because STARS carries no real password. Throws on incomplete credentials.
+        /// disabled, because STARS carries no real password. Throws on incomplete credentials.
         /// </summary>
         private RoboFTPServer.RSUserConfig ConfigureUser(RoboFTPServer.RSServerConfig server, int nIndex)
         {
@@ -694,7 +694,7 @@ namespace RoboServerConsole
             }
             else
             {
-                if (!textBoxPassword.Visible || textBoxPassword.Text != STARS)
+                if (!textBoxPassword.Enabled || textBoxPassword.Text != STARS)
                 {
 
                     user = new RoboFTPServer.RSUserConfig();
@@ -1016,8 +1016,8 @@ namespace RoboServerConsole
                     return false;
                 }
 
-                // The password is written only when the box is visible and holds a changed value.
-                if (this.textBoxPassword.Visible && textBoxPassword.Text != STARS)
+                // The password is written only when the box is enabled and holds a changed value.
+                if (this.textBoxPassword.Enabled && textBoxPassword.Text != STARS)
                 {
                     user.Password = this.textBoxPassword.Text;
                 }
@@ -1089,7 +1089,7 @@ namespace RoboServerConsole
                     }
                 }
 
-                if (this.textBoxPassword.Visible && textBoxPassword.Text != STARS)
+                if (this.textBoxPassword.Enabled && textBoxPassword.Text != STARS)
                 {
                     user.Password = this.textBoxPassword.Text;
                 }

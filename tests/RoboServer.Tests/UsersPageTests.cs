@@ -45,5 +45,35 @@ namespace RoboServer.Tests
             Assert.Null(servers[1].Users.GetUser("dana"));
             Assert.Null(servers[2].Users.GetUser("dana"));
         }
+
+        [Fact]
+        public void APasswordChangedAndAppliedFromAnotherTabIsStored()
+        {
+            Users page = ConsoleStart.Page<Users>(ConsoleStart.Open(), "NodeUsers");
+            using (Dialogs dialogs = new Dialogs()
+                .Then<UserSettings>(settings => SetPasswordAndApply(settings, "lee", "old-pw", 0))
+                .Then<UserSettings>(settings => SetPasswordAndApply(settings, "lee", "new-pw", 1)))
+            {
+                Dialogs.Find<Button>(page, "buttonAdd").PerformClick();
+                Dialogs.Find<ListView>(page, "listViewUsers").Items.Cast<ListViewItem>().Single(i => i.Text == "lee").Selected = true;
+                Dialogs.Find<Button>(page, "buttonEdit").PerformClick();
+                Assert.Equal(0, dialogs.Left);
+                Assert.Empty(dialogs.Unexpected);
+            }
+
+            RSUserConfig expected = new RSUserConfig { Password = "new-pw" };
+            RSServerCollection servers = new RSGlobalConfig().Servers;
+            Assert.Equal(expected.PasswordHash, servers[1].Users.GetUser("lee").PasswordHash);
+            Assert.Equal(expected.PasswordHash, servers[2].Users.GetUser("lee").PasswordHash);
+        }
+
+        private static void SetPasswordAndApply(UserSettings settings, string name, string password, int tab)
+        {
+            Dialogs.Find<TextBox>(settings, "textBoxUserName").Text = name;
+            Dialogs.Find<TextBox>(settings, "textBoxPassword").Text = password;
+            Dialogs.Find<TextBox>(settings, "textBoxVerifyPassword").Text = password;
+            Dialogs.Find<TabControl>(settings, "tabControl1").SelectedIndex = tab;
+            Dialogs.Find<Button>(settings, "buttonOK").PerformClick();
+        }
     }
 }
