@@ -39,7 +39,7 @@ namespace RoboLibrary
 
         private void buttonImport_Click(object sender, EventArgs e)
         {
-            ImportDestination destination = Destination == ConfigScope.user ? ImportDestination.CU : ImportDestination.LM;
+            ImportDestination destination = Destination == ConfigScope.user ? ImportDestination.CU : ImportDestination.ToThisVersionKeepName;
             Cursor = Cursors.WaitCursor;
             bool imported;
             try

@@ -1,6 +1,7 @@
 // Stands in for the FTP server service's configuration storage: RSConfig.xml in the install
-// folder, one Server element for each server in collection order, each with its settings, its
-// run state and its users.
+// folder's ProgramData, beside the other server data that a settings export carries; one Server
+// element for each server in collection order, each with its settings, its run state and its
+// users.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +18,7 @@ namespace RoboFTPServer
 
         private static string FilePath
         {
-            get { return ServiceTable.InstallPath("RSConfig.xml"); }
+            get { return ServiceTable.InstallPath(Path.Combine("ProgramData", "RSConfig.xml")); }
         }
 
         public static RSServerCollection Load()

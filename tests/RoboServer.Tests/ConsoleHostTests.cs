@@ -98,7 +98,7 @@ namespace RoboServer.Tests
         [Fact]
         public void AFirstStartReportsTheRefusedServerStartsAndLeavesTheServersNotRunning()
         {
-            File.Delete(Path.Combine(TestInstall.Dir, "RSConfig.xml"));
+            File.Delete(Path.Combine(TestInstall.Dir, "ProgramData", "RSConfig.xml"));
             MainForm form = ConsoleStart.Open();
 
             Assert.Contains("Error starting SFTP server:\n\nThe server is not licensed.", ConsoleStart.StartMessage);
