@@ -654,6 +654,7 @@ namespace RoboServerConsole
             }
 
             SyncBehavior behavior = loadConfigSyncBehavior();
+            syncBehaviorMasterRB.Checked = syncBehaviorSlaveRB.Checked = syncBehaviorDisabledRB.Checked = false;
             switch(behavior) {
 
                 case SyncBehavior.Master:
@@ -802,7 +803,7 @@ namespace RoboServerConsole
 
         private static string getSlaveIdDir()
         {
-            return getConfigDir();
+            return getConfigDir() + @"\ProgramData";
         }
 
         /// <summary>

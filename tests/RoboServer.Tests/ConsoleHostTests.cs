@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -107,6 +109,38 @@ namespace RoboServer.Tests
             Assert.False(servers[1].RunServer);
             Assert.False(servers[2].RunServer);
             Assert.Equal("Start FTP", Dialogs.Find<Button>(ConsoleStart.Page<FTPServer>(form, "NodeFTPServer"), "buttonStartFTP").Text);
+        }
+
+        [Fact]
+        public void AnArchivePushedToASlaveIsImportedAndTheSlaveKeepsItsIdAndMode()
+        {
+            MainForm form = ConsoleStart.Open();
+            Administration page = ConsoleStart.Page<Administration>(form, "NodeAdministration");
+            page.SelectPage(1);
+            RadioButton master = Dialogs.Find<RadioButton>(page, "syncBehaviorMasterRB");
+            RadioButton slave = Dialogs.Find<RadioButton>(page, "syncBehaviorSlaveRB");
+            master.PerformClick();
+            string pushed = Path.Combine(TestInstall.NewFolder("push"), "pushed_config.rsz");
+            Assert.True(Administration.Export(pushed));
+            slave.PerformClick();
+            string slaveId = Dialogs.Find<TextBox>(page, "slaveIdTextbox").Text;
+
+            string loadme = Path.Combine(TestInstall.Dir, "ProgramData", "loadme.rsz");
+            File.Move(pushed, loadme);
+            List<string> answers = new List<string>();
+            using (Dialogs dialogs = new Dialogs().ThenMessage(answers.Add).ThenMessage(answers.Add))
+            {
+                typeof(MainForm).GetMethod("serviceRestartMonitor", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Empty(dialogs.Unexpected);
+            }
+
+            Assert.False(File.Exists(loadme));
+            Assert.Contains("Cannot start FTP server.  Product is not licensed.", answers);
+            Assert.Equal(Administration.SyncBehavior.Slave, Administration.loadConfigSyncBehavior());
+            Assert.Equal(slaveId, Administration.getSlaveID());
+            Assert.Equal(slaveId, Dialogs.Find<TextBox>(page, "slaveIdTextbox").Text);
+            Assert.True(slave.Checked);
+            Assert.False(master.Checked || Dialogs.Find<RadioButton>(page, "syncBehaviorDisabledRB").Checked);
         }
     }
 }
