@@ -143,6 +143,7 @@ namespace RoboServerConsole
             {
                 // Reading Status throws when the service does not exist. That exception is what
                 // sends control to the not-installed branch.
+                serviceController.Refresh();
                 textBoxStatus.Text = serviceController.Status.ToString();
                 buttonInstall.Text = "Uninstall";
                 comboBoxStartup.Enabled = false;

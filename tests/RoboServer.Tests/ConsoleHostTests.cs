@@ -142,5 +142,27 @@ namespace RoboServer.Tests
             Assert.True(slave.Checked);
             Assert.False(master.Checked || Dialogs.Find<RadioButton>(page, "syncBehaviorDisabledRB").Checked);
         }
+
+        [Fact]
+        public void F5ShowsAServiceStoppedOutsideTheConsoleAsStopped()
+        {
+            MainForm form = ConsoleStart.Open();
+            Administration page = ConsoleStart.Page<Administration>(form, "NodeAdministration");
+            TextBox status = Dialogs.Find<TextBox>(page, "textBoxStatus");
+            Assert.Equal("Running", status.Text);
+
+            ServiceController service = new ServiceController("RoboFTPServer");
+            service.Stop();
+            try
+            {
+                TreeView tree = Dialogs.Find<TreeView>(form, "treeViewMainForm");
+                typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { new PreviewKeyDownEventArgs(Keys.F5) });
+                Assert.Equal("Stopped", status.Text);
+            }
+            finally
+            {
+                service.Start();
+            }
+        }
     }
 }
