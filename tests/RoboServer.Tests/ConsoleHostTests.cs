@@ -164,5 +164,22 @@ namespace RoboServer.Tests
                 service.Start();
             }
         }
+
+        [Fact]
+        public void ToolsScriptEditorStartsTheEditorInTheInstallFolder()
+        {
+            MainForm form = ConsoleStart.Open();
+            ToolStripMenuItem tools = (ToolStripMenuItem)Dialogs.Find<MenuStrip>(form, "menuStripRoboServerConsole").Items["toolsToolStripMenuItem"];
+            tools.DropDownItems["scriptEditorToolStripMenuItem"].PerformClick();
+
+            Process editor = Process.GetProcesses().Single(p => CommandLine(p).Contains(TestInstall.Dir) && CommandLine(p).Contains("Robo-EDIT.exe"));
+            editor.Kill();
+        }
+
+        private static string CommandLine(Process process)
+        {
+            string file = "/proc/" + process.Id + "/cmdline";
+            return File.Exists(file) ? File.ReadAllText(file) : "";
+        }
     }
 }

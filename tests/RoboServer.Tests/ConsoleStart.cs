@@ -8,7 +8,7 @@ namespace RoboServer.Tests
 {
     /// <summary>
     /// Builds and shows the console's main window as Program.Main does, with the server's
-    /// executable installed where the console runs it. Showing it runs the start-up: the service
+    /// executable and the script editor's stand-in installed where the console runs them. Showing it runs the start-up: the service
     /// is registered and started, and a new install gets the default server config. The servers'
     /// start is refused while nothing is licensed; the box that reports it is read into
     /// StartMessage.
@@ -26,7 +26,10 @@ namespace RoboServer.Tests
                 open.Dispose();
             }
             Directory.CreateDirectory(TestInstall.Dir);
-            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ConsoleStart).Assembly.Location), "RoboFTPServer.exe"), Path.Combine(TestInstall.Dir, "RoboFTPServer.exe"), true);
+            string bin = Path.GetDirectoryName(typeof(ConsoleStart).Assembly.Location);
+            File.Copy(Path.Combine(bin, "RoboFTPServer.exe"), Path.Combine(TestInstall.Dir, "RoboFTPServer.exe"), true);
+            File.Copy(Path.Combine(bin, "ScriptEditor.exe"), Path.Combine(TestInstall.Dir, "Robo-EDIT.exe"), true);
+            File.Copy(Path.Combine(bin, "ScriptEditor.exe"), Path.Combine(TestInstall.Dir, "Configurator.exe"), true);
 
             open = new MainForm(new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4", ConfigScope.admin), new string[0]);
             typeof(MainForm).Assembly.GetType("RoboServerConsole.Program").GetProperty("MainForm").SetValue(null, open);
