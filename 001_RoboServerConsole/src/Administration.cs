@@ -143,6 +143,7 @@ namespace RoboServerConsole
             {
                 // Reading Status throws when the service does not exist. That exception is what
                 // sends control to the not-installed branch.
+                serviceController.Refresh();
                 textBoxStatus.Text = serviceController.Status.ToString();
                 buttonInstall.Text = "Uninstall";
                 comboBoxStartup.Enabled = false;
@@ -654,6 +655,7 @@ namespace RoboServerConsole
             }
 
             SyncBehavior behavior = loadConfigSyncBehavior();
+            syncBehaviorMasterRB.Checked = syncBehaviorSlaveRB.Checked = syncBehaviorDisabledRB.Checked = false;
             switch(behavior) {
 
                 case SyncBehavior.Master:
@@ -802,7 +804,7 @@ namespace RoboServerConsole
 
         private static string getSlaveIdDir()
         {
-            return getConfigDir();
+            return getConfigDir() + @"\ProgramData";
         }
 
         /// <summary>
