@@ -49,6 +49,8 @@ namespace RoboLibraryExample
             this.textCommand = new System.Windows.Forms.TextBox();
             this.buttonRunCommand = new System.Windows.Forms.Button();
             this.labelAutomation = new System.Windows.Forms.Label();
+            this.tabJobs = new System.Windows.Forms.TabPage();
+            this.scheduledJobList = new RoboLibrary.ScheduledJobList();
             this.tabs.SuspendLayout();
             this.tabPGP.SuspendLayout();
             this.panelPGP.SuspendLayout();
@@ -56,6 +58,7 @@ namespace RoboLibraryExample
             this.tabServices.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridServices)).BeginInit();
             this.panelServices.SuspendLayout();
+            this.tabJobs.SuspendLayout();
             this.SuspendLayout();
             //
             // tabs
@@ -65,6 +68,7 @@ namespace RoboLibraryExample
             this.tabs.Controls.Add(this.tabServices);
             this.tabs.Controls.Add(this.tabImport);
             this.tabs.Controls.Add(this.tabAutomation);
+            this.tabs.Controls.Add(this.tabJobs);
             this.tabs.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabs.Location = new System.Drawing.Point(0, 0);
             this.tabs.Name = "tabs";
@@ -315,6 +319,17 @@ namespace RoboLibraryExample
             this.labelAutomation.AutoSize = true;
             this.labelAutomation.Name = "labelAutomation";
             //
+            // tabJobs
+            //
+            this.tabJobs.Controls.Add(this.scheduledJobList);
+            this.tabJobs.Name = "tabJobs";
+            this.tabJobs.Text = "Scheduled jobs";
+            //
+            // scheduledJobList
+            //
+            this.scheduledJobList.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.scheduledJobList.Name = "scheduledJobList";
+            //
             // ExampleWindow
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -332,6 +347,7 @@ namespace RoboLibraryExample
             this.tabServices.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridServices)).EndInit();
             this.panelServices.ResumeLayout(false);
+            this.tabJobs.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 
@@ -369,5 +385,7 @@ namespace RoboLibraryExample
         private System.Windows.Forms.TextBox textCommand;
         private System.Windows.Forms.Button buttonRunCommand;
         private System.Windows.Forms.Label labelAutomation;
+        private System.Windows.Forms.TabPage tabJobs;
+        private RoboLibrary.ScheduledJobList scheduledJobList;
     }
 }

@@ -24,6 +24,7 @@ namespace RoboLibraryExample
             m_Registry = new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin);
             managePGPKeys.InitManagePGPKeys(m_Registry, ProgramTitle);
             LoadServices();
+            scheduledJobList.Configure(new DataConfig(m_Registry, "SchedulerService.exe"), ProgramTitle);
         }
 
         private void LoadServices()
