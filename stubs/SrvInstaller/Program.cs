@@ -1,6 +1,7 @@
-// Stands in for the product's service installer, SrvInstaller.exe: "-dstrt NAME" starts and
-// "-dstop NAME" stops the named service in the service table, answering with the installer's
-// exit codes (RoboLibrary's Win32.SrvError).
+// Stands in for the product's service installer, SrvInstaller.exe: "-dstop NAME" stops the named
+// service in the service table, answering with the installer's exit codes (RoboLibrary's
+// Win32.SrvError). Its licence check, like the licence library's stand-in, never finds a licence,
+// so "-dstrt NAME" always answers e_sstart_license_failed and starts nothing.
 using System;
 using System.ServiceProcess;
 
@@ -9,6 +10,7 @@ namespace SrvInstaller
     public static class Program
     {
         private const int e_sstart_no_error = 0;
+        private const int e_sstart_license_failed = 1;
         private const int e_sstart_invalid_name = 7;
         private const int ERROR_INVALID_PARAMETER = 87;
 
@@ -20,6 +22,11 @@ namespace SrvInstaller
                 Console.Error.WriteLine("Usage: SrvInstaller.exe -dstrt|-dstop NAME");
                 return ERROR_INVALID_PARAMETER;
             }
+            if (command == "dstrt")
+            {
+                Console.Error.WriteLine("Not licensed: service {0} not started.", args[1]);
+                return e_sstart_license_failed;
+            }
 
             bool found = false;
             ServiceTable.Update(entries =>
@@ -27,7 +34,7 @@ namespace SrvInstaller
                 ServiceEntry entry = ServiceTable.Find(entries, args[1]);
                 if (entry != null)
                 {
-                    entry.State = command == "dstrt" ? "Running" : "Stopped";
+                    entry.State = "Stopped";
                     found = true;
                 }
             });
@@ -36,7 +43,7 @@ namespace SrvInstaller
                 Console.Error.WriteLine("No service named '{0}'.", args[1]);
                 return e_sstart_invalid_name;
             }
-            Console.WriteLine("Service {0} {1}.", args[1], command == "dstrt" ? "started" : "stopped");
+            Console.WriteLine("Service {0} stopped.", args[1]);
             return e_sstart_no_error;
         }
     }

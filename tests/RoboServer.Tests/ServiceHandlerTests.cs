@@ -19,11 +19,11 @@ namespace RoboServer.Tests
         }
 
         [Fact]
-        public void StartAndStopOnAServiceRowChangeTheServiceState()
+        public void StopOnAServiceRowStopsTheServiceAndStartIsRefusedByTheLicence()
         {
             Directory.CreateDirectory(TestInstall.Dir);
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ServiceHandlerTests).Assembly.Location), "SrvInstaller.exe"), Path.Combine(TestInstall.Dir, "SrvInstaller.exe"), true);
-            File.AppendAllText(Table, "RowService\tRow service\tManual\tLocalSystem\tStopped\t\t\n");
+            File.AppendAllText(Table, "RowService\tRow service\tManual\tLocalSystem\tRunning\t\t\n");
             IConfigManager registry = new RoboConfigManager<RoboXMLConfig>(ConfigScope.admin);
             registry.Write(@"ServicesDefined\RowService\StartService", false);
 
@@ -35,19 +35,24 @@ namespace RoboServer.Tests
                 DataGridViewRow row = grid.Rows[grid.Rows.Add("RowService", "", null)];
                 ServiceHandler handler = new ServiceHandler(registry, row);
 
-                handler.StartService();
-                for (int wait = 0; wait < 100 && (string)row.Cells[1].Value != "Service Starting"; wait++)
-                {
-                    Thread.Sleep(100);
-                }
-                Assert.Equal("Service Starting", row.Cells[1].Value);
-                Assert.Equal("Running", State("RowService"));
-
                 using (Process stop = handler.StopService())
                 {
                     stop.WaitForExit();
                     Assert.Equal((int)Win32.SrvError.e_sstart_no_error, stop.ExitCode);
                 }
+                Assert.Equal("Stopped", State("RowService"));
+
+                string refusal = null;
+                using (new Dialogs().ThenMessage(text => refusal = text))
+                {
+                    handler.StartService();
+                    for (int wait = 0; wait < 200 && refusal == null; wait++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+                }
+                Assert.EndsWith("License Failure", refusal);
                 Assert.Equal("Stopped", State("RowService"));
                 handler.Dispose();
             }
