@@ -308,7 +308,7 @@ namespace RoboLibrary
                 foreach (ITrigger trigger in triggers)
                     m_sched.ScheduleJob(trigger).GetAwaiter().GetResult();
 
-                Key = key;
+                Key = key.Equals(m_key) ? m_key : key;
                 DialogResult = DialogResult.OK;
                 Close();
             }
