@@ -52,11 +52,6 @@ namespace SBUtils
     {
         private ulong types;
 
-        internal TSBLicenseTypes(ulong types)
-        {
-            this.types = types;
-        }
-
         public static bool op_In(TSBLicenseType Type, TSBLicenseTypes Types)
         {
             return (Types.types & (1ul << (int)Type)) != 0;
@@ -80,7 +75,7 @@ namespace SBUtils
 
         public static TSBLicenseTypes GetLicense()
         {
-            return new TSBLicenseTypes(0);
+            return default(TSBLicenseTypes);
         }
 
         public static int GetVersion()
