@@ -1,5 +1,6 @@
 // Stands in for SQL Server Compact 4.0's SqlCeCommand (System.Data.SqlServerCe): runs its T-SQL
-// on SQLite after SqlCeSyntax has rewritten it.
+// on SQLite after SqlCeSyntax has rewritten it. A reader reads its rows at once, so that, as with
+// SQL CE, other connections can write while it is gone through.
 using System.Data.Common;
 using Mono.Data.Sqlite;
 
@@ -89,10 +90,6 @@ namespace System.Data.SqlServerCe
             return inner.ExecuteScalar();
         }
 
-        /// <summary>
-        /// Reads the rows at once: like SQL CE's, the reader leaves the file open to writers on
-        /// other connections while it is gone through.
-        /// </summary>
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             inner.CommandText = SqlCeSyntax.ToSqlite(commandText);
