@@ -4,6 +4,10 @@ using System.ComponentModel;
 using System.Security.Principal;
 using ICSharpCode.SharpZipLib.Zip;
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Quartz;
+using Quartz.Impl;
 using RoboLibrary.Schedule;
 using RoboLibrary.Native;
 
@@ -111,6 +115,34 @@ namespace RoboLibrary
         }
 
         /// <summary>
+        /// Imports the jobs and groups of an exported scheduler database through a sandbox
+        /// scheduler over the store's database, as the settings export reads them where the
+        /// scheduler service can't be reached.
+        /// </summary>
+        JobKey[] ImportToSandbox(byte[] dbdata)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerImport.sdf");
+            string source = "Data Source=" + path;
+            string provider = "System.Data.SqlServerCe.4.0";
+            File.WriteAllBytes(path, dbdata);
+
+            SchedulerRepository.Instance.Remove(DataStore.SchedulerInstance);
+            StdScheduler scheduler = new StdSchedulerFactory(ImportExport.SandboxQuartzConfig).GetScheduler().GetAwaiter().GetResult() as StdScheduler;
+            try
+            {
+                ScheduleStore.Store.CreateBaseSchema();
+                Dictionary<IJobDetail, ISet<ITrigger>> jobs = ImportExport.GetDBSchedulerData("RoboExport", "ROBO311_", source, provider);
+                ImportExport.PutSchedulerData("|InstallDir|", ScheduleStore.Store.InstallDir, jobs, scheduler);
+                ScheduleStore.Store.ImportGroups(provider, source, "ROBO311_");
+                return jobs.Keys.Select(job => job.Key).ToArray();
+            }
+            finally
+            {
+                scheduler.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Import a single memory stream.
         /// </summary>
         /// <param name="stream">stream containing zipped settings.</param>
@@ -192,7 +224,16 @@ namespace RoboLibrary
                                 {
                                     MemoryStream saveStream = new MemoryStream();
                                     zFile.GetInputStream(entry).CopyTo(saveStream);
-                                    ImportSettingsResults.importedJobs = RoboSchedulerProxyFactory.SchedulerExtensions.ImportScheduleDB("RoboExport", "ROBO311_", saveStream.ToArray());
+                                    new ScheduleStore(m_ConfigManager, null);
+                                    try
+                                    {
+                                        ImportSettingsResults.importedJobs = RoboSchedulerProxyFactory.SchedulerExtensions.ImportScheduleDB("RoboExport", "ROBO311_", saveStream.ToArray());
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        logger.Warn("Could not access scheduler", ex);
+                                        ImportSettingsResults.importedJobs = ImportToSandbox(saveStream.ToArray());
+                                    }
                                 }
                                 catch (Exception e)
                                 {

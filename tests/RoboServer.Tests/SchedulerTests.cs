@@ -98,8 +98,47 @@ namespace RoboServer.Tests
             }
         }
 
+        /// <summary>
+        /// Imports an archive as a process that has not reached the scheduler yet does: in an
+        /// application domain of its own. Returns the imported jobs, or the import's failures.
+        /// </summary>
+        private static string[] ImportInAFreshProcess(string archive)
+        {
+            AppDomain domain = AppDomain.CreateDomain("import", null,
+                new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(SchedulerTests).Assembly.Location) });
+            try
+            {
+                domain.SetData("archive", archive);
+                domain.DoCallBack(ImportArchive);
+                return (string[])domain.GetData("imported");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void ImportArchive()
+        {
+            ImportSettingsFileCore core = new ImportSettingsFileCore((string)AppDomain.CurrentDomain.GetData("archive"),
+                new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4"), "", ImportDestination.ToThisVersionKeepName, null);
+            core.Import();
+            ImportSettingsResults results = core.ImportSettingsResults;
+            AppDomain.CurrentDomain.SetData("imported", results.importedJobs == null
+                ? results.m_Failures.Select(failure => failure.Key + ": " + failure.Value).ToArray()
+                : results.importedJobs.Select(key => key.ToString()).ToArray());
+        }
+
+        private static void AssertImportedPaused(IScheduler scheduler, JobKey job, string[] imported)
+        {
+            Assert.Contains(job.ToString(), imported);
+            ITrigger trigger = scheduler.GetTriggersOfJob(job).GetAwaiter().GetResult().Single();
+            Assert.Equal(TriggerState.Paused, scheduler.GetTriggerState(trigger.Key).GetAwaiter().GetResult());
+            scheduler.DeleteJob(job).GetAwaiter().GetResult();
+        }
+
         [Fact]
-        public void ASettingsArchiveExportedWithTheSchedulerHoldsItsJobsAndImportsThemBack()
+        public void ASettingsArchiveExportedWithTheSchedulerHoldsItsJobsAndAFreshProcessImportsThemBack()
         {
             using (new ExampleHost())
             {
@@ -111,14 +150,28 @@ namespace RoboServer.Tests
                 Assert.Contains(job.Key, ArchivedJobs(archive));
                 scheduler.DeleteJob(job.Key).GetAwaiter().GetResult();
 
-                ImportSettingsFileCore core = new ImportSettingsFileCore(archive, new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4"),
-                    "", ImportDestination.ToThisVersionKeepName, null);
-                Assert.True(core.Import());
+                AssertImportedPaused(scheduler, job.Key, ImportInAFreshProcess(archive));
+            }
+        }
 
-                Assert.Contains(job.Key, core.ImportSettingsResults.importedJobs);
-                ITrigger trigger = scheduler.GetTriggersOfJob(job.Key).GetAwaiter().GetResult().Single();
-                Assert.Equal(TriggerState.Paused, scheduler.GetTriggerState(trigger.Key).GetAwaiter().GetResult());
+        [Fact]
+        public void WithTheSchedulerServiceGoneAFreshProcessImportsTheJobsIntoTheSchedulerDatabase()
+        {
+            IJobDetail job = FrameWorkJob("offline-import");
+            string archive;
+            using (new ExampleHost())
+            {
+                IScheduler scheduler = ExampleHost.Client();
+                scheduler.ScheduleJob(job, Nightly(job.Key)).GetAwaiter().GetResult();
+                archive = ExportArchive();
                 scheduler.DeleteJob(job.Key).GetAwaiter().GetResult();
+            }
+
+            string[] imported = ImportInAFreshProcess(archive);
+
+            using (new ExampleHost())
+            {
+                AssertImportedPaused(ExampleHost.Client(), job.Key, imported);
             }
         }
 
