@@ -83,8 +83,6 @@ namespace RoboLibrary
             object result = m_Key.GetValue(strSubPath);
             if (result == null)
                 throw new KeyNotFoundException(strSubPath);
-            if (result is int)
-                result = unchecked((uint)(int)result);
             if (typeof(TheType).IsInstanceOfType(result))
                 return (TheType)result;
             return (TheType)Convert.ChangeType(result, typeof(TheType));

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Microsoft.Win32;
 using RoboLibrary;
@@ -116,6 +117,29 @@ namespace RoboServer.Tests
             finally
             {
                 Registry.LocalMachine.DeleteSubKeyTree(@"Software\Robo-FTP Server 3.4", false);
+            }
+        }
+
+        [Fact]
+        public void AnOlderVersionsRegistryDwordArrivesAsANumber()
+        {
+            RoboConfigManager<RoboXMLConfig> registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            using (RegistryKey old = Registry.LocalMachine.CreateSubKey(@"Software\Robo-FTP 3.7"))
+            {
+                old.SetValue("InstallDir", TestInstall.NewFolder("old-3.7") + Path.DirectorySeparatorChar);
+                old.CreateSubKey(@"ServicesDefined\nightly").SetValue("StartService", 1, RegistryValueKind.DWord);
+            }
+            try
+            {
+                ImportSettingsResults results;
+                registry.ImportVersion(registry.InitVersions(ConfigScope.Machine).Single(), out results);
+
+                Assert.Equal(1u, registry.Read<object>(@"ServicesDefined\nightly\StartService"));
+                Assert.True(registry.Read(@"ServicesDefined\nightly\StartService", false));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"Software\Robo-FTP 3.7", false);
             }
         }
 
