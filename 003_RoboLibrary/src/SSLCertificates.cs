@@ -712,7 +712,8 @@ namespace RoboLibrary
 				child.Value = true;
 				child = this.dataGridViewCertificates[(int)dataGridViewColumnCertificatesColumns.CommonName, e.RowIndex];
 				// The default is always stored as "<name>.pfx".
-				Default = child.Value.ToString() + ".pfx";
+				string strDefault = child.Value.ToString() + ".pfx";
+				BeginInvoke(new MethodInvoker(() => Default = strDefault));
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -38,18 +39,7 @@ namespace RoboServer.Tests
                     form.Controls.Add(control);
                     form.Show();
                     control.Initialize(registry, "Robo-FTP Server", "Selected");
-                    using (Dialogs dialogs = new Dialogs().Then<ChooseSSLCert>(choose =>
-                    {
-                        Dialogs.Find<TextBox>(choose, "textBoxCertFile").Text = Path.Combine(dir, "server.crt");
-                        Dialogs.Find<TextBox>(choose, "textBoxKeyFile").Text = Path.Combine(dir, "server.key");
-                        Dialogs.Find<TextBox>(choose, "textBoxPassword").Text = "pem-pass";
-                        Dialogs.Find<Button>(choose, "buttonOK").PerformClick();
-                    }))
-                    {
-                        Dialogs.Find<Button>(control, "buttonImport").PerformClick();
-                        Assert.Equal(0, dialogs.Left);
-                        Assert.Empty(dialogs.Unexpected);
-                    }
+                    Import(control, dir, "pem-pass");
 
                     DataGridViewRow row = Row(control, "import.example");
                     Assert.Equal("import.example.pfx", control.Default);
@@ -65,6 +55,59 @@ namespace RoboServer.Tests
                 {
                     File.Move(pfx + ".aside", pfx);
                 }
+            }
+        }
+
+        [Fact]
+        public void AClickOnACertificatesBoxLeavesOnlyThatRowChecked()
+        {
+            IConfigManager registry = new RoboConfigManager<RoboXMLConfig>("Robo-FTP_Server 3.4");
+            using (Form form = new Form { Size = new System.Drawing.Size(800, 600) })
+            {
+                SSLCertificates control = new SSLCertificates { Dock = DockStyle.Fill };
+                form.Controls.Add(control);
+                form.Show();
+                control.Initialize(registry, "Robo-FTP Server", "Selected");
+                foreach (string name in new[] { "first.example", "second.example" })
+                {
+                    string dir = TestInstall.NewFolder(name);
+                    WritePem(dir, name, "pem-pass");
+                    Import(control, dir, "pem-pass");
+                }
+
+                DataGridView grid = (DataGridView)control.Controls.Find("dataGridViewCertificates", true)[0];
+                System.Drawing.Rectangle box = grid.GetCellDisplayRectangle(2, Row(control, "second.example").Index, false);
+                IntPtr point = (IntPtr)((box.Y + box.Height / 2) << 16 | (box.X + box.Width / 2));
+                MethodInfo wndProc = typeof(DataGridView).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (int message in new[] { 0x201, 0x202 })
+                {
+                    wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), point) });
+                }
+                Application.DoEvents();
+
+                Assert.Equal("second.example.pfx", control.Default);
+                foreach (DataGridViewRow row in grid.Rows)
+                {
+                    DataGridViewCheckBoxCell check = (DataGridViewCheckBoxCell)row.Cells[2];
+                    object shown = check.EditingCellValueChanged ? check.EditingCellFormattedValue : check.Value;
+                    Assert.Equal((string)row.Cells[0].Value == "second.example", Equals(shown, true));
+                }
+            }
+        }
+
+        private static void Import(SSLCertificates control, string dir, string password)
+        {
+            using (Dialogs dialogs = new Dialogs().Then<ChooseSSLCert>(choose =>
+            {
+                Dialogs.Find<TextBox>(choose, "textBoxCertFile").Text = Path.Combine(dir, "server.crt");
+                Dialogs.Find<TextBox>(choose, "textBoxKeyFile").Text = Path.Combine(dir, "server.key");
+                Dialogs.Find<TextBox>(choose, "textBoxPassword").Text = password;
+                Dialogs.Find<Button>(choose, "buttonOK").PerformClick();
+            }))
+            {
+                Dialogs.Find<Button>(control, "buttonImport").PerformClick();
+                Assert.Equal(0, dialogs.Left);
+                Assert.Empty(dialogs.Unexpected);
             }
         }
 
