@@ -357,10 +357,10 @@ namespace RoboLibrary
 
                 FileSystemAccessRule enabled = new FileSystemAccessRule(m_logonName, fsRights, AccessControlType.Allow);
                 acl.AddAccessRule(enabled);
-                // The Allow carries the checked rights and the Deny their complement, so every
-                // right not checked is denied explicitly. With nothing checked, fsRights is 0 and
-                // the Deny covers every bit.
-                FileSystemRights notfsRights = ~fsRights;
+                // The Allow carries the checked rights and the Deny their complement within
+                // FullControl, so every right not checked is denied explicitly. With nothing
+                // checked, fsRights is 0 and the Deny covers FullControl.
+                FileSystemRights notfsRights = FileSystemRights.FullControl & ~fsRights;
                 FileSystemAccessRule disabled = new FileSystemAccessRule(m_logonName, notfsRights, AccessControlType.Deny);
                 acl.AddAccessRule(disabled);
                 System.IO.Directory.SetAccessControl(path, acl);

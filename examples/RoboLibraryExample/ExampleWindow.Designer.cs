@@ -51,6 +51,9 @@ namespace RoboLibraryExample
             this.labelAutomation = new System.Windows.Forms.Label();
             this.tabJobs = new System.Windows.Forms.TabPage();
             this.scheduledJobList = new RoboLibrary.ScheduledJobList();
+            this.panelJobs = new System.Windows.Forms.FlowLayoutPanel();
+            this.buttonGroupPermissions = new System.Windows.Forms.Button();
+            this.textAccount = new System.Windows.Forms.TextBox();
             this.tabs.SuspendLayout();
             this.tabPGP.SuspendLayout();
             this.panelPGP.SuspendLayout();
@@ -59,6 +62,7 @@ namespace RoboLibraryExample
             ((System.ComponentModel.ISupportInitialize)(this.gridServices)).BeginInit();
             this.panelServices.SuspendLayout();
             this.tabJobs.SuspendLayout();
+            this.panelJobs.SuspendLayout();
             this.SuspendLayout();
             //
             // tabs
@@ -322,6 +326,7 @@ namespace RoboLibraryExample
             // tabJobs
             //
             this.tabJobs.Controls.Add(this.scheduledJobList);
+            this.tabJobs.Controls.Add(this.panelJobs);
             this.tabJobs.Name = "tabJobs";
             this.tabJobs.Text = "Scheduled jobs";
             //
@@ -329,6 +334,26 @@ namespace RoboLibraryExample
             //
             this.scheduledJobList.Dock = System.Windows.Forms.DockStyle.Fill;
             this.scheduledJobList.Name = "scheduledJobList";
+            //
+            // panelJobs
+            //
+            this.panelJobs.AutoSize = true;
+            this.panelJobs.Controls.Add(this.buttonGroupPermissions);
+            this.panelJobs.Controls.Add(this.textAccount);
+            this.panelJobs.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.panelJobs.Name = "panelJobs";
+            //
+            // buttonGroupPermissions
+            //
+            this.buttonGroupPermissions.Name = "buttonGroupPermissions";
+            this.buttonGroupPermissions.Size = new System.Drawing.Size(200, 25);
+            this.buttonGroupPermissions.Text = "Group permissions for...";
+            this.buttonGroupPermissions.Click += new System.EventHandler(this.buttonGroupPermissions_Click);
+            //
+            // textAccount
+            //
+            this.textAccount.Name = "textAccount";
+            this.textAccount.Size = new System.Drawing.Size(200, 20);
             //
             // ExampleWindow
             //
@@ -348,6 +373,9 @@ namespace RoboLibraryExample
             ((System.ComponentModel.ISupportInitialize)(this.gridServices)).EndInit();
             this.panelServices.ResumeLayout(false);
             this.tabJobs.ResumeLayout(false);
+            this.tabJobs.PerformLayout();
+            this.panelJobs.ResumeLayout(false);
+            this.panelJobs.PerformLayout();
             this.ResumeLayout(false);
         }
 
@@ -387,5 +415,8 @@ namespace RoboLibraryExample
         private System.Windows.Forms.Label labelAutomation;
         private System.Windows.Forms.TabPage tabJobs;
         private RoboLibrary.ScheduledJobList scheduledJobList;
+        private System.Windows.Forms.FlowLayoutPanel panelJobs;
+        private System.Windows.Forms.Button buttonGroupPermissions;
+        private System.Windows.Forms.TextBox textAccount;
     }
 }

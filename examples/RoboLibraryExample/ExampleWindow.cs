@@ -2,11 +2,15 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
 using Common.Logging;
+using Quartz;
+using Quartz.Impl.Matchers;
 using RoboLibrary;
+using RoboLibrary.Schedule;
 
 namespace RoboLibraryExample
 {
@@ -25,6 +29,7 @@ namespace RoboLibraryExample
             managePGPKeys.InitManagePGPKeys(m_Registry, ProgramTitle);
             LoadServices();
             scheduledJobList.Configure(new DataConfig(m_Registry, "SchedulerService.exe"), ProgramTitle);
+            textAccount.Text = Environment.UserName;
         }
 
         private void LoadServices()
@@ -196,6 +201,29 @@ namespace RoboLibraryExample
                 }
             }
             managePGPKeys.InitManagePGPKeys(m_Registry, ProgramTitle);
+        }
+
+        private void buttonGroupPermissions_Click(object sender, EventArgs e)
+        {
+            DataGridView jobs = (DataGridView)scheduledJobList.Controls.Find("dataGridJobs", true)[0];
+            if (jobs.CurrentRow == null)
+            {
+                return;
+            }
+            string name = (string)jobs.CurrentRow.Cells[0].Value;
+            try
+            {
+                JobKey job = ScheduleStore.Store.Scheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).GetAwaiter().GetResult().First(key => key.Name == name);
+                using (GroupPermissions dlg = new GroupPermissions(job.Group, textAccount.Text))
+                {
+                    dlg.ShowDialog(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBoxEx.Show(this, "Could not open the permissions of " + name + "'s group for " + textAccount.Text + ": " + ex.Message,
+                    ProgramTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void tabs_SelectedIndexChanged(object sender, EventArgs e)
