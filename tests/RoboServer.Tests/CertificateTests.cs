@@ -58,6 +58,10 @@ namespace RoboServer.Tests
             }
         }
 
+        /// <summary>
+        /// The click reaches the grid as the mouse messages of a real one, so Mono's own check-box
+        /// handling runs after the control's; a box shows its editing value once it has been toggled.
+        /// </summary>
         [Fact]
         public void AClickOnACertificatesBoxLeavesOnlyThatRowChecked()
         {
