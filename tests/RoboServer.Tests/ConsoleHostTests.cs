@@ -86,6 +86,7 @@ namespace RoboServer.Tests
                 int row = list.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Robo-FTP Server").Index;
                 typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list,
                     new object[] { new DataGridViewCellMouseEventArgs(2, row, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0)) });
+                Application.DoEvents();
                 Dialogs.Find<Button>(page, "buttonSSLOptionsOK").PerformClick();
                 Assert.Equal("Robo-FTP Server.pfx", new RSGlobalConfig().Servers[1].CertPath);
 
