@@ -224,15 +224,16 @@ namespace RoboLibrary
                                 {
                                     MemoryStream saveStream = new MemoryStream();
                                     zFile.GetInputStream(entry).CopyTo(saveStream);
+                                    byte[] dbdata = saveStream.ToArray();
                                     new ScheduleStore(m_ConfigManager, null);
                                     try
                                     {
-                                        ImportSettingsResults.importedJobs = RoboSchedulerProxyFactory.SchedulerExtensions.ImportScheduleDB("RoboExport", "ROBO311_", saveStream.ToArray());
+                                        ImportSettingsResults.importedJobs = RoboSchedulerProxyFactory.SchedulerExtensions.ImportScheduleDB("RoboExport", "ROBO311_", dbdata);
                                     }
                                     catch (Exception ex)
                                     {
                                         logger.Warn("Could not access scheduler", ex);
-                                        ImportSettingsResults.importedJobs = ImportToSandbox(saveStream.ToArray());
+                                        ImportSettingsResults.importedJobs = ImportToSandbox(dbdata);
                                     }
                                 }
                                 catch (Exception e)
