@@ -356,13 +356,13 @@ namespace RoboLibrary
                 DirectorySecurity acl = System.IO.Directory.GetAccessControl(path);
 
                 FileSystemAccessRule enabled = new FileSystemAccessRule(m_logonName, fsRights, AccessControlType.Allow);
-                acl.AddAccessRule(enabled);
+                acl.SetAccessRule(enabled);
                 // The Allow carries the checked rights and the Deny their complement within
                 // FullControl, so every right not checked is denied explicitly. With nothing
                 // checked, fsRights is 0 and the Deny covers FullControl.
                 FileSystemRights notfsRights = FileSystemRights.FullControl & ~fsRights;
                 FileSystemAccessRule disabled = new FileSystemAccessRule(m_logonName, notfsRights, AccessControlType.Deny);
-                acl.AddAccessRule(disabled);
+                acl.SetAccessRule(disabled);
                 System.IO.Directory.SetAccessControl(path, acl);
             }
             catch (UnauthorizedAccessException e)

@@ -2,13 +2,11 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
 using Common.Logging;
 using Quartz;
-using Quartz.Impl.Matchers;
 using RoboLibrary;
 using RoboLibrary.Schedule;
 
@@ -213,7 +211,9 @@ namespace RoboLibraryExample
             string name = (string)jobs.CurrentRow.Cells[0].Value;
             try
             {
-                JobKey job = ScheduleStore.Store.Scheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).GetAwaiter().GetResult().First(key => key.Name == name);
+                // The row's Tag is its JobKey, or the JobEntryProcess of a running job, whose key it is.
+                object tag = jobs.CurrentRow.Tag;
+                JobKey job = tag as JobKey ?? (JobKey)tag.GetType().GetProperty("key").GetValue(tag);
                 using (GroupPermissions dlg = new GroupPermissions(job.Group, textAccount.Text))
                 {
                     dlg.ShowDialog(this);
