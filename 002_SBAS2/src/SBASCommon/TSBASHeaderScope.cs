@@ -1,17 +1,20 @@
 namespace SBASCommon
 {
+    /// <summary>
+    /// The header scopes, numbered by TSBASHeaderScopes' constants, whose bits its sets hold.
+    /// </summary>
     public enum TSBASHeaderScope
     {
-        hsMessage,
-        hsEncryption,
-        hsEncrypted,
-        hsSignature,
-        hsSigned,
-        hsData,
-        hsReceipt,
-        hsText,
-        hsDisposition,
-        hsSignatureData,
+        hsMessage = TSBASHeaderScopes.hsMessage,
+        hsEncryption = TSBASHeaderScopes.hsEncryption,
+        hsEncrypted = TSBASHeaderScopes.hsEncrypted,
+        hsSignature = TSBASHeaderScopes.hsSignature,
+        hsSigned = TSBASHeaderScopes.hsSigned,
+        hsData = TSBASHeaderScopes.hsData,
+        hsReceipt = TSBASHeaderScopes.hsReceipt,
+        hsText = TSBASHeaderScopes.hsText,
+        hsDisposition = TSBASHeaderScopes.hsDisposition,
+        hsSignatureData = TSBASHeaderScopes.hsSignatureData,
         hsMIMEData = hsEncryption,
         hsSignedData = hsSignature,
         hsPart = hsEncrypted,
