@@ -126,8 +126,7 @@ namespace RoboLibrary
             string provider = "System.Data.SqlServerCe.4.0";
             File.WriteAllBytes(path, dbdata);
 
-            SchedulerRepository.Instance.Remove(DataStore.SchedulerInstance);
-            StdScheduler scheduler = new StdSchedulerFactory(ImportExport.SandboxQuartzConfig).GetScheduler().GetAwaiter().GetResult() as StdScheduler;
+            StdScheduler scheduler = ImportExport.OpenSandbox();
             try
             {
                 ScheduleStore.Store.CreateBaseSchema();

@@ -376,9 +376,7 @@ namespace RoboLibrary
 
                                     // If the live scheduler can't be reached, a separate sandbox
                                     // scheduler reads the store directly.
-                                    SchedulerRepository.Instance.Remove(DataStore.SchedulerInstance);
-                                    StdSchedulerFactory factory = new StdSchedulerFactory(ImportExport.SandboxQuartzConfig);
-                                    StdScheduler scheduler = factory.GetScheduler().GetAwaiter().GetResult() as StdScheduler;
+                                    StdScheduler scheduler = ImportExport.OpenSandbox();
 
                                     try
                                     {

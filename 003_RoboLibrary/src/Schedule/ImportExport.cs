@@ -147,6 +147,17 @@ namespace RoboLibrary.Schedule
             }
         }
 
+        /// <summary>
+        /// A sandbox scheduler over the store's database, for when the scheduler service can't be
+        /// reached. The repository's scheduler of the same name, such as the proxy that failed to
+        /// reach it, is dropped first, so the factory makes a new one.
+        /// </summary>
+        public static StdScheduler OpenSandbox()
+        {
+            SchedulerRepository.Instance.Remove(DataStore.SchedulerInstance);
+            return new StdSchedulerFactory(SandboxQuartzConfig).GetScheduler().GetAwaiter().GetResult() as StdScheduler;
+        }
+
         static int GetCounter()
         {
             // Atomic so parallel callers never share a data source name.
