@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using SBAS2;
@@ -25,10 +24,7 @@ namespace RoboServer.Tests
 
             public Partner()
             {
-                TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/as2/";
-                free.Stop();
+                Url = "http://127.0.0.1:" + TestInstall.FreePort() + "/as2/";
                 listener.Prefixes.Add(Url);
                 listener.Start();
             }

@@ -79,7 +79,7 @@ namespace RoboServer.Tests
                     Import(control, dir, "pem-pass");
                 }
 
-                DataGridView grid = (DataGridView)control.Controls.Find("dataGridViewCertificates", true)[0];
+                DataGridView grid = control.CertList;
                 System.Drawing.Rectangle box = grid.GetCellDisplayRectangle(2, Row(control, "second.example").Index, false);
                 IntPtr point = (IntPtr)((box.Y + box.Height / 2) << 16 | (box.X + box.Width / 2));
                 MethodInfo wndProc = typeof(DataGridView).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -117,8 +117,7 @@ namespace RoboServer.Tests
 
         private static DataGridViewRow Row(SSLCertificates control, string name)
         {
-            DataGridView grid = (DataGridView)control.Controls.Find("dataGridViewCertificates", true)[0];
-            return grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name);
+            return control.CertList.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name);
         }
 
         private static DateTime WritePem(string dir, string commonName, string password)

@@ -45,9 +45,7 @@ namespace RoboServer.Tests
             string sdf = Path.Combine(TestInstall.NewFolder("scheduler-archive"), "SchedulerExport.sdf");
             using (ZipFile outer = new ZipFile(archive))
             {
-                MemoryStream programData = new MemoryStream();
-                outer.GetInputStream(outer.GetEntry("ProgramData")).CopyTo(programData);
-                using (ZipFile inner = new ZipFile(programData))
+                using (ZipFile inner = SettingsArchiveTests.ProgramData(outer))
                 using (FileStream file = File.Create(sdf))
                 {
                     inner.GetInputStream(inner.GetEntry("SchedulerExport.sdf")).CopyTo(file);

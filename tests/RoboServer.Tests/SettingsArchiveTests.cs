@@ -20,6 +20,16 @@ namespace RoboServer.Tests
             return names;
         }
 
+        /// <summary>
+        /// The archive's inner zip of the install's ProgramData folder.
+        /// </summary>
+        public static ZipFile ProgramData(ZipFile outer)
+        {
+            MemoryStream programData = new MemoryStream();
+            outer.GetInputStream(outer.GetEntry("ProgramData")).CopyTo(programData);
+            return new ZipFile(programData);
+        }
+
         [Fact]
         public void ExportAllArchiveIsImportedBackIntoAWipedInstall()
         {
@@ -44,9 +54,7 @@ namespace RoboServer.Tests
             {
                 Assert.Contains("version.txt", EntryNames(outer));
                 Assert.Contains("ProgramData", EntryNames(outer));
-                MemoryStream programData = new MemoryStream();
-                outer.GetInputStream(outer.GetEntry("ProgramData")).CopyTo(programData);
-                using (ZipFile inner = new ZipFile(programData))
+                using (ZipFile inner = ProgramData(outer))
                 {
                     List<string> names = EntryNames(inner);
                     Assert.Contains("export.xml", names);

@@ -29,10 +29,7 @@ namespace RoboServer.Tests
 
         static TestInstall()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            SchedulerPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            SchedulerPort = FreePort();
 
             // The scheduler's built-in settings, with this port, as the scheduler service's
             // settings file in the install folder.
@@ -49,6 +46,18 @@ namespace RoboServer.Tests
         private static XElement Setting(string key, string value)
         {
             return new XElement("add", new XAttribute("key", key), new XAttribute("value", value));
+        }
+
+        /// <summary>
+        /// A loopback port that no listener holds now.
+        /// </summary>
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public static string NewFolder(string name)
