@@ -311,9 +311,9 @@ namespace RoboServerConsole
                             // ".\name" becomes "MACHINE\name" by replacing the leading dot.
                             textBoxUsername.Text = Environment.MachineName + textBoxUsername.Text.Substring(1);
                         }
-                        // The password goes on the command line as the third argument, so a
-                        // password containing spaces would split into several arguments.
-                        serviceInst.StartInfo.Arguments = String.Format("-Service {0}:{1} {2}", textBoxUsername.Text, comboBoxStartup.Text, textBoxPassword.Text);
+                        // The password goes on the command line as the third argument, quoted so
+                        // that a password containing spaces stays a single argument.
+                        serviceInst.StartInfo.Arguments = String.Format("-Service {0}:{1} {2}", textBoxUsername.Text, comboBoxStartup.Text, QuoteArgument(textBoxPassword.Text));
                         try
                         {
                             registry.SetPermissions(textBoxUsername.Text);
@@ -362,6 +362,29 @@ namespace RoboServerConsole
                 Program.HandleException(ex, this, "Could not install/remove service.");
 
             }
+        }
+
+        private static string QuoteArgument(string arg)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder("\"");
+            int backslashes = 0;
+            foreach ( char c in arg )
+            {
+                if ( c == '\\' )
+                {
+                    backslashes++;
+                    continue;
+                }
+                if ( c == '"' )
+                    sb.Append('\\', backslashes * 2 + 1);
+                else
+                    sb.Append('\\', backslashes);
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2);
+            sb.Append('"');
+            return sb.ToString();
         }
 
         private void buttonBrowse_Click(object sender, EventArgs e)
@@ -545,9 +568,9 @@ namespace RoboServerConsole
         {
             ServiceController sc = new ServiceController("RoboFTPServer");
             RoboLibrary.IConfigManager registry = new RoboLibrary.RoboConfigManager<RoboLibrary.RoboXMLConfig>("Robo-FTP_Server 3.4");
+            bool restart = false;
             try
             {
-                bool restart = false;
                 if ( sc.Status != ServiceControllerStatus.Stopped )
                 {
                     restart = true;
@@ -579,8 +602,19 @@ namespace RoboServerConsole
                 }
 
             }
-            catch ( Exception )
+            catch ( Exception ex )
             {
+                LogManager.GetLogger<Administration>().Error(ex);
+                try
+                {
+                    sc.Refresh();
+                    if ( restart && sc.Status == ServiceControllerStatus.Stopped )
+                        sc.Start();
+                }
+                catch ( Exception ex2 )
+                {
+                    LogManager.GetLogger<Administration>().Error(ex2);
+                }
                 return false;
             }
             return true;
@@ -902,6 +936,10 @@ namespace RoboServerConsole
                 // throws, the loop is left early and the file stays on disk.
                 if(File.Exists(pathToPushedConfig))
                     File.Delete(pathToPushedConfig);
+            }
+            else
+            {
+                MessageBox.Show("Settings could not be exported, so they were not pushed to the slaves.", "Robo-FTP Server");
             }
         }
 
