@@ -133,7 +133,7 @@ namespace RoboServerConsole
             progressBar1.Style = ProgressBarStyle.Marquee;
             progressBar1.Enabled = progressBar1.Visible = true;
             // Key generation runs on the worker thread so the dialog stays responsive; Create and
-            // Cancel stay disabled until RunWorkerCompleted closes the form.
+            // Cancel stay disabled until RunWorkerCompleted runs.
             backgroundWorker1.RunWorkerAsync();
         }
 
@@ -148,13 +148,22 @@ namespace RoboServerConsole
             {
                 key.Generate(KeyAlgorithmDSS, keySize);
             }
-            // The private key is saved with an empty password string.
-            key.SavePrivateKey(textBoxKeyFileName.Text, "");
+            // The private key is saved with an empty password string. SavePrivateKey reports a
+            // file it could not write by its result, which the completed handler gets as an error.
+            if (key.SavePrivateKey(textBoxKeyFileName.Text, "") != 0)
+                throw new IOException("The key could not be written to " + textBoxKeyFileName.Text);
         }
 
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The dialog reports OK whenever the worker finishes, so callers reading
+            if (e.Error != null)
+            {
+                Program.HandleException(e.Error, this, "Unable to create key file.");
+                progressBar1.Visible = false;
+                buttonCancel.Enabled = buttonCreate.Enabled = true;
+                return;
+            }
+            // The dialog reports OK when the worker finishes without error, so callers reading
             // CertificateFile get the chosen path.
             DialogResult = DialogResult.OK;
             Close();

@@ -41,5 +41,36 @@ namespace RoboServer.Tests
             Click(security);
             Assert.True(security.Checked);
         }
+
+        [Fact]
+        public void AKeyThatCannotBeSavedIsReportedAndTheKeyPathStaysAsItWas()
+        {
+            MainForm form = ConsoleStart.Open();
+            SFTPServer page = ConsoleStart.Page<SFTPServer>(form, "NodeSFTPServer");
+            TextBox keyPath = Dialogs.Find<TextBox>(page, "textBoxRSAKeyPathName");
+            string before = keyPath.Text;
+
+            string answer = null;
+            bool stayedOpen = false;
+            using (Dialogs dialogs = new Dialogs().Then<CreateServerKey>(dialog =>
+            {
+                Dialogs.Find<TextBox>(dialog, "textBoxKeyFileName").Text = Path.Combine(TestInstall.NewFolder("keys"), "missing", "server.rsa");
+                Dialogs.Find<RadioButton>(dialog, "radioButton1024Bits").Checked = true;
+                Dialogs.Find<Button>(dialog, "buttonCreate").PerformClick();
+                for (int wait = 0; wait < 600 && answer == null && dialog.Visible; wait++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                stayedOpen = dialog.Visible;
+                Dialogs.Find<Button>(dialog, "buttonCancel").PerformClick();
+            }).ThenMessage(text => answer = text))
+            {
+                Click(Dialogs.Find<Button>(page, "buttonCreateRSAKey"));
+            }
+            Assert.StartsWith("Unable to create key file.", answer);
+            Assert.True(stayedOpen);
+            Assert.Equal(before, keyPath.Text);
+        }
     }
 }
