@@ -1207,7 +1207,7 @@ namespace RoboServerConsole
                     RSServerConfig cfg = roboConfig.Servers[1];
                     String commands = "";
                     commands = cfg.DisabledCommands.ToString().Trim();
-                    if (commands != "")
+                    if (commands != null)
                     {
                         this.checkBoxCLNT.Checked = (commands.IndexOf("CLNT") >= 0);
                         this.checkBoxCWD.Checked = (commands.IndexOf("CWD") >= 0);

@@ -64,6 +64,12 @@ namespace RoboServer.Tests
             Dialogs.Find<TextBox>(page, "textBoxIdleTimeout").Text = "9";
             Dialogs.Find<Button>(page, "buttonGeneralSettingsCancel").PerformClick();
             Assert.Equal("123", Dialogs.Find<TextBox>(page, "textBoxIdleTimeout").Text);
+
+            Dialogs.Find<TabControl>(page, "tabControlFTPServer").SelectedIndex = 2;
+            CheckBox cwd = Dialogs.Find<CheckBox>(page, "checkBoxCWD");
+            cwd.Checked = true;
+            Dialogs.Find<Button>(page, "buttonAdvancedCancel").PerformClick();
+            Assert.False(cwd.Checked);
         }
 
         [Fact]
