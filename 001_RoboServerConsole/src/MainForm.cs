@@ -851,23 +851,33 @@ namespace RoboServerConsole
                 {
                     // The service must be stopped before the import, and the sync files set aside
                     // so the imported settings do not replace them.
-                    RoboService.Stop();
-                    RoboService.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 60));
+                    try
+                    {
+                        RoboService.Stop();
+                        RoboService.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 60));
 
-                    PreserveConfigSyncSettings();
+                        PreserveConfigSyncSettings();
 
-                    // Perform settings import
-                    ImportSettingsFile.Import(Registry, filepath, "", ImportDestination.ToThisVersionKeepName);
-                    // Deleted after the import so the next tick does not import the same file
-                    // again.
-                    File.Delete(filepath);
+                        // Perform settings import
+                        ImportSettingsFile.Import(Registry, filepath, "", ImportDestination.ToThisVersionKeepName);
+                        // Deleted after the import so the next tick does not import the same file
+                        // again.
+                        File.Delete(filepath);
+                    }
+                    finally
+                    {
+                        RestoreConfigSyncSettings();
 
-                    RestoreConfigSyncSettings();
-
-                    // After the restart the console is re-initialized, sync settings are reloaded,
-                    // and the FTP page's start action runs again.
-                    RoboService.Start();
-                    RoboService.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 60));
+                        // After the restart the console is re-initialized, sync settings are reloaded,
+                        // and the FTP page's start action runs again.
+                        RoboService.Refresh();
+                        if (RoboService.Status != ServiceControllerStatus.Running)
+                        {
+                            RoboService.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 60));
+                            RoboService.Start();
+                            RoboService.WaitForStatus(ServiceControllerStatus.Running, new TimeSpan(0, 0, 60));
+                        }
+                    }
                     StartServers();
                     controlAdministration.LoadConfigSyncSettings();
                     if ( controlFTPServer != null)
