@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using Common.Logging;
 using System.Security.Principal;
+using System.Globalization;
 using RoboLibrary;
 
 namespace RoboServerConsole
@@ -589,7 +590,7 @@ namespace RoboServerConsole
                 {
                     // $HOME is only read back for Windows kinds. 5 is the length of "$HOME", so
                     // "$HOME\\docs" shows "docs".
-                    if ((comboBoxAuthorization.SelectedItem.Equals(RoboFTPServer.UserAuth.AuthNTLMGroup) || comboBoxAuthorization.SelectedItem.Equals(RoboFTPServer.UserAuth.AuthNTLM))
+                    if ((comboBoxAuthorization.SelectedItem.Equals(RoboFTPServer.UserAuth.AuthNTLMGroup) || comboBoxAuthorization.SelectedItem.Equals(RoboFTPServer.UserAuth.AuthEitherNTLM))
                         && CRSUserConfig.Home.StartsWith("$HOME"))
                     {
                         radioButtonADHomeDirectory.Checked = true;
@@ -611,7 +612,7 @@ namespace RoboServerConsole
                     // also leaves the expiry unchecked instead of failing the load.
                     if (CRSUserConfig.ExpirationDate.ToString().Length > 0)
                     {
-                        this.dtpExpirationDate.Value = Convert.ToDateTime(CRSUserConfig.ExpirationDate);
+                        this.dtpExpirationDate.Value = Convert.ToDateTime(CRSUserConfig.ExpirationDate, CultureInfo.InvariantCulture);
                         this.checkBoxExpirationDate.Checked = true;
                     }
                     else
@@ -882,9 +883,9 @@ namespace RoboServerConsole
             }
             if (this.checkBoxExpirationDate.Checked)
             {
-                // Uses the picker's own pattern. "/" in a format string is the current culture's
-                // date separator.
-                user.ExpirationDate = this.dtpExpirationDate.Value.ToString("MM/dd/yyyy");
+                // Uses the picker's own pattern, written with the invariant culture so "/" stays
+                // a literal slash.
+                user.ExpirationDate = this.dtpExpirationDate.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             }
             else
             {
@@ -1285,11 +1286,7 @@ namespace RoboServerConsole
             {
                 textBoxSubDirectory.Text = "";
             }
-            // Runs on every change, including unchecking. The combo box is left with a single
-            // Windows Authentication entry.
-            comboBoxAuthorization.Items.Clear();
-            comboBoxAuthorization.Items.Add(new MyComboBoxItem(RoboFTPServer.UserAuth.AuthNTLM, AUTHNTLM));
-            comboBoxAuthorization.SelectedIndex = 0;
+            // Runs on every change, including unchecking.
             buttonHomeFolder.Enabled = !radioButtonADHomeDirectory.Checked;
             textBoxSubDirectory.Enabled = !radioButtonADHomeDirectory.Checked;
         }

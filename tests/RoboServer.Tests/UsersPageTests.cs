@@ -47,6 +47,30 @@ namespace RoboServer.Tests
         }
 
         [Fact]
+        public void TheAdHomeDirectoryKeepsTheAuthenticationChoicesAndTheWindowsOneChosen()
+        {
+            Users page = ConsoleStart.Page<Users>(ConsoleStart.Open(), "NodeUsers");
+            int offered = 0, offeredAfter = 0;
+            object chosen = null;
+            using (Dialogs dialogs = new Dialogs().Then<UserSettings>(settings =>
+            {
+                ComboBox auth = Dialogs.Find<ComboBox>(settings, "comboBoxAuthorization");
+                auth.Text = UserSettings.AUTHNTLM;
+                offered = auth.Items.Count;
+                Dialogs.Find<RadioButton>(settings, "radioButtonADHomeDirectory").Checked = true;
+                offeredAfter = auth.Items.Count;
+                chosen = auth.SelectedItem;
+                Dialogs.Find<Button>(settings, "buttonCancel").PerformClick();
+            }))
+            {
+                Dialogs.Find<Button>(page, "buttonAdd").PerformClick();
+                Assert.Equal(0, dialogs.Left);
+            }
+            Assert.Equal(offered, offeredAfter);
+            Assert.True(chosen.Equals(UserAuth.AuthEitherNTLM));
+        }
+
+        [Fact]
         public void APasswordChangedAndAppliedFromAnotherTabIsStored()
         {
             Users page = ConsoleStart.Page<Users>(ConsoleStart.Open(), "NodeUsers");
