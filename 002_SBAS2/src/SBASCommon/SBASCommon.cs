@@ -260,7 +260,7 @@ public abstract class TElASReceipt : TSBControlBase
 				FMDNGateway = Value.Trim();
 			else if (SBASUtils.__Global.SameText(Name, "Received-Content-MIC"))
 			{
-				P = Value.IndexOf(';');
+				P = Value.IndexOf(',');
 				if (P >= 0)
 				{
 					S = Value.Substring(P + 1).Trim();
@@ -270,13 +270,13 @@ public abstract class TElASReceipt : TSBControlBase
 						FReceivedContentDigestAlgorithm = TSBASSignatureDigestAlgorithm.sdaMD5;
 					else
 						ProcessError(10031, String.Format("'{0}' is not a valid signature digest algorithm", S), false);
-					// The text from the semicolon onward is cut off, leaving only the base64
+					// The text from the comma onward is cut off, leaving only the base64
 					// digest. Given "AbCd==, sha1", the algorithm becomes sha1 and "AbCd==" is
 					// decoded. An unknown algorithm name is reported as a non-critical error, and
 					// the digest is still decoded.
 					Value = Value.Remove(P, Value.Length - P);
 				}
-				// Without a semicolon, the whole value is treated as base64 and the algorithm
+				// Without a comma, the whole value is treated as base64 and the algorithm
 				// keeps its previous value.
 				FReceivedContentDigest = SBUtils.__Global.BytesOfString(SBUtils.__Global.Base64DecodeString(Value));
 			}
