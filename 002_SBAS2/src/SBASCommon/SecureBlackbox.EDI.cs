@@ -673,9 +673,8 @@ namespace SBASUtils
 						sz = 8192;
 					
 					sz = Source.Read(buf, 0, (int) sz);
-					// A zero-byte read means end of stream; with a known Count the loop also ends
-					// here once Count reaches 0, since Min then asks for no bytes... only if Count
-					// stays positive, so a short source also stops the copy early.
+					// A zero-byte read means end of stream, so a short source also stops the copy
+					// early.
 					if (sz == 0)
 					{
 						break;
@@ -699,6 +698,10 @@ namespace SBASUtils
 					{
 						break;
 					}
+
+					// A known Count stops the copy once that many bytes are written.
+					if (Count == 0)
+						break;
 				}
 
 			}
