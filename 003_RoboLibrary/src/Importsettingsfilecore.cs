@@ -85,6 +85,10 @@ namespace RoboLibrary
             FileInfo confPath = new FileInfo(m_ConfigManager.CUConfig.FileName);
             DirectoryInfo uDir = confPath.Directory.Parent;
             string udirdest = string.Format("{0}\\{1}", uDir.FullName, p);
+            if (!IsInsideDirectory(uDir.FullName, udirdest))
+            {
+                throw new IdentityNotMappedException(string.Format("Settings name {0} does not map to a directory under {1}", p, uDir.FullName));
+            }
 
             if (domain != null)
             {
