@@ -22,10 +22,10 @@ namespace RoboLibrary
             try
             {
                 string[] tokens = line.Split('|');
-                toolStripStatusLabelStatus.Text = tokens[0];
+                this.Invoke((MethodInvoker)delegate { toolStripStatusLabelStatus.Text = tokens[0]; });
                 if (tokens.Length > 1)
                 {
-                    toolStripStatusLabelScript.Text = tokens[1];
+                    this.Invoke((MethodInvoker)delegate { toolStripStatusLabelScript.Text = tokens[1]; });
                     if (tokens.Length > 3)
                     {
                         string sToWrite = tokens[2];
