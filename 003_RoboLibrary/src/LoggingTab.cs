@@ -227,9 +227,8 @@ namespace RoboLibrary
                 Dictionary<DateTime, Int64> d = new Dictionary<DateTime, Int64>();
                 foreach (string dir in dirs)
                 {
-                    // This throws if a non-admin's Debug folder does not exist, and that error is
-                    // not caught here.
-                    string[] files = Directory.GetFiles(dir);
+                    // A Debug folder that does not exist yet is treated as empty.
+                    string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
                     foreach (string name in files)
                     {
                         FileInfo info = new FileInfo(name);
