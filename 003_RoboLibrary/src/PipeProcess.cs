@@ -230,9 +230,8 @@ namespace RoboLibrary
                 {
                     outtxt = txt.Substring(ix + offset);
                     ix2 = outtxt.LastIndexOf(divider);
-                    // This index is relative to outtxt, but it is compared against a position in
-                    // txt.
-                    if (ix2 > ix + offset)
+                    // This index is relative to outtxt.
+                    if (ix2 > -1)
                     {
                         outtxt = outtxt.Remove(ix2);
                     }

@@ -211,6 +211,7 @@ namespace RoboServer.Tests
                     Directory.CreateDirectory(Path.GetDirectoryName(fifo));
                     Process.Start("mkfifo", "\"" + fifo + "\"").WaitForExit();
                     ManualResetEvent read = new ManualResetEvent(false);
+                    ManualResetEvent readAgain = new ManualResetEvent(false);
                     Thread engine = new Thread(() =>
                     {
                         using (StreamWriter writer = new StreamWriter(new FileStream(fifo, FileMode.Open, FileAccess.Write, FileShare.ReadWrite)))
@@ -218,6 +219,9 @@ namespace RoboServer.Tests
                             writer.Write("Busy|piped.s|Sent|x.txt\nDASHBOARDMSGOUTPUT Uploading x.txt /status=good|\n");
                             writer.Flush();
                             read.WaitOne(30000);
+                            writer.Write("DASHBOARDMSGOUTPUT Done /status=bad|\n");
+                            writer.Flush();
+                            readAgain.WaitOne(30000);
                         }
                     });
                     engine.Start();
@@ -232,6 +236,9 @@ namespace RoboServer.Tests
                     Assert.Equal("Default.piped Trace Window", view.Text);
                     Assert.Equal(Color.LightSkyBlue, row.Cells[1].Style.BackColor);
                     read.Set();
+                    WaitFor(() => (string)row.Cells[1].Value == "Done");
+                    Assert.Equal(Color.LightPink, row.Cells[1].Style.BackColor);
+                    readAgain.Set();
                     engine.Join();
                     File.Delete(fifo);
                 }
