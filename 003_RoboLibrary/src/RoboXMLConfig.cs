@@ -188,6 +188,7 @@ namespace RoboLibrary
         /// </summary>
         public RoboXMLConfig(RoboXMLConfig parent, string subKey, bool create = false) : this(parent.Scope)
         {
+            m_Rwm = parent.m_Rwm;
             if (create)
                 Create(parent, subKey);
             else
@@ -1109,10 +1110,10 @@ namespace RoboLibrary
                 XmlNodeList dbServers = doc.GetElementsByTagName("wf_db_type");
                 XmlNodeList dbSourceNames = doc.GetElementsByTagName("wf_db_dsn");
 
-                for (int i = 0; i < dbServers.Count; i++)
+                for (int i = dbServers.Count - 1; i >= 0; i--)
                     dbServers[i].ParentNode.RemoveChild(dbServers[i]);
 
-                for (int i = 0; i < dbSourceNames.Count; i++)
+                for (int i = dbSourceNames.Count - 1; i >= 0; i--)
                     dbSourceNames[i].ParentNode.RemoveChild(dbSourceNames[i]);
 
                 // handle encrypted passwords
