@@ -108,12 +108,17 @@ namespace RoboLibrary
 					else if (e.Button == MouseButtons.Right)
 					{
 						DataGridViewRow row = this.dataGridViewCertificates.Rows[ht.RowIndex];
+						mouseLocation = new DataGridViewCellEventArgs(ht.ColumnIndex, ht.RowIndex);
 						row.ContextMenuStrip.Show(Cursor.Position);
 					}
 				}
 				// Re-attaches the handler once the forwarded click has been handled.
 				MouseUp += new MouseEventHandler(SSLCertificates_MouseUp);
 				}));
+			}
+			else
+			{
+				this.MouseUp += new MouseEventHandler(SSLCertificates_MouseUp);
 			}
 		}
 
