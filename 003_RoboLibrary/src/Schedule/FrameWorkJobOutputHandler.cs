@@ -131,7 +131,7 @@ namespace RoboLibrary.Schedule
                         IJobDetail jobDetail = ScheduleStore.Store.Scheduler.GetJobDetail(other).GetAwaiter().GetResult();
                         if (jobDetail != null)
                         {
-                            String id = String.Format("{0}_R{1}", key.Name, run);
+                            String id = String.Format("{0}_R{1}_{2}", key.Name, run, Guid.NewGuid().ToString("N"));
                             ITrigger trigger = TriggerBuilder.Create()
                                 .ForJob(jobDetail)
                                 .StartNow()
