@@ -100,6 +100,8 @@ namespace RoboLibrary.Schedule
             if (sid != null)
             {
                 RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList\" + sid);
+                if (key == null)
+                    return;
                 string myProfile = (string)key.GetValue("ProfileImagePath");
                 string originalProfile = Environment.GetEnvironmentVariable("USERPROFILE");
                 string tempDir = Environment.GetEnvironmentVariable("TEMP");
