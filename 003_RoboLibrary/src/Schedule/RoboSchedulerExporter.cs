@@ -170,7 +170,7 @@ namespace RoboLibrary.Schedule
 
             try
             {
-                RemotingServices.Disconnect((MarshalByRefObject) scheduler);
+                RemotingServices.Disconnect(m_wrapper);
                 Log.Info("Successfully disconnected remotable scheduler");
             }
             catch (ArgumentException e)
