@@ -125,7 +125,7 @@ namespace RoboServer.Tests
                 Directory.CreateDirectory(Path.Combine(TestInstall.Dir, "ProgramData", "Scripts"));
                 File.WriteAllText(Path.Combine(TestInstall.Dir, "ProgramData", "Scripts", "edited.s"), "EXIT\n");
                 object type = null;
-                string weeks = null, days = null, time = null, emptyName = null, refusal = null;
+                string weeks = null, days = null, time = null, emptyName = null, spacedName = null, refusal = null;
                 DataGridView grid;
                 using (Form window = OpenList(out grid))
                 using (Dialogs dialogs = new Dialogs()
@@ -138,11 +138,14 @@ namespace RoboServer.Tests
                         TextBox name = Dialogs.Find<TextBox>(editor, "Name_textBox");
                         name.Text = "";
                         Dialogs.Find<Button>(editor, "OK_button").PerformClick();
+                        name.Text = "weekly report 2.1";
+                        Dialogs.Find<Button>(editor, "OK_button").PerformClick();
                         name.Text = job.Name;
                         Dialogs.Find<Button>(editor, "OK_button").PerformClick();
                         editor.Close();
                     })
                     .ThenMessage(text => emptyName = text)
+                    .ThenMessage(text => spacedName = text)
                     .ThenMessage(text => refusal = text))
                 {
                     Select(grid, job);
@@ -153,6 +156,7 @@ namespace RoboServer.Tests
                     Assert.Equal("Monday,Thursday", days);
                     Assert.Equal("9:30", time);
                     Assert.StartsWith("Enter a job name", emptyName);
+                    Assert.Equal("License not valid, Add job denied", spacedName);
                     Assert.Equal("License not valid, Add job denied", refusal);
                     Assert.Equal(0, dialogs.Left);
                 }

@@ -195,42 +195,49 @@ namespace RoboLibrary.Schedule
 
             int interval = c_daily;
             Dictionary<string, string> groups = new Dictionary<string, string>();
-            string defpath = ScheduleStore.Store.ExecScalar("select prune_old_data from ROBO311_JOB_GROUPS where job_group = 'Default'") as string;
-            if (defpath == null)
-                defpath = "12 months";
-            foreach (string group in m_sched.GetJobGroupNames())
+            try
             {
-                groups[group] = defpath;
-            }
-
-            DbCommand cmd;
-            using (IDataReader dr = ScheduleStore.Store.ExecQuery("select job_group, prune_old_data from ROBO311_JOB_GROUPS", out cmd))
-            {
-                while (dr.Read())
+                string defpath = ScheduleStore.Store.ExecScalar("select prune_old_data from ROBO311_JOB_GROUPS where job_group = 'Default'") as string;
+                if (defpath == null)
+                    defpath = "12 months";
+                foreach (string group in m_sched.GetJobGroupNames())
                 {
-                    if (dr.IsDBNull(1))
-                        groups[dr.GetString(0)] = defpath;
-                    else 
-                        groups[dr.GetString(0)] = dr.GetString(1);
+                    groups[group] = defpath;
+                }
+
+                DbCommand cmd;
+                using (IDataReader dr = ScheduleStore.Store.ExecQuery("select job_group, prune_old_data from ROBO311_JOB_GROUPS", out cmd))
+                {
+                    while (dr.Read())
+                    {
+                        if (dr.IsDBNull(1))
+                            groups[dr.GetString(0)] = defpath;
+                        else 
+                            groups[dr.GetString(0)] = dr.GetString(1);
+                    }
+                }
+
+                foreach (var entry in groups)
+                {
+                    string basedatadir = ScheduleStore.Store.Registry.FWDataDir;
+                    string basejobdir = ScheduleStore.Store.Registry.FWLogDir;
+
+                    DateTime maxmod = GetMaxModified(entry.Value, ref interval);
+                    prune_directories(entry.Key, basedatadir, maxmod);
+                    prune_files(entry.Key, basejobdir, maxmod);
+                    try
+                    {
+                        ScheduleStore.Store.ExecNonQuery("DELETE from ROBO311_RUN WHERE ended < @p1", maxmod);
+                    }
+                    catch (Exception e)
+                    {
+                        log.Error("Could not prune old runs", e);
+                    }
                 }
             }
-
-            foreach (var entry in groups)
+            catch (Exception e)
             {
-                string basedatadir = ScheduleStore.Store.Registry.FWDataDir;
-                string basejobdir = ScheduleStore.Store.Registry.FWLogDir;
-
-                DateTime maxmod = GetMaxModified(entry.Value, ref interval);
-                prune_directories(entry.Key, basedatadir, maxmod);
-                prune_files(entry.Key, basejobdir, maxmod);
-                try
-                {
-                    ScheduleStore.Store.ExecNonQuery("DELETE from ROBO311_RUN WHERE ended < @p1", maxmod);
-                }
-                catch (Exception e)
-                {
-                    log.Error("Could not prune old runs", e);
-                }
+                log.Error("Could not prune old data", e);
             }
             if (!m_sched.IsShutdown)
                 pruning_timer.Change(interval, Timeout.Infinite);
@@ -897,7 +904,7 @@ namespace RoboLibrary.Schedule
             //or space characters (the ideographic space is excluded) or the ending . character respectively. 
             //Only names that end with non-whitespace non-. characters are acceptable names in Quartz jobs.
 
-            string reservedWords = @"(^(PRN|AUX|NUL|CON|COM[1-9]|LPT[1-9]|(\.+)$)(\..*)?$)|(([\x00-\x1f\\?*:\"";" + char.ConvertFromUtf32(0x200B) + char.ConvertFromUtf32(0x200C) + "|/<>])+)|([\\. ]+)";
+            string reservedWords = @"(^(PRN|AUX|NUL|CON|COM[1-9]|LPT[1-9]|(\.+)$)(\..*)?$)|(([\x00-\x1f\\?*:\"";" + char.ConvertFromUtf32(0x200B) + char.ConvertFromUtf32(0x200C) + "|/<>])+)|([\\. ]+$)";
             if (Regex.IsMatch(path, reservedWords, RegexOptions.CultureInvariant))
                 return false;
 
