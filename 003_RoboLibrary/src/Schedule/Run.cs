@@ -42,7 +42,7 @@ namespace RoboLibrary.Schedule
 				// cached field.
 				if ( m_Started == new DateTime() )
 				{
-					m_Store.Update<Run>(m_nID, "name", value);
+					m_Store.Update<Run>(m_nID, "SCHED_NAME", value);
 					m_strScheduler = value;
 				}
 				else
@@ -160,7 +160,7 @@ namespace RoboLibrary.Schedule
 		/// another process is seen. A NULL column reads as DateTime.MinValue.
 		/// </summary>
 		public DateTime stamp { get {
-			object vstamp = m_Store.ExecScalar("SELECT stamp FROM run WHERE id = @p1",
+			object vstamp = m_Store.ExecScalar("SELECT stamp FROM ROBO311_RUN WHERE id = @p1",
 				m_nID);
 			if ( vstamp == System.DBNull.Value )
 				m_stamp = DateTime.MinValue;
@@ -314,6 +314,7 @@ namespace RoboLibrary.Schedule
 					
 					m_nID = Convert.ToInt32(record["ID"]);
 					store.ExecNonQuery("UPDATE ROBO311_RUN SET ended = null, started = " + now + ", result = 0 WHERE id = @p1", m_nID);
+                    record = store.GetRecord<Run>("WHERE id = @p1", m_nID) ?? record;
                     Refresh(record);
 					// Refresh loaded the stored due time, so it is overwritten with this firing's
 					// time when one is given.
@@ -416,7 +417,10 @@ namespace RoboLibrary.Schedule
 		/// </summary>
 		public void Dispose()
 		{
-			m_Store.m_Runs.Remove(m_nID);
+			lock(m_Store.m_Runs)
+			{
+				m_Store.m_Runs.Remove(m_nID);
+			}
 		}
 
 		/// <summary>
