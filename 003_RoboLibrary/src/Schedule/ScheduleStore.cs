@@ -92,7 +92,7 @@ namespace RoboLibrary.Schedule
 				try
 				{
 					EventWaitHandleSecurity securitySettings = m_eReload.GetAccessControl();
-					securitySettings.AddAccessRule(new EventWaitHandleAccessRule("Everyone", EventWaitHandleRights.FullControl, AccessControlType.Allow));
+					securitySettings.AddAccessRule(new EventWaitHandleAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), EventWaitHandleRights.FullControl, AccessControlType.Allow));
 					m_eReload.SetAccessControl(securitySettings);
 				}
 				catch (PlatformNotSupportedException)
@@ -598,7 +598,7 @@ namespace RoboLibrary.Schedule
 					const string groupInsert = @"INSERT INTO ROBO311_JOB_GROUPS (job_group) values ( @p1 );";
 					DbCommand command;
 
-					using (DbDataReader records = ExecQuery("Select distinct(job_group) from ROBO311_JOB_DETAILS WHERE JOB_GROUP != 'Default'", out command))
+					using (DbDataReader records = ExecQuery("Select distinct(Tag) from [job] WHERE DELETED = 0 AND Tag IS NOT NULL AND Tag != 'Default'", out command))
 					{
 						foreach (DbDataRecord record in records)
 						{
