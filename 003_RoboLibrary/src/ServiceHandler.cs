@@ -59,6 +59,10 @@ namespace RoboLibrary
         {
             // NATO is stored in seconds. A value of 0 or less turns off the silence restart.
             m_nNato = m_Registry.Read<int>("NATO",0) * 1000;
+            if (m_tNato != null)
+            {
+                m_tNato.Dispose();
+            }
             if (m_nNato > 0)
             {
                 // This is a one-shot timer. ProcessBuffer re-arms it whenever data arrives.
@@ -196,12 +200,13 @@ namespace RoboLibrary
             p.StartInfo.FileName = System.IO.Path.Combine(registry.InstallDir, "SrvInstaller.exe");
             p.StartInfo.Arguments = "-dstop " + m_ServiceRow.Cells[0].Value;
             p.EnableRaisingEvents = true;
+            p.SynchronizingObject = m_ServiceRow.DataGridView;
             // The registry key and the grid row are removed only after the stop command exits.
             p.Exited += delegate(object sender, EventArgs o)
             {
                 registry.DeleteKey(@"ServicesDefined\" + m_ServiceRow.Cells[0].Value);
-                // This runs on the Exited thread rather than being marshalled to the grid's UI
-                // thread the way UpdateStatus is.
+                // This runs on the grid's UI thread because the grid is the process's
+                // SynchronizingObject.
                 m_ServiceRow.DataGridView.Rows.Remove(m_ServiceRow);
             };
             p.Start();
@@ -231,8 +236,11 @@ namespace RoboLibrary
 
                    try
                    {
-                       sc.Stop();
-                       sc.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 1, 0));
+                       if (sc.Status != ServiceControllerStatus.Stopped)
+                       {
+                           sc.Stop();
+                           sc.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 1, 0));
+                       }
 
                        UpdateStatus("Restarting Service", "good");
 
@@ -255,6 +263,13 @@ namespace RoboLibrary
                    catch (Exception ex)
                    {
                        logger.Error("Could not restart service for nato",ex);
+                       try
+                       {
+                           m_tNato.Change(m_nNato, -1);
+                       }
+                       catch (ObjectDisposedException)
+                       {
+                       }
                    }
                });
         }
