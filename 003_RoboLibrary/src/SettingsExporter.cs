@@ -68,12 +68,14 @@ namespace RoboLibrary
             int numsteps = fsinfos.Length + 3;
             foreach (FileSystemInfo fsinfo in fsinfos)
             {
-                // Only top-level entries are chosen by name. Anything below FrameWork\ini is
+                // Top-level entries are chosen by name, and so are the files directly inside
+                // the top-level PGP Keys folder. Anything below FrameWork\ini is
                 // picked up at any depth when scheduler data is exported. The exportFiles branch
                 // takes everything except the named config, key and scheduler items, and
                 // SchedulerService.sdf is never packed.
                 if (exportConfig && depth == 0 && (fsinfo.Name == "export.xml" || fsinfo.Name == "config.xml")
                     || exportPGP && depth == 0 && fsinfo.Name == "PGP Keys"
+                    || exportPGP && depth == 1 && exportPathInfo.Name == "PGP Keys"
                     || exportScheduler && depth == 0 && (fsinfo.Name == "SchedulerExport.sdf" || fsinfo.Name == "FrameWork")
                     || exportScheduler && fsinfo.FullName.Contains(Path.DirectorySeparatorChar + Path.Combine("FrameWork", "ini"))
                     || exportFiles && fsinfo.Name != "export.xml" && fsinfo.Name != "config.xml" && fsinfo.Name != "PGP Keys" && fsinfo.Name != "SchedulerService.sdf" && fsinfo.Name != "SchedulerExport.sdf" && fsinfo.Name != "FrameWork")

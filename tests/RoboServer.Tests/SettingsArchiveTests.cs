@@ -64,6 +64,18 @@ namespace RoboServer.Tests
                 }
             }
 
+            string keysOnly = Path.Combine(TestInstall.NewFolder("archive"), "keys.sar");
+            SettingsExporter.ExportAll(keysOnly, false, "", registry, null, LogManager.GetLogger<SettingsArchiveTests>(),
+                false, false, true, false, false);
+            using (ZipFile outer = new ZipFile(keysOnly))
+            using (ZipFile inner = ProgramData(outer))
+            {
+                List<string> names = EntryNames(inner);
+                Assert.Contains("PGP Keys/Export.pkr", names);
+                Assert.Contains("PGP Keys/Export.skr", names);
+                Assert.DoesNotContain("Scripts/upload.s", names);
+            }
+
             RoboXMLConfig.ResetConfig();
             File.Delete(script);
             File.Delete(publicRing);
