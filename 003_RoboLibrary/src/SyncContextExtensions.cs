@@ -13,7 +13,8 @@ namespace RoboLibrary
             {
                 timer.Dispose();
                 context.Post(ignore2 => action(), null);
-            }, null, delay, TimeSpan.FromMilliseconds(-1));
+            }, null, TimeSpan.FromMilliseconds(-1), TimeSpan.FromMilliseconds(-1));
+            timer.Change(delay, TimeSpan.FromMilliseconds(-1));
         }
     }
 }
