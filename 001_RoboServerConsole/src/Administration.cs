@@ -539,7 +539,7 @@ namespace RoboServerConsole
                     using ( ExportSettings ExportDialog = new ExportSettings(registry, "Robo-FTP Server") )
                     {
 
-                        // 3430 - export to export file , instead of registry
+                        // export to an export file, instead of the registry
                         ExportDialog.Destination = ConfigScope.ExportFile;
                         ExportDialog.ShowDialog(this);
                     }
@@ -855,7 +855,7 @@ namespace RoboServerConsole
                 return File.ReadAllText(slaveIdPath);
             }
 
-            // 3655: make slave IDs compatible with RSX token semantics
+            // the "x" prefix makes slave IDs compatible with RSX token semantics
             string ret = "x" + Guid.NewGuid().ToString();
             File.WriteAllText(slaveIdPath, ret);
             return ret;
