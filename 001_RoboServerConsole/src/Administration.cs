@@ -581,18 +581,18 @@ namespace RoboServerConsole
                 using ( ExportSettings ExportDialog = new ExportSettings(registry, "Robo-FTP Server") )
                 {
 
-                    // The export runs silently with an empty caption. Overwrite is disallowed
-                    // unless the local machine config is writable.
-                    bool silent = true;
-                    string errMsgCaption = "";
+                    // The export has no password and decrypts passwords. Only the current user's
+                    // settings are exported unless the local machine config is writable.
+                    bool decryptPasswords = true;
+                    string password = "";
                     RoboConfigManager<RoboXMLConfig> myRSConfig = registry as RoboConfigManager<RoboXMLConfig>;
                     ILog logger = LogManager.GetLogger<Administration>();
-                    bool allowOverwrite = false;
+                    bool machineConfigWritable = false;
                     if ( myRSConfig != null )
-                        allowOverwrite = myRSConfig.LMConfig.Writable;
+                        machineConfigWritable = myRSConfig.LMConfig.Writable;
 
                     // this is the immediate, same-step, export with nothing special being checked for (does not check for RMUI, etc..)
-                    SettingsExporter.ExportAll(outputPath, !allowOverwrite, errMsgCaption, myRSConfig, null, logger, silent);
+                    SettingsExporter.ExportAll(outputPath, !machineConfigWritable, password, myRSConfig, null, logger, decryptPasswords);
                 }
 
                 if ( restart )

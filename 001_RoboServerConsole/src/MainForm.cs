@@ -1435,16 +1435,16 @@ namespace RoboServerConsole
                             
                             // ===================================
                             // Users : security, public keys, virtual folders
-                            int USampleUsers, FTPAuth, SFTPAuth, MaxTransfer, FTPEn, SFTPEn, script_used;
+                            int userCount, FTPAuth, SFTPAuth, MaxTransfer, FTPEn, SFTPEn, script_used;
                             string UserName, FTPPassword, FTPDomain, SFTPPassword, SFTPDomain, FtpHomeDir, SftpHomeDir;
                             
                             bgStartServers.ReportProgress(100, "Importing Users.");
-                            USampleUsers = getSettings.IniReadInt("Users", "UserCount", 0);
+                            userCount = getSettings.IniReadInt("Users", "UserCount", 0);
 
                             // Users are read from sections User0 through User(UserCount-1). A user
                             // enabled for both protocols becomes two separate user objects, each
                             // with its own copy of the virtual folders.
-                            for (int i = 0; i < USampleUsers; i++)
+                            for (int i = 0; i < userCount; i++)
                             {
                                 string uInfo = "User" + Convert.ToString(i);
 

@@ -685,9 +685,9 @@ namespace RoboServerConsole
 			{
 				sCertificateFile = csk.CertificateFile;
 				textBoxDSAKeyPathName.Text = sCertificateFile;
-				FileInfo rsa = new FileInfo(textBoxDSAKeyPathName.Text);
-				ext = rsa.Extension;
-				name = rsa.Name;
+				FileInfo dsa = new FileInfo(textBoxDSAKeyPathName.Text);
+				ext = dsa.Extension;
+				name = dsa.Name;
 				name = name.Remove(name.Length - ext.Length);
 				labelCurrentDSAKey.Text = name;
 			
@@ -1394,7 +1394,7 @@ namespace RoboServerConsole
         /// Returns true when the key at the path has 2048 bits or more. The caller enables
         /// high-security mode only on a true result.
         /// </summary>
-        private bool KeyIsLessThan2048(string path)
+        private bool KeyIsAtLeast2048Bits(string path)
         {
             return ChooseSSHKey.KeyBits(path) >= 2048;
         }
@@ -1409,7 +1409,7 @@ namespace RoboServerConsole
         {
             if (!checkBoxSecurity.Checked)
             {
-                if (textBoxRSAKeyPathName.Text.Length == 0 || !KeyIsLessThan2048(textBoxRSAKeyPathName.Text))
+                if (textBoxRSAKeyPathName.Text.Length == 0 || !KeyIsAtLeast2048Bits(textBoxRSAKeyPathName.Text))
                 {
                     MessageBox.Show(this, "You must first create a 2048 bit RSA key", "Robo-FTP Server 3.4");
                 }

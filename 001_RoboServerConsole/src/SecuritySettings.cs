@@ -460,7 +460,7 @@ namespace RoboServerConsole
                 string tempGroupString;
                 Dictionary<string, string> dictionaryGroupTemp;
                 int index = this.dataGridViewGroupMemberCommands.CurrentRow.Index;
-                string currentGroup = this.dataGridViewGroupMemberCommands.Rows[index].Cells[0].Value.ToString();
+                string command = this.dataGridViewGroupMemberCommands.Rows[index].Cells[0].Value.ToString();
                 tempGroupString = comboBoxGroupName.SelectedItem.ToString();
                 if (DictionaryGroups.TryGetValue(tempGroupString, out dictionaryGroupTemp))
                 {
@@ -469,15 +469,15 @@ namespace RoboServerConsole
                     {
                         if (names.Key != "SectionDescription")
                         {
-                            if (names.Key == currentGroup)
+                            if (names.Key == command)
                             {
                                 string value = names.Value;
-                                dictionaryGroupTemp.Remove(currentGroup);
-                                dictionaryGroupTemp["-" + currentGroup] = value;
+                                dictionaryGroupTemp.Remove(command);
+                                dictionaryGroupTemp["-" + command] = value;
                                 DictionaryGroups.Remove(tempGroupString);
                                 DictionaryGroups[tempGroupString] = dictionaryGroupTemp;
                                 this.dataGridViewGroupMemberCommands.Rows.RemoveAt(index);
-                                this.dataGridViewGroupAvailableCommands.Rows.Add(currentGroup);
+                                this.dataGridViewGroupAvailableCommands.Rows.Add(command);
                                 buttonGroupRemove.Enabled = false;
                                 break;
                             }

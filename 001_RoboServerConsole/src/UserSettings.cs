@@ -804,16 +804,16 @@ namespace RoboServerConsole
                 }
                 try
                 {
-                    string domain = "";
+                    string account = "";
                     if (textBoxDomain.Text.Trim().Length == 0)
                     {
-                        domain = Environment.MachineName + "\\" + textBoxUserName.Text.Trim();
+                        account = Environment.MachineName + "\\" + textBoxUserName.Text.Trim();
                     }
                     else
                     {
-                        domain = textBoxDomain.Text.Trim() + "\\" + textBoxUserName.Text.Trim();
+                        account = textBoxDomain.Text.Trim() + "\\" + textBoxUserName.Text.Trim();
                     }
-                    NTAccount ntAccount = new NTAccount(domain);
+                    NTAccount ntAccount = new NTAccount(account);
                     SecurityIdentifier sid = (SecurityIdentifier)
                              ntAccount.Translate(typeof(SecurityIdentifier));
                     var regkey = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\ProfileList\\" + sid.ToString();
