@@ -81,34 +81,34 @@ namespace RoboServerConsole
             {
                 int o = 0;
                 if (checkBoxDelDir.Checked)
-                    o |= 0x20;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionDeleteDir;
                 if (checkBoxDelFile.Checked)
-                    o |= 0x10;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionDeleteFile;
                 if (checkBoxDownload.Checked)
-                    o |= 0x02;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionDownload;
                 if (checkBoxList.Checked)
-                    o |= 0x01;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionList;
                 if (checkBoxMakeDir.Checked)
-                    o |= 0x40;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionCreateDir;
                 if (checkBoxRename.Checked)
-                    o |= 0x08;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionModify;
                 if (checkBoxUpload.Checked)
-                    o |= 0x04;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionUpload;
                 if (checkBoxPost.Checked)
-                    o |= 0x80;
+                    o |= (int)RoboFTPServer.RoboPermissions.PermissionPost;
                 return o;
             }
             // Each box is checked exactly when its bit is set; bits above 0x80 are ignored.
             set
             {
-                checkBoxDelDir.Checked = (((int)0x20 & value) == (int)0x20);
-                checkBoxDelFile.Checked = (((int)0x10 & value) == (int)0x10);
-                checkBoxDownload.Checked = (((int)0x02 & value) == (int)0x02);
-                checkBoxList.Checked = (((int)0x01 & value) == (int)0x01);
-                checkBoxMakeDir.Checked = (((int)0x40 & value) == (int)0x40);
-                checkBoxRename.Checked = (((int)0x08 & value) == (int)0x08);
-                checkBoxUpload.Checked = (((int)0x04 & value) == (int)0x04);
-                checkBoxPost.Checked = (((int)0x80 & value) == (int)0x80);
+                checkBoxDelDir.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionDeleteDir & value) == (int)RoboFTPServer.RoboPermissions.PermissionDeleteDir);
+                checkBoxDelFile.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionDeleteFile & value) == (int)RoboFTPServer.RoboPermissions.PermissionDeleteFile);
+                checkBoxDownload.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionDownload & value) == (int)RoboFTPServer.RoboPermissions.PermissionDownload);
+                checkBoxList.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionList & value) == (int)RoboFTPServer.RoboPermissions.PermissionList);
+                checkBoxMakeDir.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionCreateDir & value) == (int)RoboFTPServer.RoboPermissions.PermissionCreateDir);
+                checkBoxRename.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionModify & value) == (int)RoboFTPServer.RoboPermissions.PermissionModify);
+                checkBoxUpload.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionUpload & value) == (int)RoboFTPServer.RoboPermissions.PermissionUpload);
+                checkBoxPost.Checked = (((int)RoboFTPServer.RoboPermissions.PermissionPost & value) == (int)RoboFTPServer.RoboPermissions.PermissionPost);
             }
         }
 
