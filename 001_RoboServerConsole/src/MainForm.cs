@@ -144,7 +144,7 @@ namespace RoboServerConsole
                                 // different specific address on the same port does not.
                                 if ((localIpEndPoint.Address.ToString() == ipAddr.ToString()) && (localIpEndPoint.Port == port))
                                 {
-                                    nRetVal = (int)currentTcpRow.dwOwningPid;
+                                    nRetVal = currentTcpRow.dwOwningPid;
                                     break;
                                 }
                                 // Rows are packed back to back, so each step advances by exactly
@@ -1111,8 +1111,7 @@ namespace RoboServerConsole
                 // the service runs as, read through WMI.
                 if (ServerService.Status != ServiceControllerStatus.Running)
                 {
-                    string wmiObjectPath = "select StartName, StartMode from Win32_Service where Name = 'RoboFTPServer'";
-                    ObjectQuery query = new SelectQuery(wmiObjectPath);
+                    ObjectQuery query = new SelectQuery("select StartName, StartMode from Win32_Service where Name = 'RoboFTPServer'");
 
                     using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
                     {

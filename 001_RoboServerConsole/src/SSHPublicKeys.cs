@@ -129,11 +129,9 @@ namespace RoboServerConsole
     {
       try
       {
-        // The install directory is read from a COM object only to seed the file dialog's starting
-        // folder; any failure there is swallowed so importing still works.
-        object RoboClient = new RSGlobalConfig();
-        RSGlobalConfig RSGlobalConfig = (RSGlobalConfig)RoboClient;
-        string installDirectory = RSGlobalConfig.InstallDir;
+        // The install directory is read from the server configuration only to seed the file
+        // dialog's starting folder; any failure there is swallowed so importing still works.
+        string installDirectory = new RSGlobalConfig().InstallDir;
         try
         {
           if (Directory.Exists(installDirectory))

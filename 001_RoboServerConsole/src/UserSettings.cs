@@ -645,8 +645,8 @@ namespace RoboServerConsole
                 this.checkBoxUpload.Checked = (IsAllowed(RoboFTPServer.RoboPermissions.PermissionUpload));
                 this.checkBoxPost.Checked = (IsAllowed(RoboFTPServer.RoboPermissions.PermissionPost));
 
-                ((NumericUpDown)maxPwAgeLabelUpDn).Value = CRSUserConfig.MaxPassAgeInDays;
-                ((NumericUpDown)minPwLenLabelUpDn).Value = CRSUserConfig.MinPassLength;
+                maxPwAgeLabelUpDn.Value = CRSUserConfig.MaxPassAgeInDays;
+                minPwLenLabelUpDn.Value = CRSUserConfig.MinPassLength;
                 this.forcePwResetCheckbox.Checked = CRSUserConfig.ResetOnNextLogin;
 
                 virtualFoldersCtrl1.Items.Clear();
@@ -901,8 +901,8 @@ namespace RoboServerConsole
             {
                 user.RestrictedHosts.Add(ipaddress);
             }
-            user.MaxPassAgeInDays = (int)((NumericUpDown)maxPwAgeLabelUpDn).Value;
-            user.MinPassLength = (int)((NumericUpDown)minPwLenLabelUpDn).Value;
+            user.MaxPassAgeInDays = (int)maxPwAgeLabelUpDn.Value;
+            user.MinPassLength = (int)minPwLenLabelUpDn.Value;
             user.ResetOnNextLogin = this.forcePwResetCheckbox.Checked;
 
             user.VirtualFolders.Clear();
