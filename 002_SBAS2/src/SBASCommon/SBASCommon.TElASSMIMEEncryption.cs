@@ -41,17 +41,17 @@ public class TElASSMIMEEncryption : TElASEncryption
 	{
 		if (TSBASHeaderScopes.op_In(TSBASHeaderScope.hsMessage, Scopes))
 		{
-			SBMIME.TElMessageHeaderField k = Header.AddField("Content-Type", "application/pkcs7-mime", false);
-			k.AddParam("smime-type", "enveloped-data");
-			k.AddParam("name", "smime.p7m");
-			string l = null;
+			SBMIME.TElMessageHeaderField field = Header.AddField("Content-Type", "application/pkcs7-mime", false);
+			field.AddParam("smime-type", "enveloped-data");
+			field.AddParam("name", "smime.p7m");
+			string encoding = null;
 			if (FEncoding == TSBASEncryptionTransferEncoding.dteBinary)
-				l = "binary";
+				encoding = "binary";
 			else
-				l = "base64";
-			Header.AddField("Content-Transfer-Encoding", l, false);
-			k = Header.AddField("Content-Disposition", "attachment", false);
-			k.AddParam("filename", "smime.p7m");
+				encoding = "base64";
+			Header.AddField("Content-Transfer-Encoding", encoding, false);
+			field = Header.AddField("Content-Disposition", "attachment", false);
+			field.AddParam("filename", "smime.p7m");
 		}
 	}
 	
@@ -62,27 +62,27 @@ public class TElASSMIMEEncryption : TElASEncryption
 	/// </summary>
 	protected internal override void Decrypt(System.IO.Stream Source, long Size, System.IO.Stream Dest)
 	{
-		SBMIMEEnc.TElBase64Stream k = null;
-		SBMessages.TElMessageDecryptor l = null;
-		int m = 0;
-		System.IO.Stream n = null;
-		bool o = false;
-		object p = null;
+		SBMIMEEnc.TElBase64Stream decoder = null;
+		SBMessages.TElMessageDecryptor decryptor = null;
+		int result = 0;
+		System.IO.Stream tempStream = null;
+		bool freeTempStream = false;
+		object obj = null;
 		if (FEncoding == TSBASEncryptionTransferEncoding.dteBase64)
 		{
 			if ((FOwner != null) && (FOwner is TElASMessage)) 
 			{
 				((TElASMessage) FOwner).DoStepStart(TSBASMessageProcessingStep.mpsDecodingEncrypted, true);
-				((TElASMessage) FOwner).DoRequestTempStream(out n, out o);
+				((TElASMessage) FOwner).DoRequestTempStream(out tempStream, out freeTempStream);
 			}
 			// The temp stream must be freed here on failure. The outer finally is not reached from
 			// this block, so without this it would leak.
 			try
 			{
-				k = new SBMIMEEnc.TElBase64Stream(Source, (int) Size, 0);
+				decoder = new SBMIMEEnc.TElBase64Stream(Source, (int) Size, 0);
 				try
 				{
-					SBASUtils.__Global.CopyStream(k, n, 0, Size, false, new SBUtils.TSBProgressEvent(InternalProgressHandler));
+					SBASUtils.__Global.CopyStream(decoder, tempStream, 0, Size, false, new SBUtils.TSBProgressEvent(InternalProgressHandler));
 					// A cancelled copy returns quietly, without an error. The outer finally never
 					// runs on this path, so releasing the temp stream rests on the finally around
 					// the decoder only.
@@ -91,35 +91,35 @@ public class TElASSMIMEEncryption : TElASEncryption
 
 					// Flushing after the copy pushes out any bytes still held in the decoder
 					// before it is freed.
-					k.Flush();
+					decoder.Flush();
 				}
 				finally
 				{
-					p = k;
-					SBUtils.__Global.FreeAndNil(ref p);
-					k = p as SBMIMEEnc.TElBase64Stream;
+					obj = decoder;
+					SBUtils.__Global.FreeAndNil(ref obj);
+					decoder = obj as SBMIMEEnc.TElBase64Stream;
 				}
 
 				// Rewind is required; after the copy the position sits at the end, and decryption
 				// would read nothing.
-				n.Position = 0;
-				Source = n;
-				Size = n.Length;
+				tempStream.Position = 0;
+				Source = tempStream;
+				Size = tempStream.Length;
 			}
 			catch
 			{
-				// o tells who owns the temp stream: true means this method frees it itself, false
-				// means it goes back to the owner for release.
-				if (o)
+				// freeTempStream tells who owns the temp stream: true means this method frees it
+				// itself, false means it goes back to the owner for release.
+				if (freeTempStream)
 				{
-					p = n;
-					SBUtils.__Global.FreeAndNil(ref p);
-					n = p as System.IO.Stream;
+					obj = tempStream;
+					SBUtils.__Global.FreeAndNil(ref obj);
+					tempStream = obj as System.IO.Stream;
 				}
 				else
 				{
-					((TElASMessage) FOwner).DoReleaseTempStream(n);
-					n = null;
+					((TElASMessage) FOwner).DoReleaseTempStream(tempStream);
+					tempStream = null;
 				}
 				throw;
 			}
@@ -128,60 +128,60 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			if ((FOwner != null) && (FOwner is TElASMessage)) 
 				((TElASMessage) FOwner).DoStepStart(TSBASMessageProcessingStep.mpsDecrypting, true);
-			l = new SBMessages.TElMessageDecryptor(null);
+			decryptor = new SBMessages.TElMessageDecryptor(null);
 			try
 			{
-				l.CertStorage = (SBCustomCertStorage.TElCustomCertStorage) FCertStorage;
-				l.OnCertIDs += new SBMessages.TSBCertIDsEvent(InternalCertIDsHandler);
-				((SBMessages.TElMessageProcessor) l).OnProgress += new SBUtils.TSBProgressEvent(InternalProgressHandler);
+				decryptor.CertStorage = FCertStorage;
+				decryptor.OnCertIDs += new SBMessages.TSBCertIDsEvent(InternalCertIDsHandler);
+				decryptor.OnProgress += new SBUtils.TSBProgressEvent(InternalProgressHandler);
 				// FDecryptor is kept in a field so that InternalCertIDsHandler, called during
 				// Decrypt, can pass the same wrapper to DoDecryptIDs. It is freed before
 				// returning, so it is only valid during this call.
-				FDecryptor = new TElASSMIMEMessageDecryptor(l);
+				FDecryptor = new TElASSMIMEMessageDecryptor(decryptor);
 				try
 				{
 					// DoDecrypting fires before decryption starts and DoDecrypt after it ends, so
 					// handlers see the wrapper on both sides of the call.
 					DoDecrypting(FDecryptor);
-					m = l.Decrypt(Source, Dest, Size);
+					result = decryptor.Decrypt(Source, Dest, Size);
 					if ( FCancelled)
 						return;
 
 					// A nonzero result is reported through DoError as critical. DoDecrypt still
 					// fires afterwards unless the error handler throws.
-					if (m != 0)
-						DoError(10035, String.Format("Message decryption failed with error code: 0x{0:x4}", m), true, TSBASDispositionModifier.dmError);
+					if (result != 0)
+						DoError(10035, String.Format("Message decryption failed with error code: 0x{0:x4}", result), true, TSBASDispositionModifier.dmError);
 					DoDecrypt(FDecryptor);
 				}
 				finally
 				{
-					p = FDecryptor;
-					SBUtils.__Global.FreeAndNil(ref p);
-					FDecryptor = p as TElASSMIMEMessageDecryptor;
+					obj = FDecryptor;
+					SBUtils.__Global.FreeAndNil(ref obj);
+					FDecryptor = obj as TElASSMIMEMessageDecryptor;
 				}
 			}
 			finally
 			{
-				p = l;
-				SBUtils.__Global.FreeAndNil(ref p);
-				l = p as SBMessages.TElMessageDecryptor;
+				obj = decryptor;
+				SBUtils.__Global.FreeAndNil(ref obj);
+				decryptor = obj as SBMessages.TElMessageDecryptor;
 			}
 		}
 		finally
 		{
 			// Runs on every exit from the decryption block, including cancellation, so the temp
 			// stream is released exactly once.
-			if (n != null)
-				if (o)
+			if (tempStream != null)
+				if (freeTempStream)
 				{
-					p = n;
-					SBUtils.__Global.FreeAndNil(ref p);
-					n = p as System.IO.Stream;
+					obj = tempStream;
+					SBUtils.__Global.FreeAndNil(ref obj);
+					tempStream = obj as System.IO.Stream;
 				}
 				else
 				{
-					((TElASMessage) FOwner).DoReleaseTempStream(n);
-					n = null;
+					((TElASMessage) FOwner).DoReleaseTempStream(tempStream);
+					tempStream = null;
 				}
 		}
 	}
@@ -195,24 +195,25 @@ public class TElASSMIMEEncryption : TElASEncryption
 		if (TSBASHeaderScopes.op_In(TSBASHeaderScope.hsMessage, Scopes))
 		{
 			FEnabled = false;
-			SBMIME.TElMessageHeaderField k = Header.GetField("Content-Type", 0);
-			if (k == null)
+			SBMIME.TElMessageHeaderField field = Header.GetField("Content-Type", 0);
+			if (field == null)
 				return;
-			if (!SBASUtils.__Global.SameText(k.Value, "application/pkcs7-mime"))
+			if (!SBASUtils.__Global.SameText(field.Value, "application/pkcs7-mime"))
 				return;
 			FEnabled = true;
-			// Adds scope 2 to Scopes so that later header processing knows the body is encrypted.
-			Scopes = Scopes + new TSBASHeaderScopes(new ulong[] { 2u });
-			int l = k.GetParamIndexByName("smime-type");
+			// Adds hsEncryption to Scopes so that later header processing knows the body is
+			// encrypted.
+			Scopes = Scopes + new TSBASHeaderScopes(TSBASHeaderScope.hsEncryption);
+			int paramIndex = field.GetParamIndexByName("smime-type");
 			// DoError is reported but execution continues, so GetParamValue below runs with index
 			// -1 when the parameter is missing.
-			if (l < 0)
+			if (paramIndex < 0)
 				DoError(10003, "No SMIME type specified", true, TSBASDispositionModifier.dmError);
-			string m = k.GetParamValue(l);
-			if (!SBASUtils.__Global.SameText(m, "enveloped-data"))
-				DoError(10004, String.Format("'{0}' is invalid or not supported SMIME type", m), true, TSBASDispositionModifier.dmError);
-			k = Header.GetField("Content-Transfer-Encoding", 0);
-			if (k == null)
+			string value = field.GetParamValue(paramIndex);
+			if (!SBASUtils.__Global.SameText(value, "enveloped-data"))
+				DoError(10004, String.Format("'{0}' is invalid or not supported SMIME type", value), true, TSBASDispositionModifier.dmError);
+			field = Header.GetField("Content-Transfer-Encoding", 0);
+			if (field == null)
 			{
 				// A missing transfer encoding falls back to binary with only a warning, not an
 				// error.
@@ -221,25 +222,25 @@ public class TElASSMIMEEncryption : TElASEncryption
 			}
 			else
 			{
-				m = k.Value;
-				if (SBASUtils.__Global.SameText(m, "binary"))
+				value = field.Value;
+				if (SBASUtils.__Global.SameText(value, "binary"))
 					FEncoding = TSBASEncryptionTransferEncoding.dteBinary;
 				else
-					if (SBASUtils.__Global.SameText(m, "base64"))
+					if (SBASUtils.__Global.SameText(value, "base64"))
 						FEncoding = TSBASEncryptionTransferEncoding.dteBase64;
 					else
-						DoError(10006, String.Format("'{0}' is invalid or not supported transfer encoding for encrypted data", m), true, TSBASDispositionModifier.dmError);
+						DoError(10006, String.Format("'{0}' is invalid or not supported transfer encoding for encrypted data", value), true, TSBASDispositionModifier.dmError);
 			}
-			k = Header.GetField("Content-Disposition", 0);
-			if (k == null)
+			field = Header.GetField("Content-Disposition", 0);
+			if (field == null)
 				DoError(10007, "No disposition specified for encrypted message", false, TSBASDispositionModifier.dmWarning);
 			else
 			{
-				m = k.Value;
+				value = field.Value;
 				// Content-Disposition may be either inline or attachment. Any other value is
 				// critical; a missing one is only a warning.
-				if (!SBASUtils.__Global.SameText(m, "inline") && !SBASUtils.__Global.SameText(m, "attachment"))
-					DoError(10008, String.Format("'{0}' is invalid or not supported disposition for encrypted data", m), true, TSBASDispositionModifier.dmError);
+				if (!SBASUtils.__Global.SameText(value, "inline") && !SBASUtils.__Global.SameText(value, "attachment"))
+					DoError(10008, String.Format("'{0}' is invalid or not supported disposition for encrypted data", value), true, TSBASDispositionModifier.dmError);
 			}
 		}
 	}
@@ -251,44 +252,44 @@ public class TElASSMIMEEncryption : TElASEncryption
 	protected internal override void Encrypt(System.IO.Stream Source, System.IO.Stream Dest)
 	{
 		FCancelled = false;
-		SBMIMEEnc.TElMimeEncodingStream k = null;
-		object n = null;
+		SBMIMEEnc.TElMimeEncodingStream encoder = null;
+		object obj = null;
 		if (FEncoding == TSBASEncryptionTransferEncoding.dteBinary)
-			k = new SBMIMEEnc.TElBinaryStream(Dest, -1, 0);
+			encoder = new SBMIMEEnc.TElBinaryStream(Dest, -1, 0);
 		else
-			k = new SBMIMEEnc.TElBase64Stream(Dest, -1, 0);
+			encoder = new SBMIMEEnc.TElBase64Stream(Dest, -1, 0);
 		try
 		{
-			SBMessages.TElMessageEncryptor l = new SBMessages.TElMessageEncryptor(null);
+			SBMessages.TElMessageEncryptor encryptor = new SBMessages.TElMessageEncryptor(null);
 			try
 			{
-				((SBMessages.TElMessageProcessor) l).OnProgress += new SBUtils.TSBProgressEvent(InternalProgressHandler);
-				l.CertStorage = (SBCustomCertStorage.TElCustomCertStorage) FCertStorage;
-				l.Algorithm = FAlgorithm;
-				l.BitsInKey = FBitsInKey;
-				int m = l.Encrypt(Source, k, 0);
+				encryptor.OnProgress += new SBUtils.TSBProgressEvent(InternalProgressHandler);
+				encryptor.CertStorage = FCertStorage;
+				encryptor.Algorithm = FAlgorithm;
+				encryptor.BitsInKey = FBitsInKey;
+				int result = encryptor.Encrypt(Source, encoder, 0);
 				if ( FCancelled)
 					return;
 
 				// Any nonzero encryptor result becomes an exception from RaisePKCS7Error. That
 				// call always throws, so Flush is skipped.
-				if (m != 0)
-					RaisePKCS7Error(m);
+				if (result != 0)
+					RaisePKCS7Error(result);
 
-				((SBMIMEStream.TElCustomStream) k).Flush();
+				encoder.Flush();
 			}
 			finally
 			{
-				n = l;
-				SBUtils.__Global.FreeAndNil(ref n);
-				l = n as SBMessages.TElMessageEncryptor;
+				obj = encryptor;
+				SBUtils.__Global.FreeAndNil(ref obj);
+				encryptor = obj as SBMessages.TElMessageEncryptor;
 			}
 		}
 		finally
 		{
-			n = k;
-			SBUtils.__Global.FreeAndNil(ref n);
-			k = n as SBMIMEEnc.TElMimeEncodingStream;
+			obj = encoder;
+			SBUtils.__Global.FreeAndNil(ref obj);
+			encoder = obj as SBMIMEEnc.TElMimeEncodingStream;
 		}
 	}
 	
@@ -315,20 +316,15 @@ public class TElASSMIMEEncryption : TElASEncryption
 	/// </summary>
 	protected internal void RaisePKCS7Error(int Code)
 	{
-		object[] k = null;
 		switch (Code)
 		{
 			case 8199:
 			case 8194:
 				throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
 			case 8200:
-				k = new object[1];
-				k[0] = FAlgorithm;
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", k), 9987, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), 9987, 0);
 			case 8202:
-				k = new object[1];
-				k[0] = FBitsInKey;
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", k), 9988, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), 9988, 0);
 			default:
 				throw new EElASSMIMESignatureError("Internal error", 9984, 0);
 		}
@@ -360,9 +356,7 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			if ((Value < 28673) || (Value >= 28706))
 			{
-				Object[] k = new object[1];
-				k[0] = Value;
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", k), 9987, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", Value), 9987, 0);
 			}
 			FAlgorithm = Value;
 		}
@@ -394,9 +388,7 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			if (((Value < 32) || (Value > 256)) || ((Value % 8) != 0))
 			{
-				Object[] k = new object[1];
-				k[0] = Value;
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", k), 9988, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", Value), 9988, 0);
 			}
 			FBitsInKey = Value;
 		}
@@ -434,18 +426,13 @@ public class TElASSMIMEEncryption : TElASEncryption
 			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
 		if (FCertStorage.Count == 0)
 			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
-		object[] k = null;
 		if ((FAlgorithm < 28673) || (FAlgorithm >= 28706))
 		{
-			k = new object[1];
-			k[0] = FAlgorithm;
-			throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", k), 9987, 0);
+			throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), 9987, 0);
 		}
 		if (((FBitsInKey < 32) || (FBitsInKey > 256)) || ((FBitsInKey % 8) != 0))
 		{
-			k = new object[1];
-			k[0] = FBitsInKey;
-			throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", k), 9988, 0);
+			throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), 9988, 0);
 		}
 	}
 	

@@ -70,11 +70,11 @@ public abstract class TElASSignature : SBUtils.TSBDisposableBase
 	/// </summary>
 	protected internal virtual bool DoProgressCancel(long Total, long Current)
 	{
-		bool k = false;
+		bool cancel = false;
 		if (FOnProgress != null)
-			FOnProgress(this, Total, Current, ref k);
-		FCancelled = k;
-		return k;
+			FOnProgress(this, Total, Current, ref cancel);
+		FCancelled = cancel;
+		return cancel;
 	}
 	
 	protected internal virtual void DoSign(TElASMessageSigner Signer)
