@@ -129,8 +129,7 @@ namespace SBAS2
     /// </summary>
     protected internal TElAS2Encryption GetEncryption()
     {
-      TElAS2Encryption _temp;
-      return ((_temp = (FEncryption as TElAS2Encryption)) != null) ? _temp : null;
+      return FEncryption as TElAS2Encryption;
     }
 
     /// <summary>
@@ -138,8 +137,7 @@ namespace SBAS2
     /// </summary>
     protected internal TElAS2ReceiptRequest GetReceiptRequest()
     {
-      TElAS2ReceiptRequest _temp;
-      return ((_temp = (FReceiptRequest as TElAS2ReceiptRequest)) != null) ? _temp : null;
+      return FReceiptRequest as TElAS2ReceiptRequest;
     }
 
     /// <summary>
@@ -147,8 +145,7 @@ namespace SBAS2
     /// </summary>
     protected internal TElAS2Signature GetSignature()
     {
-      TElAS2Signature _temp;
-      return ((_temp = (FSignature as TElAS2Signature)) != null) ? _temp : null;
+      return FSignature as TElAS2Signature;
     }
 
     /// <summary>

@@ -1369,7 +1369,7 @@ public abstract class TElASReceipt : TSBControlBase
 	
 		try
 		{
-			return Load((Stream) Stream);
+			return Load(Stream);
 		}
 		finally
 		{
@@ -1463,7 +1463,7 @@ public abstract class TElASReceipt : TSBControlBase
 	
 		try
 		{
-			Save((Stream) Stream);
+			Save(Stream);
 		}
 		finally
 		{
