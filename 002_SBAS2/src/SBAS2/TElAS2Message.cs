@@ -21,6 +21,7 @@ using SBSimpleSSLServer;
 using SBMIME;
 using SBAS2;
 using SBASCommon;
+using Codes = SBASConstants.__Global;
 
 namespace SBAS2
 {
@@ -103,12 +104,12 @@ namespace SBAS2
         if (F != null) FFrom = __Global.DequoteAS2Name(F.Value);
         // On receipt an invalid name is only a warning (9992). ValidateSettings uses the same code
         // but throws when sending.
-        if (!__Global.ValidAS2Name(FFrom)) ProcessError(TSBASDispositionModifier.dmWarning, 9992, String.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), false);
+        if (!__Global.ValidAS2Name(FFrom)) ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_ORIGINATOR, String.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), false);
         F = Header.GetField("AS2-To", 0);
         FTo = "";
         if (F != null) FTo = __Global.DequoteAS2Name(F.Value);
         // Same rule for the recipient, with code 9993.
-        if (!__Global.ValidAS2Name(FTo)) ProcessError(TSBASDispositionModifier.dmWarning, 9993, String.Format("AS2To: '{0}' is not a valid AS2 name", FTo), false);
+        if (!__Global.ValidAS2Name(FTo)) ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_RECIPIENT, String.Format("AS2To: '{0}' is not a valid AS2 name", FTo), false);
         F = Header.GetField("AS2-Version", 0);
         // Starts from 1.0, so both a missing field and an unrecognised value leave the version at
         // 1.0.
@@ -118,8 +119,8 @@ namespace SBAS2
           // The value is compared with SameText against "1.1" and "1.0". Anything else is reported
           // as an error (10000) while the version stays at 1.0.
           if (SBASUtils.__Global.SameText(F.Value, "1.1")) FVersion = TSBAS2Version.as2Ver11; else
-            if (!SBASUtils.__Global.SameText(F.Value, "1.0")) ProcessError(TSBASDispositionModifier.dmError, 10000, String.Format("AS2Version: '{0}' is not a valid AS2 protocol version", F.Value), false);
-        } else ProcessError(TSBASDispositionModifier.dmWarning, 10001, "No protocol version specified", false);
+            if (!SBASUtils.__Global.SameText(F.Value, "1.0")) ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_VERSION, String.Format("AS2Version: '{0}' is not a valid AS2 protocol version", F.Value), false);
+        } else ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_VERSION, "No protocol version specified", false);
       }
     }
 
@@ -166,10 +167,10 @@ namespace SBAS2
     {
       base.ValidateSettings(Data);
       // A null or empty name gets its own message but shares code 9992 with the invalid-name case.
-      if (FFrom == null || FFrom.Length == 0) throw new EElAS2MessageError("AS2From field cannot be empty", 9992, 0);
-      if (!__Global.ValidAS2Name(FFrom)) throw new EElAS2MessageError(String.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), 9992, 0);
-      if (FTo == null || FTo.Length == 0) throw new EElAS2MessageError("AS2To field cannot be empty", 9993, 0);
-      if (!__Global.ValidAS2Name(FTo)) throw new EElAS2MessageError(String.Format("AS2To: '{0}' is not a valid AS2 name", FTo), 9993, 0);
+      if (FFrom == null || FFrom.Length == 0) throw new EElAS2MessageError("AS2From field cannot be empty", Codes.SB_AS_ERROR_INVALID_ORIGINATOR, 0);
+      if (!__Global.ValidAS2Name(FFrom)) throw new EElAS2MessageError(String.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), Codes.SB_AS_ERROR_INVALID_ORIGINATOR, 0);
+      if (FTo == null || FTo.Length == 0) throw new EElAS2MessageError("AS2To field cannot be empty", Codes.SB_AS_ERROR_INVALID_RECIPIENT, 0);
+      if (!__Global.ValidAS2Name(FTo)) throw new EElAS2MessageError(String.Format("AS2To: '{0}' is not a valid AS2 name", FTo), Codes.SB_AS_ERROR_INVALID_RECIPIENT, 0);
     }
 
     /// <summary>

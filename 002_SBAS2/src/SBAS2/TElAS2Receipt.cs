@@ -9,6 +9,7 @@ using SBASCommon;
 using SBASUtils;
 using SBHashFunction;
 using SBMIME;
+using Codes = SBASConstants.__Global;
 
 namespace SBAS2
 {
@@ -83,13 +84,13 @@ namespace SBAS2
 				// A bad name is reported through ProcessError rather than thrown, so parsing goes
 				// on and the remaining headers are still read.
 				if (!(__Global.ValidAS2Name(FFrom)))
-					ProcessError(9992, string.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_ORIGINATOR, string.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), false);
 
 				Field = Header.GetField("AS2-To", 0);
 				FTo = "";
 				if ((Field != null)) FTo = __Global.DequoteAS2Name(Field.Value);
 				if (!(__Global.ValidAS2Name(FTo)))
-					ProcessError(9993, string.Format("AS2To: '{0}' is not a valid AS2 name", FTo), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_RECIPIENT, string.Format("AS2To: '{0}' is not a valid AS2 name", FTo), false);
 
 				Field = Header.GetField("AS2-Version", 0);
 				// A missing or unknown version falls back to 1.0; only an exact "1.1", ignoring
@@ -102,10 +103,10 @@ namespace SBAS2
 						// "1.0" is accepted without an error; any other value keeps version 1.0
 						// but is reported as malformed.
 						if (!(SBASUtils.__Global.SameText(Field.Value, "1.0")))
-							ProcessError(10000, string.Format("AS2Version: '{0}' is not a valid AS2 protocol version", Field.Value), false);
+							ProcessError(Codes.SB_AS_ERROR_INVALID_VERSION, string.Format("AS2Version: '{0}' is not a valid AS2 protocol version", Field.Value), false);
 					}
 				} else
-					ProcessError(10001, "No protocol version specified", false);
+					ProcessError(Codes.SB_AS_ERROR_NO_VERSION, "No protocol version specified", false);
 			}
 		}
 
@@ -131,16 +132,16 @@ namespace SBAS2
 			// An empty name is checked on its own so the error says the field is missing rather
 			// than that the name is invalid.
 			if ((FFrom == null || FFrom.Length == 0))
-				throw new EElAS2MessageError("AS2From field cannot be empty", 9992, 0);
+				throw new EElAS2MessageError("AS2From field cannot be empty", Codes.SB_AS_ERROR_INVALID_ORIGINATOR, 0);
 			
 			if (!(__Global.ValidAS2Name(FFrom)))
-				throw new EElAS2MessageError(string.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), 9992, 0);
+				throw new EElAS2MessageError(string.Format("AS2From: '{0}' is not a valid AS2 name", FFrom), Codes.SB_AS_ERROR_INVALID_ORIGINATOR, 0);
 			
 			if (FTo == null || FTo.Length == 0)
-				throw new EElAS2MessageError("AS2To field cannot be empty", 9993, 0);
+				throw new EElAS2MessageError("AS2To field cannot be empty", Codes.SB_AS_ERROR_INVALID_RECIPIENT, 0);
 			
 			if (!(__Global.ValidAS2Name(FTo)))
-				throw new EElAS2MessageError(string.Format("AS2To: '{0}' is not a valid AS2 name", FTo), 9993, 0);
+				throw new EElAS2MessageError(string.Format("AS2To: '{0}' is not a valid AS2 name", FTo), Codes.SB_AS_ERROR_INVALID_RECIPIENT, 0);
 		}
 
 		#region Properties

@@ -14,6 +14,7 @@ using SBBlackboxCRT;
 using SBCustomCertStorage;
 using SBMIMEEnc;
 using SBASUtils;
+using Codes = SBASConstants.__Global;
 
 namespace SBASCommon {
 
@@ -150,7 +151,7 @@ public class TElASSMIMEEncryption : TElASEncryption
 					// A nonzero result is reported through DoError as critical. DoDecrypt still
 					// fires afterwards unless the error handler throws.
 					if (result != 0)
-						DoError(10035, String.Format("Message decryption failed with error code: 0x{0:x4}", result), true, TSBASDispositionModifier.dmError);
+						DoError(Codes.SB_AS_ERROR_DECRYPTION_FAILED, String.Format("Message decryption failed with error code: 0x{0:x4}", result), true, TSBASDispositionModifier.dmError);
 					DoDecrypt(FDecryptor);
 				}
 				finally
@@ -208,17 +209,17 @@ public class TElASSMIMEEncryption : TElASEncryption
 			// DoError is reported but execution continues, so GetParamValue below runs with index
 			// -1 when the parameter is missing.
 			if (paramIndex < 0)
-				DoError(10003, "No SMIME type specified", true, TSBASDispositionModifier.dmError);
+				DoError(Codes.SB_AS_ERROR_NO_SMIME_TYPE, "No SMIME type specified", true, TSBASDispositionModifier.dmError);
 			string value = field.GetParamValue(paramIndex);
 			if (!SBASUtils.__Global.SameText(value, "enveloped-data"))
-				DoError(10004, String.Format("'{0}' is invalid or not supported SMIME type", value), true, TSBASDispositionModifier.dmError);
+				DoError(Codes.SB_AS_ERROR_INVALID_SMIME_TYPE, String.Format("'{0}' is invalid or not supported SMIME type", value), true, TSBASDispositionModifier.dmError);
 			field = Header.GetField("Content-Transfer-Encoding", 0);
 			if (field == null)
 			{
 				// A missing transfer encoding falls back to binary with only a warning, not an
 				// error.
 				FEncoding = TSBASEncryptionTransferEncoding.dteBinary;
-				DoError(10005, "No transfer encoding specified for encrypted message", false, TSBASDispositionModifier.dmWarning);
+				DoError(Codes.SB_AS_ERROR_NO_ENCRYPTION_TRANSFER_ENCODING, "No transfer encoding specified for encrypted message", false, TSBASDispositionModifier.dmWarning);
 			}
 			else
 			{
@@ -229,18 +230,18 @@ public class TElASSMIMEEncryption : TElASEncryption
 					if (SBASUtils.__Global.SameText(value, "base64"))
 						FEncoding = TSBASEncryptionTransferEncoding.dteBase64;
 					else
-						DoError(10006, String.Format("'{0}' is invalid or not supported transfer encoding for encrypted data", value), true, TSBASDispositionModifier.dmError);
+						DoError(Codes.SB_AS_ERROR_INVALID_ENCRYPTION_TRANSFER_ENCODING, String.Format("'{0}' is invalid or not supported transfer encoding for encrypted data", value), true, TSBASDispositionModifier.dmError);
 			}
 			field = Header.GetField("Content-Disposition", 0);
 			if (field == null)
-				DoError(10007, "No disposition specified for encrypted message", false, TSBASDispositionModifier.dmWarning);
+				DoError(Codes.SB_AS_ERROR_NO_ENCRYPTION_DISPOSITION, "No disposition specified for encrypted message", false, TSBASDispositionModifier.dmWarning);
 			else
 			{
 				value = field.Value;
 				// Content-Disposition may be either inline or attachment. Any other value is
 				// critical; a missing one is only a warning.
 				if (!SBASUtils.__Global.SameText(value, "inline") && !SBASUtils.__Global.SameText(value, "attachment"))
-					DoError(10008, String.Format("'{0}' is invalid or not supported disposition for encrypted data", value), true, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_INVALID_ENCRYPTION_DISPOSITION, String.Format("'{0}' is invalid or not supported disposition for encrypted data", value), true, TSBASDispositionModifier.dmError);
 			}
 		}
 	}
@@ -320,13 +321,13 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			case 8199:
 			case 8194:
-				throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
+				throw new EElASSMIMEEncryptionError("No certificates for encryption specified", Codes.SB_AS_ERROR_NO_ENCRYPTING_CERTIFICATES, 0);
 			case 8200:
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), 9987, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), Codes.SB_AS_ERROR_INVALID_ENCRYPTION_ALGORITHM, 0);
 			case 8202:
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), 9988, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), Codes.SB_AS_ERROR_INVALID_BITS_NUMBER, 0);
 			default:
-				throw new EElASSMIMESignatureError("Internal error", 9984, 0);
+				throw new EElASSMIMESignatureError("Internal error", Codes.SB_AS_ERROR_INTERNAL, 0);
 		}
 	}
 	
@@ -356,7 +357,7 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			if ((Value < 28673) || (Value >= 28706))
 			{
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", Value), 9987, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", Value), Codes.SB_AS_ERROR_INVALID_ENCRYPTION_ALGORITHM, 0);
 			}
 			FAlgorithm = Value;
 		}
@@ -388,7 +389,7 @@ public class TElASSMIMEEncryption : TElASEncryption
 		{
 			if (((Value < 32) || (Value > 256)) || ((Value % 8) != 0))
 			{
-				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", Value), 9988, 0);
+				throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", Value), Codes.SB_AS_ERROR_INVALID_BITS_NUMBER, 0);
 			}
 			FBitsInKey = Value;
 		}
@@ -423,16 +424,16 @@ public class TElASSMIMEEncryption : TElASEncryption
 	{
 		base.ValidateSettings(Data);
 		if (FCertStorage == null)
-			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
+			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", Codes.SB_AS_ERROR_NO_ENCRYPTING_CERTIFICATES, 0);
 		if (FCertStorage.Count == 0)
-			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", 9990, 0);
+			throw new EElASSMIMEEncryptionError("No certificates for encryption specified", Codes.SB_AS_ERROR_NO_ENCRYPTING_CERTIFICATES, 0);
 		if ((FAlgorithm < 28673) || (FAlgorithm >= 28706))
 		{
-			throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), 9987, 0);
+			throw new EElASSMIMEEncryptionError(String.Format("Invalid encryption algorithm: {0} (0x{0:x4})", FAlgorithm), Codes.SB_AS_ERROR_INVALID_ENCRYPTION_ALGORITHM, 0);
 		}
 		if (((FBitsInKey < 32) || (FBitsInKey > 256)) || ((FBitsInKey % 8) != 0))
 		{
-			throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), 9988, 0);
+			throw new EElASSMIMEEncryptionError(String.Format("Invalid key length: {0}. Value must be between 32 and 256 and should be multiple of 8", FBitsInKey), Codes.SB_AS_ERROR_INVALID_BITS_NUMBER, 0);
 		}
 	}
 	

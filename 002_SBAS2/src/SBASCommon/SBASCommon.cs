@@ -3,6 +3,7 @@ using System.IO;
 using SBMIME;
 using SBUtils;
 using SBASUtils;
+using Codes = SBASConstants.__Global;
 
 
 namespace SBASCommon
@@ -269,7 +270,7 @@ public abstract class TElASReceipt : TSBControlBase
 					else if (SBASUtils.__Global.SameText(S, "md5"))
 						FReceivedContentDigestAlgorithm = TSBASSignatureDigestAlgorithm.sdaMD5;
 					else
-						ProcessError(10031, String.Format("'{0}' is not a valid signature digest algorithm", S), false);
+						ProcessError(Codes.SB_AS_ERROR_INVALID_SIGNATURE_MICALG, String.Format("'{0}' is not a valid signature digest algorithm", S), false);
 					// The text from the comma onward is cut off, leaving only the base64
 					// digest. Given "AbCd==, sha1", the algorithm becomes sha1 and "AbCd==" is
 					// decoded. An unknown algorithm name is reported as a non-critical error, and
@@ -288,7 +289,7 @@ public abstract class TElASReceipt : TSBControlBase
 				P = Value.IndexOf('/');
 				// A missing slash is critical. ProcessError throws, so the later stages never see
 				// an unparsed value.
-				if (P < 0) ProcessError(10041, "Invalid report disposition field format", true); else
+				if (P < 0) ProcessError(Codes.SB_AS_ERROR_INVALID_RECEIPT_DISPOSITION_FORMAT, "Invalid report disposition field format", true); else
 				{
 					S = Value.Substring(0, P).TrimEnd(new char[]{});
 					Value = Value.Remove(0, P + 1).TrimStart(new char[]{});
@@ -297,10 +298,10 @@ public abstract class TElASReceipt : TSBControlBase
 					else if (SBASUtils.__Global.SameText(S, "manual-action"))
 						FActionMode = TSBASDispositionActionMode.damManual;
 					else
-						ProcessError(10042, String.Format("'{0}' is not a valid report action mode", S), false);
+						ProcessError(Codes.SB_AS_ERROR_INVALID_DISPOSITION_ACTION_MODE, String.Format("'{0}' is not a valid report action mode", S), false);
 				}
 				P = Value.IndexOf(';');
-				if (P < 0) ProcessError(10041, "Invalid report disposition field format", true); else
+				if (P < 0) ProcessError(Codes.SB_AS_ERROR_INVALID_RECEIPT_DISPOSITION_FORMAT, "Invalid report disposition field format", true); else
 				{
 					S = Value.Substring(0, P).TrimEnd(new char[]{});
 					Value = Value.Remove(0, P + 1).TrimStart(new char[]{});
@@ -309,7 +310,7 @@ public abstract class TElASReceipt : TSBControlBase
 					else if (SBASUtils.__Global.SameText(S, "mdn-sent-automatically"))
 						FSendingMode = TSBASDispositionSendingMode.dsmSentAutomatically;
 					else
-						ProcessError(10043, String.Format("'{0}' is not a valid report sending mode", S), false);
+						ProcessError(Codes.SB_AS_ERROR_INVALID_DISPOSITION_SENDING_MODE, String.Format("'{0}' is not a valid report sending mode", S), false);
 				}
 				P = Value.IndexOf('/');
 				// A status with no modifier, such as "processed", takes the whole rest of the
@@ -329,7 +330,7 @@ public abstract class TElASReceipt : TSBControlBase
 				else if (SBASUtils.__Global.SameText(S, "failed"))
 					FErrors.Status = TSBASDispositionStatus.dsFailed;
 				else
-					ProcessError(10044, String.Format("'{0}' is not a valid report status", S), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_DISPOSITION_STATUS, String.Format("'{0}' is not a valid report status", S), false);
 				if (Value != null && Value.Length > 0)
 				{
 					P = Value.IndexOf(':');
@@ -364,7 +365,7 @@ public abstract class TElASReceipt : TSBControlBase
 							FErrors.Add(0, Value, "", FErrors.Modifier, false);
 					}
 					else
-						ProcessError(10045, String.Format("'{0}' is not a valid report modifier", S), false);
+						ProcessError(Codes.SB_AS_ERROR_INVALID_DISPOSITION_MODIFIER, String.Format("'{0}' is not a valid report modifier", S), false);
 				}
 			}
 			else if (SBASUtils.__Global.SameText(Name, "Failure"))
@@ -424,8 +425,8 @@ public abstract class TElASReceipt : TSBControlBase
 			// charset applies.
 			Code = Result.Parse(Buffer, ref Pos, ref Ch, FTextCharsetMode == TSBASCharsetMode.cmUserDefined);
 			if (Code != 0)
-				if (Code == 1) ProcessError(9998, "Invalid charset in message header", false); else
-					ProcessError(9997, "Invalid message header", true);
+				if (Code == 1) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_HEADER_CHARSET, "Invalid charset in message header", false); else
+					ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_HEADER, "Invalid message header", true);
 		}
 		catch
 		{
@@ -534,13 +535,13 @@ public abstract class TElASReceipt : TSBControlBase
 				}
 				catch
 				{
-					ProcessError(9999, "Invalid message date", false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_DATE, "Invalid message date", false);
 				}
 			}
 			FMessageID = "";
 			field = Header.GetField("Message-ID", 0);
 			if (field != null) FMessageID = field.Value; else
-				ProcessError(10002, "No message ID specified", false);
+				ProcessError(Codes.SB_AS_ERROR_NO_MESSAGE_ID, "No message ID specified", false);
 			FSubject = "";
 			field = Header.GetField("Subject", 0);
 			if (field != null) FSubject = field.Value;
@@ -554,20 +555,20 @@ public abstract class TElASReceipt : TSBControlBase
 		if (TSBASHeaderScopes.op_In(TSBASHeaderScope.hsReceipt, Scopes))
 		{
 			field = Header.GetField("Content-Type", 0);
-			if (field == null) ProcessError(10009, "No content type specified", true);
+			if (field == null) ProcessError(Codes.SB_AS_ERROR_NO_CONTENT_TYPE, "No content type specified", true);
 			S = field.Value;
 			if (!SBASUtils.__Global.SameText(S, "multipart/report"))
-				ProcessError(10037, String.Format("'{0}' is not a valid content type", S), false);
+				ProcessError(Codes.SB_AS_ERROR_INVALID_CONTENT_TYPE, String.Format("'{0}' is not a valid content type", S), false);
 			else
 			{
 				I = field.GetParamIndexByName("report-type");
-				if (I < 0) ProcessError(10038, "Report type is not specified", false);
+				if (I < 0) ProcessError(Codes.SB_AS_ERROR_NO_REPORT_TYPE, "Report type is not specified", false);
 				S = field.GetParamValue(I);
 				if (!SBASUtils.__Global.SameText(S, "disposition-notification"))
-					ProcessError(10039, String.Format("'{0}' is not a valid report type", S), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_REPORT_TYPE, String.Format("'{0}' is not a valid report type", S), false);
 			}
 			I = field.GetParamIndexByName("boundary");
-			if (I < 0) ProcessError(10040, "No boundary line specified for multipart report", true);
+			if (I < 0) ProcessError(Codes.SB_AS_ERROR_NO_REPORT_BOUNDARY, "No boundary line specified for multipart report", true);
 			FBoundary = field.GetParamValue(I);
 			I = field.GetParamIndexByName("charset");
 			if (I >= 0)
@@ -582,7 +583,7 @@ public abstract class TElASReceipt : TSBControlBase
 		if (TSBASHeaderScopes.op_In(TSBASHeaderScope.hsText, Scopes))
 		{
 			field = Header.GetField("Content-Type", 0);
-			if (field == null) ProcessError(10009, "No content type specified", false);
+			if (field == null) ProcessError(Codes.SB_AS_ERROR_NO_CONTENT_TYPE, "No content type specified", false);
 			else
 			{
 				FTextContentType = field.Value;
@@ -611,17 +612,17 @@ public abstract class TElASReceipt : TSBControlBase
 				else if (SBASUtils.__Global.SameText(S, "quoted-printable"))
 					FTextEncoding = TSBASHeaderTransferEncoding.hteQuotedPrintable;
 				else
-					ProcessError(10018, String.Format("'{0}' is invalid or not supported transfer encoding", S), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_CONTENT_TRANSFER_ENCODING, String.Format("'{0}' is invalid or not supported transfer encoding", S), false);
 			}
 		}
 		
 		if (TSBASHeaderScopes.op_In(TSBASHeaderScope.hsDisposition, Scopes))
 		{
 			field = Header.GetField("Content-Type", 0);
-			if (field == null) ProcessError(10009, "No content type specified", true);
+			if (field == null) ProcessError(Codes.SB_AS_ERROR_NO_CONTENT_TYPE, "No content type specified", true);
 			S = field.Value;
 			if (!SBASUtils.__Global.SameText(S, "message/disposition-notification"))
-				ProcessError(10037, String.Format("'{0}' is not a valid content type", S), true);
+				ProcessError(Codes.SB_AS_ERROR_INVALID_CONTENT_TYPE, String.Format("'{0}' is not a valid content type", S), true);
 			if (FReportCharsetMode == TSBASCharsetMode.cmMessageDefined)
 			{
 				if (FReportCharset == null || FReportCharset.Length == 0) FReportCharset = "us-ascii";
@@ -642,7 +643,7 @@ public abstract class TElASReceipt : TSBControlBase
 				else if (SBASUtils.__Global.SameText(S, "quoted-printable"))
 					FReportEncoding = TSBASHeaderTransferEncoding.hteQuotedPrintable;
 				else
-					ProcessError(10018, String.Format("'{0}' is invalid or not supported transfer encoding", S), false);
+					ProcessError(Codes.SB_AS_ERROR_INVALID_CONTENT_TRANSFER_ENCODING, String.Format("'{0}' is invalid or not supported transfer encoding", S), false);
 			}
 		}
 
@@ -833,7 +834,7 @@ public abstract class TElASReceipt : TSBControlBase
 			{
 				throw new EElASMessageError(
 				String.Format("Failed to assemble a message header. Scopes: {0}", Scopes.ToString()),
-				9994, 0);
+				Codes.SB_AS_ERROR_HEADER_ASSEMBLING_FAILED, 0);
 			}
 			Stream.Write(buf, 0, buf == null ? 0 : buf.Length);
 			// The blank line ends the header block, and the body follows immediately.
@@ -1191,9 +1192,9 @@ public abstract class TElASReceipt : TSBControlBase
 			{
 				// Error codes 10020 and 10021 turn off signing of the receipt. Code 10024 turns it
 				// off only when the request asked for a digest algorithm alone.
-				if ((FErrors.IndexOf(10020) >= 0) || (FErrors.IndexOf(10021) >= 0))
+				if ((FErrors.IndexOf(Codes.SB_AS_ERROR_NO_RECEIPT_SIGNATURE_PROTOCOL) >= 0) || (FErrors.IndexOf(Codes.SB_AS_ERROR_INVALID_RECEIPT_SIGNATURE_PROTOCOL) >= 0))
 					FSignature.Enabled = false;
-				if ((FErrors.IndexOf(10024) >= 0) &&
+				if ((FErrors.IndexOf(Codes.SB_AS_ERROR_NO_RECEIPT_DIGEST_ALGORITHM) >= 0) &&
 						(Source as TElASMessage).FReceiptRequest.DigestAlgorithmOnly)
 					FSignature.Enabled = false;
 			}
@@ -1265,14 +1266,14 @@ public abstract class TElASReceipt : TSBControlBase
 					// list already owned.
 					if (MIMEMessage.Header == Header) Header = null;
 					if (Res != 0)
-						if (Res == 1) ProcessError(10033, "Invalid charset in message", false);
-						else ProcessError(10034, "Invalid message format", true);
+						if (Res == 1) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_CHARSET, "Invalid charset in message", false);
+						else ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
 					// A signed receipt must have exactly two top-level parts: the signed report
 					// and the signature data. The report must itself hold exactly two parts, text
 					// and disposition.
-					if (MIMEMessage.PartsCount != 2) ProcessError(10034, "Invalid message format", true);
+					if (MIMEMessage.PartsCount != 2) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
 					Part = MIMEMessage.GetPart(0);
-					if (!(Part is TElMultiPartList) || Part.PartsCount != 2) ProcessError(10034, "Invalid message format", true);
+					if (!(Part is TElMultiPartList) || Part.PartsCount != 2) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
 					// The signed region begins at the inner part's own header and spans header
 					// plus body. This must match the span Save signs, or verification runs over
 					// different bytes.
@@ -1316,11 +1317,11 @@ public abstract class TElASReceipt : TSBControlBase
 					// either with the MIME list or in the outer finally.
 					if (MIMEMessage.Header == Header) Header = null;
 					if (Res != 0)
-						if (Res == 1) ProcessError(10033, "Invalid charset in message", false);
-						else ProcessError(10034, "Invalid message format", true);
+						if (Res == 1) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_CHARSET, "Invalid charset in message", false);
+						else ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
 					// An unsigned receipt must have exactly two parts, text first and disposition
 					// second.
-					if (MIMEMessage.PartsCount != 2) ProcessError(10034, "Invalid message format", true);
+					if (MIMEMessage.PartsCount != 2) ProcessError(Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
 					Part = MIMEMessage.GetPart(0);
 					Scopes = new TSBASHeaderScopes(TSBASHeaderScope.hsText);
 					DisassembleHeader(Part.Header, ref Scopes);
@@ -1364,7 +1365,7 @@ public abstract class TElASReceipt : TSBControlBase
 		{
 			throw new EElASMessageError(
 				String.Format("Cannot open input file: {0}", FileName),
-				9985, 0);
+				Codes.SB_AS_ERROR_CANNOT_OPEN_INPUT, 0);
 		}
 	
 		try
@@ -1392,7 +1393,7 @@ public abstract class TElASReceipt : TSBControlBase
 		long Start, Size;
 		
 		if (Stream == null)
-			throw new EElASMessageError("There is no output stream specified", 9995, 0);
+			throw new EElASMessageError("There is no output stream specified", Codes.SB_AS_ERROR_NO_OUTPUT_STREAM, 0);
 		// Defaults for the ID, date, charsets and encodings are filled in before any header is
 		// written. Save therefore changes the receipt's own properties.
 		ValidateSettings();
@@ -1458,7 +1459,7 @@ public abstract class TElASReceipt : TSBControlBase
 		{
 			throw new EElASMessageError(
 					String.Format("Cannot open output file: {0}", FileName),
-					9986, 0);
+					Codes.SB_AS_ERROR_CANNOT_OPEN_OUTPUT, 0);
 		}
 	
 		try

@@ -14,6 +14,7 @@ using SBSMIMESignatures;
 using SBUtils;
 using SBX509;
 using SBASUtils;
+using Codes = SBASConstants.__Global;
 using static SBUtils.__Global;
 
 namespace SBASCommon
@@ -112,16 +113,16 @@ namespace SBASCommon
 
 				int ParamIndex = Field.GetParamIndexByName("protocol");
 				if (ParamIndex < 0)
-					DoError(10028, "No signature protocol specified for signed message", false, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_NO_SIGNATURE_PROTOCOL, "No signature protocol specified for signed message", false, TSBASDispositionModifier.dmError);
 				else {
 					String Protocol = Field.GetParamValue(ParamIndex);
 					if (!SBASUtils.__Global.SameText(Protocol, "application/pkcs7-signature"))
-						DoError(10029, String.Format("'{0}' is not a valid signature protocol", Protocol), false, TSBASDispositionModifier.dmError);
+						DoError(Codes.SB_AS_ERROR_INVALID_SIGNATURE_PROTOCOL, String.Format("'{0}' is not a valid signature protocol", Protocol), false, TSBASDispositionModifier.dmError);
 				}
 
 				ParamIndex = Field.GetParamIndexByName("micalg");
 				if (ParamIndex < 0)
-					DoError(10030, "No signature digest algorithm specified for signed message", false, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_NO_SIGNATURE_MICALG, "No signature digest algorithm specified for signed message", false, TSBASDispositionModifier.dmError);
 				else {
 					String Digest = Field.GetParamValue(ParamIndex);
 					if (SBASUtils.__Global.SameText(Digest, "sha1"))
@@ -130,29 +131,29 @@ namespace SBASCommon
 						if (SBASUtils.__Global.SameText(Digest, "md5"))
 							FDigestAlgorithm = TSBASSignatureDigestAlgorithm.sdaMD5;
 						else
-							DoError(10031, String.Format("'{0}' is not a valid signature digest algorithm", Digest), false, TSBASDispositionModifier.dmError);
+							DoError(Codes.SB_AS_ERROR_INVALID_SIGNATURE_MICALG, String.Format("'{0}' is not a valid signature digest algorithm", Digest), false, TSBASDispositionModifier.dmError);
 				
 				}
 
 				ParamIndex = Field.GetParamIndexByName("boundary");
 				if (ParamIndex < 0)
-					DoError(10032, "No boundary line specified for multipart message", true, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_NO_SIGNATURE_BOUNDARY, "No boundary line specified for multipart message", true, TSBASDispositionModifier.dmError);
 			} 
 			
 			if (TSBASHeaderScope.hsSignatureData.In(Scopes)) {
 				TElMessageHeaderField Field = Header.GetField("Content-Type");
 				if (Field == null)
-					DoError(10009, "No content type specified", true, TSBASDispositionModifier.dmError); 
+					DoError(Codes.SB_AS_ERROR_NO_CONTENT_TYPE, "No content type specified", true, TSBASDispositionModifier.dmError); 
 
 
 				String ContentType = Field.Value;
 				if (!SBASUtils.__Global.SameText(ContentType, "application/pkcs7-signature"))
-					DoError(10037, String.Format("'{0}' is not a valid content type", ContentType), true, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_INVALID_CONTENT_TYPE, String.Format("'{0}' is not a valid content type", ContentType), true, TSBASDispositionModifier.dmError);
 				
 				FEncoding = TSBASSignatureTransferEncoding.dteBinary;
 				Field = Header.GetField("Content-Transfer-Encoding");
 				if (Field == null)
-					DoError(10017, "No content transfer encoding specified", false, TSBASDispositionModifier.dmError);
+					DoError(Codes.SB_AS_ERROR_NO_CONTENT_TRANSFER_ENCODING, "No content transfer encoding specified", false, TSBASDispositionModifier.dmError);
 				else {
 					String ContentTransferEncoding = Field.Value;
 					if (SBASUtils.__Global.SameText(ContentTransferEncoding, "binary"))
@@ -161,7 +162,7 @@ namespace SBASCommon
 						if (SBASUtils.__Global.SameText(ContentTransferEncoding, "base64"))
 							FEncoding = TSBASSignatureTransferEncoding.dteBase64;
 						else
-							DoError(10018, String.Format("'{0}' is invalid or not supported transfer encoding", ContentTransferEncoding), true, TSBASDispositionModifier.dmError);
+							DoError(Codes.SB_AS_ERROR_INVALID_CONTENT_TRANSFER_ENCODING, String.Format("'{0}' is invalid or not supported transfer encoding", ContentTransferEncoding), true, TSBASDispositionModifier.dmError);
 				}
 			}
 		}
@@ -198,9 +199,9 @@ namespace SBASCommon
 			switch (Code) {
 				case 0x2002:
 				case 0x2007:
-					throw new EElASSMIMESignatureError("No certificates for signing specified", 9991, 0);
+					throw new EElASSMIMESignatureError("No certificates for signing specified", Codes.SB_AS_ERROR_NO_SIGNING_CERTIFICATES, 0);
 				default:
-					throw new EElASSMIMESignatureError("Internal error", 9984, 0);
+					throw new EElASSMIMESignatureError("Internal error", Codes.SB_AS_ERROR_INTERNAL, 0);
 			}
 		}
 
@@ -288,7 +289,7 @@ namespace SBASCommon
 								FDigestAlgorithm = TSBASSignatureDigestAlgorithm.sdaMD5;
 								break;
 							default:
-								DoError(10046, String.Format("Invalid signature digest algorithm: {0} (0x{0:x4})",
+								DoError(Codes.SB_AS_ERROR_INVALID_SIGNATURE_DIGEST_ALGORITHM, String.Format("Invalid signature digest algorithm: {0} (0x{0:x4})",
 									Verifier.HashAlgorithm), false, TSBASDispositionModifier.dmError);
 								break;
 						}
@@ -323,10 +324,10 @@ namespace SBASCommon
 
 		protected internal override void ValidateSettings(System.IO.Stream Data) {
 			if (FCertStorage == null)
-				throw new EElASSMIMESignatureError("No certificates for signing specified", 9991, 0);
+				throw new EElASSMIMESignatureError("No certificates for signing specified", Codes.SB_AS_ERROR_NO_SIGNING_CERTIFICATES, 0);
 			
 			if (FCertStorage.Count == 0)
-				throw new EElASSMIMESignatureError("No certificates for signing specified", 9991, 0);
+				throw new EElASSMIMESignatureError("No certificates for signing specified", Codes.SB_AS_ERROR_NO_SIGNING_CERTIFICATES, 0);
 			
 			if (FTime.ToOADate() == 0)
 				FTime = DateTime.Now;

@@ -10,6 +10,7 @@ using SBMIMEStream;
 using SBMD;
 using SBSHA;
 using SBASUtils;
+using Codes = SBASConstants.__Global;
 using TSBUtils = SBUtils.__Global;
 using TSBASUtils = SBASUtils.__Global;
 
@@ -229,9 +230,9 @@ namespace SBASCommon
                 ParseResult = Result.Parse(RawHeader, ref Position, ref HeaderCharset, FCharsetMode == TSBASCharsetMode.cmUserDefined);
                 if ((ParseResult != 0))
                     if ((ParseResult == 1))
-                        ProcessError(TSBASDispositionModifier.dmWarning, 9998, "Invalid charset in message header", false);
+                        ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_MESSAGE_HEADER_CHARSET, "Invalid charset in message header", false);
                     else
-                        ProcessError(TSBASDispositionModifier.dmError, 9997, "Invalid message header", true);
+                        ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_MESSAGE_HEADER, "Invalid message header", true);
             }
             catch
             {
@@ -303,7 +304,7 @@ namespace SBASCommon
                     catch
                     {
                         // A bad date is only a warning. FDate stays at zero ticks.
-                        ProcessError(TSBASDispositionModifier.dmWarning, 9999, "Invalid message date", false);
+                        ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_MESSAGE_DATE, "Invalid message date", false);
                     }
                 }
 
@@ -312,7 +313,7 @@ namespace SBASCommon
                 if (Field != null)
                     FMessageID = Field.Value;
                 else
-                    ProcessError(TSBASDispositionModifier.dmError, 10002, "No message ID specified", false);
+                    ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_NO_MESSAGE_ID, "No message ID specified", false);
 
                 FSubject = "";
                 Field = Header.GetField("Subject", 0);
@@ -348,18 +349,18 @@ namespace SBASCommon
                 if (Field != null)
                     FContentType = Field.Value;
                 else
-                    ProcessError(TSBASDispositionModifier.dmWarning, 10009, "No content type specified", false);
+                    ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_CONTENT_TYPE, "No content type specified", false);
                 
                 Field = Header.GetField("Content-Disposition", 0);
                 if (Field == null)
-                    ProcessError(TSBASDispositionModifier.dmWarning, 10010, "No content disposition specified", false);
+                    ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_CONTENT_DISPOSITION, "No content disposition specified", false);
                 else
                 {
                     Value = Field.Value;
                     // Only inline and attachment are accepted, case-insensitively. Anything else
                     // is critical and stops the load.
                     if ((!TSBASUtils.SameText(Value, "inline")) && (!TSBASUtils.SameText(Value, "attachment")))
-                        ProcessError(TSBASDispositionModifier.dmError, 10011, string.Format("'{0}' is invalid or not supported disposition", new object[] { Value }), true);
+                        ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_CONTENT_DISPOSITION, string.Format("'{0}' is invalid or not supported disposition", new object[] { Value }), true);
                     
                     FFileName = "";
                     ParamIdx = Field.GetParamIndexByName("filename");
@@ -370,7 +371,7 @@ namespace SBASCommon
                         // With IgnoreFileWarnings set, a missing file name or missing times are
                         // not recorded. Unparsable dates are still reported.
                         if ((!FIgnoreFileWarnings))
-                            ProcessError(TSBASDispositionModifier.dmWarning, 10012, "No file name specified", false);
+                            ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_FILE_NAME, "No file name specified", false);
                     }
                     
                     FFileCreated = new System.DateTime(0);
@@ -379,12 +380,12 @@ namespace SBASCommon
                     {
                         Value = Field.GetParamValue(ParamIdx);
                         if (!SBMIMEDateTime.__Global.ParseRFC822TimeString(Value, ref FFileCreated))
-                            ProcessError(TSBASDispositionModifier.dmWarning, 10014, string.Format("'{0}' is not valid file creation date", new object[] { Value }), false);
+                            ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_FILE_CREATION_DATE, string.Format("'{0}' is not valid file creation date", new object[] { Value }), false);
                     }
                     else
                     {
                         if ((!FIgnoreFileWarnings))
-                            ProcessError(TSBASDispositionModifier.dmWarning, 10013, "No file creation time specified", false);
+                            ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_FILE_CREATION_DATE, "No file creation time specified", false);
                     }
                     
                     FFileModified = new System.DateTime(0);
@@ -393,12 +394,12 @@ namespace SBASCommon
                     {
                         Value = Field.GetParamValue(ParamIdx);
                         if (!SBMIMEDateTime.__Global.ParseRFC822TimeString(Value, ref FFileModified))
-                            ProcessError(TSBASDispositionModifier.dmWarning, 10016, string.Format("'{0}' is not valid file modification date", new object[] { Value }), false);
+                            ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_FILE_MODIFICATION_DATE, string.Format("'{0}' is not valid file modification date", new object[] { Value }), false);
                     }
                     else
                     {
                         if ((!FIgnoreFileWarnings))
-                            ProcessError(TSBASDispositionModifier.dmWarning, 10015, "No file modification time specified", false);
+                            ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_NO_FILE_MODIFICATION_DATE, "No file modification time specified", false);
                     }
 
                 }
@@ -408,7 +409,7 @@ namespace SBASCommon
                 FDataEncoding = TSBASDataTransferEncoding.dteAuto;
                 Field = Header.GetField("Content-Transfer-Encoding", 0);
                 if (Field == null)
-                    ProcessError(TSBASDispositionModifier.dmError, 10017, "No content transfer encoding specified", false);
+                    ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_NO_CONTENT_TRANSFER_ENCODING, "No content transfer encoding specified", false);
                 else
                 {
                     Value = Field.Value;
@@ -421,7 +422,7 @@ namespace SBASCommon
                     else if (TSBASUtils.SameText(Value, "base64"))
                         FDataEncoding = TSBASDataTransferEncoding.dteBase64;
                     else
-                        ProcessError(TSBASDispositionModifier.dmError, 10018, string.Format("'{0}' is invalid or not supported transfer encoding", new object[] { Value }), true);
+                        ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_CONTENT_TRANSFER_ENCODING, string.Format("'{0}' is invalid or not supported transfer encoding", new object[] { Value }), true);
                 }
             }
             
@@ -616,7 +617,7 @@ namespace SBASCommon
                 // used as an index into the encoding table. Both must be resolved beforehand,
                 // which ValidateSettings does.
                 if (Header.Assemble(ref RawHeader, TSBUtils.BytesOfString(FCharset), __Global.Encodings[(int)FHeaderEncoding], null) != 0)
-                    throw new EElASMessageError(string.Format("Failed to assemble a message header. Scopes: {0}", new object[] { Scopes.ToString() }), 9994, 0);
+                    throw new EElASMessageError(string.Format("Failed to assemble a message header. Scopes: {0}", new object[] { Scopes.ToString() }), Codes.SB_AS_ERROR_HEADER_ASSEMBLING_FAILED, 0);
                 Dest.Write(RawHeader, 0, RawHeader != null ? (RawHeader.Length) : (0));
                 // The blank line ends the MIME header, so the body or the boundary written next
                 // starts a new section.
@@ -658,11 +659,11 @@ namespace SBASCommon
         {
             switch (Code)
             {
-                case 10003:
-                case 10004:
-                case 10006:
-                case 10008:
-                case 10035:
+                case Codes.SB_AS_ERROR_NO_SMIME_TYPE:
+                case Codes.SB_AS_ERROR_INVALID_SMIME_TYPE:
+                case Codes.SB_AS_ERROR_INVALID_ENCRYPTION_TRANSFER_ENCODING:
+                case Codes.SB_AS_ERROR_INVALID_ENCRYPTION_DISPOSITION:
+                case Codes.SB_AS_ERROR_DECRYPTION_FAILED:
                     return "decryption-failed";
                 case 8203:
                 case 8204:
@@ -672,14 +673,14 @@ namespace SBASCommon
                 case 8214:
                 case 8215:
                     return "integrity-check-failed";
-                case 10020:
-                case 10021:
-                case 10022:
-                case 10023:
+                case Codes.SB_AS_ERROR_NO_RECEIPT_SIGNATURE_PROTOCOL:
+                case Codes.SB_AS_ERROR_INVALID_RECEIPT_SIGNATURE_PROTOCOL:
+                case Codes.SB_AS_ERROR_NO_RECEIPT_SIGNATURE_PROTOCOL_REQUIREMENT:
+                case Codes.SB_AS_ERROR_INVALID_RECEIPT_SIGNATURE_PROTOCOL_REQUIREMENT:
                     return "unsupported format";
-                case 10024:
-                case 10026:
-                case 10027:
+                case Codes.SB_AS_ERROR_NO_RECEIPT_DIGEST_ALGORITHM:
+                case Codes.SB_AS_ERROR_INVALID_RECEIPT_DIGEST_ALGORITHM:
+                case Codes.SB_AS_ERROR_INVALID_RECEIPT_DIGEST_ALGORITHM_REQUIREMENT:
                     return "unsupported mic-algorithms";
                 case 8194:
                 case 8199:
@@ -886,7 +887,7 @@ namespace SBASCommon
         public virtual void GetFileOptions(string FilePath)
         {
             if ((!File.Exists(FilePath)))
-                throw new EElASMessageError(string.Format("The file '{0}' does not exist", new object[] { FilePath }), 9996, 0);
+                throw new EElASMessageError(string.Format("The file '{0}' does not exist", new object[] { FilePath }), Codes.SB_AS_ERROR_FILE_NOT_EXISTS, 0);
             FFileName = Path.GetFileName(FilePath);
             FFileCreated = File.GetCreationTime(FilePath);
             FFileModified = File.GetLastWriteTime(FilePath);
@@ -896,7 +897,7 @@ namespace SBASCommon
         public virtual void SetFileOptions(string FilePath)
         {
             if ((!File.Exists(FilePath)))
-                throw new EElASMessageError(string.Format("The file '{0}' does not exist", new object[] { FilePath }), 9996, 0);
+                throw new EElASMessageError(string.Format("The file '{0}' does not exist", new object[] { FilePath }), Codes.SB_AS_ERROR_FILE_NOT_EXISTS, 0);
             if ((FFileCreated.ToOADate() != 0))
                 File.SetCreationTime(FilePath, FFileCreated);
             if ((FFileModified.ToOADate() != 0))
@@ -913,7 +914,7 @@ namespace SBASCommon
             }
             catch (Exception)
             {
-                throw new EElASMessageError(string.Format("Cannot open input file: {0}", new object[] { FileName }), 9985, 0);
+                throw new EElASMessageError(string.Format("Cannot open input file: {0}", new object[] { FileName }), Codes.SB_AS_ERROR_CANNOT_OPEN_INPUT, 0);
             }
             
             object Obj;
@@ -928,7 +929,7 @@ namespace SBASCommon
                     }
                     catch (Exception)
                     {
-                        throw new EElASMessageError(string.Format("Cannot open output file: {0}", new object[] { DataFile }), 9986, 0);
+                        throw new EElASMessageError(string.Format("Cannot open output file: {0}", new object[] { DataFile }), Codes.SB_AS_ERROR_CANNOT_OPEN_OUTPUT, 0);
                     }
 
                 try
@@ -1003,9 +1004,9 @@ namespace SBASCommon
                             Header = null;
                         if ((ParseResult != 0))
                             if ((ParseResult == 1))
-                                ProcessError(TSBASDispositionModifier.dmWarning, 10033, "Invalid charset in message", false);
+                                ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_MESSAGE_CHARSET, "Invalid charset in message", false);
                             else
-                                ProcessError(TSBASDispositionModifier.dmError, 10034, "Invalid message format", true);
+                                ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
                         // The parser leaves the stream past the entity, so it is moved back to the
                         // body start before the encrypted bytes are read.
                         Source.Position = Message.StreamPosBegin;
@@ -1048,13 +1049,13 @@ namespace SBASCommon
                             Header = null;
                         if ((ParseResult != 0))
                             if ((ParseResult == 1))
-                                ProcessError(TSBASDispositionModifier.dmWarning, 10033, "Invalid charset in message", false);
+                                ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_MESSAGE_CHARSET, "Invalid charset in message", false);
                             else
-                                ProcessError(TSBASDispositionModifier.dmError, 10034, "Invalid message format", true);
+                                ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
                         // A signed body must have exactly two parts: part 0 holds the data and
                         // part 1 holds the signature. Any other count is a critical format error.
                         if ((Multip.PartsCount != 2))
-                            ProcessError(TSBASDispositionModifier.dmError, 10034, "Invalid message format", true);
+                            ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
                         TElMessagePart Message = Multip.GetPart(0);
                         FSignature.FSignedDataStart = Message.Header.StreamPosBegin;
                         // The signed range starts at the first part's header, not its body. Its
@@ -1110,9 +1111,9 @@ namespace SBASCommon
                             Header = null;
                         if ((ParseResult != 0))
                             if ((ParseResult == 1))
-                                ProcessError(TSBASDispositionModifier.dmWarning, 10033, "Invalid charset in message", false);
+                                ProcessError(TSBASDispositionModifier.dmWarning, Codes.SB_AS_ERROR_INVALID_MESSAGE_CHARSET, "Invalid charset in message", false);
                             else
-                                ProcessError(TSBASDispositionModifier.dmError, 10034, "Invalid message format", true);
+                                ProcessError(TSBASDispositionModifier.dmError, Codes.SB_AS_ERROR_INVALID_MESSAGE_FORMAT, "Invalid message format", true);
                         DecodeData(Source, Message.StreamPosBegin, Message.BodyLen, Data);
                         Result = (FErrors.Count == 0);
                     }
@@ -1156,7 +1157,7 @@ namespace SBASCommon
             }
             catch (Exception)
             {
-                throw new EElASMessageError(string.Format("Cannot open input file: {0}", new object[] { DataFile }), 9985, 0);
+                throw new EElASMessageError(string.Format("Cannot open input file: {0}", new object[] { DataFile }), Codes.SB_AS_ERROR_CANNOT_OPEN_INPUT, 0);
             }
 
             object Obj;
@@ -1182,7 +1183,7 @@ namespace SBASCommon
                     }
                     catch (Exception)
                     {
-                        throw new EElASMessageError(string.Format("Cannot open output file: {0}", new object[] { FileName }), 9986, 0);
+                        throw new EElASMessageError(string.Format("Cannot open output file: {0}", new object[] { FileName }), Codes.SB_AS_ERROR_CANNOT_OPEN_OUTPUT, 0);
                     }
                 }
 
@@ -1218,7 +1219,7 @@ namespace SBASCommon
             // would otherwise stop this one.
             FCancelled = false;
             if ((Dest == null))
-                throw new EElASMessageError("There is no output stream specified", 9995, 0);
+                throw new EElASMessageError("There is no output stream specified", Codes.SB_AS_ERROR_NO_OUTPUT_STREAM, 0);
             // Defaults are filled in before any header is written: charset, content type,
             // encodings, date and message ID. Sub-components validate last, so they see these
             // values.
