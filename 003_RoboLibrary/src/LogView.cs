@@ -29,9 +29,9 @@ namespace RoboLibrary
                     if (tokens.Length > 3)
                     {
                         string sToWrite = tokens[2];
-                        string sVariate = tokens[3].Trim();
-                        if (sVariate.Length > 0)
-                            sToWrite += " - " + sVariate;
+                        string detail = tokens[3].Trim();
+                        if (detail.Length > 0)
+                            sToWrite += " - " + detail;
                         if (tokens.Length > 4)
                             sToWrite += " - " + tokens[4];
                         if (!sToWrite.EndsWith("\n"))

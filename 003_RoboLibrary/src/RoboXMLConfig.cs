@@ -668,17 +668,17 @@ namespace RoboLibrary
         private XmlElement CreateNode(string strXPath)
         {
             XmlElement parent = Manager.Document.DocumentElement;
-            foreach (string crumn in strXPath.Split('/'))
+            foreach (string segment in strXPath.Split('/'))
             {
-                if (crumn.Length == 0)
+                if (segment.Length == 0)
                     continue;
-                XmlElement existingChild = parent.SelectSingleNode(crumn) as XmlElement;
+                XmlElement existingChild = parent.SelectSingleNode(segment) as XmlElement;
                 if (existingChild != null)
                 {
                     parent = existingChild;
                     continue;
                 }
-                parent = parent.AppendChild(Manager.Document.CreateElement(crumn)) as XmlElement;
+                parent = parent.AppendChild(Manager.Document.CreateElement(segment)) as XmlElement;
             }
             return parent;
         }

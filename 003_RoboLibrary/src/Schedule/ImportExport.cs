@@ -213,28 +213,28 @@ namespace RoboLibrary.Schedule
             nvc["quartz.jobStore.tablePrefix"] = prefix;
             nvc["quartz.jobStore.lockHandler.type"] = @"Quartz.Impl.AdoJobStore.UpdateLockRowSemaphore, Quartz";
 
-            string defalt = "quartz.dataSource.default.";
-            string that = string.Format("quartz.dataSource.importexport_{0}.",ctr);
+            string defaultPrefix = "quartz.dataSource.default.";
+            string sandboxPrefix = string.Format("quartz.dataSource.importexport_{0}.",ctr);
 
             // The caller's connection string replaces the default one; the loop below drops the
             // default connection string and moves the remaining default data source keys to the
             // new name.
-            nvc[that + "connectionString"] = connectionString;
+            nvc[sandboxPrefix + "connectionString"] = connectionString;
 
             // AllKeys returns a copy, so keys can be removed while iterating.
-            foreach (string val in nvc.AllKeys)
+            foreach (string key in nvc.AllKeys)
             {
-                if (val == defalt + "connectionString")
+                if (key == defaultPrefix + "connectionString")
                 {
-                    nvc.Remove(val);
+                    nvc.Remove(key);
                     continue;
                 }
 
-                if (val.StartsWith(defalt))
+                if (key.StartsWith(defaultPrefix))
                 {   
-                    string newkey = val.Replace(defalt,that);
-                    nvc.Set(newkey, nvc.Get(val));
-                    nvc.Remove(val);
+                    string newkey = key.Replace(defaultPrefix,sandboxPrefix);
+                    nvc.Set(newkey, nvc.Get(key));
+                    nvc.Remove(key);
                 }
             }
 
@@ -242,17 +242,17 @@ namespace RoboLibrary.Schedule
             // delegate.
             if (providerName.Contains("Ce"))
             {
-                nvc[that + "provider"] = "SqlServerCe-400";
+                nvc[sandboxPrefix + "provider"] = "SqlServerCe-400";
                 nvc["quartz.jobStore.driverDelegateType"] = @"Quartz.Impl.AdoJobStore.SqlServerDelegate, Quartz";
             }
             else if (providerName.Contains("SqlClient"))
             {
-                nvc[that + "provider"] = "SqlServer";
+                nvc[sandboxPrefix + "provider"] = "SqlServer";
                 nvc["quartz.jobStore.driverDelegateType"] = @"Quartz.Impl.AdoJobStore.SqlServerDelegate, Quartz";
             }
             else if (providerName.Contains("Oracle"))
             {
-                nvc[that + "provider"] = "OracleODPManaged";
+                nvc[sandboxPrefix + "provider"] = "OracleODPManaged";
                 nvc["quartz.jobStore.driverDelegateType"] = @"Quartz.Impl.AdoJobStore.OracleDelegate, Quartz";
             }
             else

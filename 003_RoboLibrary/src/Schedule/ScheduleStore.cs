@@ -592,7 +592,7 @@ namespace RoboLibrary.Schedule
 					// With no group_settings table, the old defaults are read from the 3.9
 					// configuration, and the third argument supplies the value used when a key is
 					// missing.
-					RoboConfigManager<RoboRegConfig> reg311x = new RoboConfigManager<RoboRegConfig>("Robo-FTP 3.9", ConfigScope.admin, ensureVistaOrLater: false);
+					RoboConfigManager<RoboRegConfig> reg39x = new RoboConfigManager<RoboRegConfig>("Robo-FTP 3.9", ConfigScope.admin, ensureVistaOrLater: false);
 
                     // Insert the job groups
 					const string groupInsert = @"INSERT INTO ROBO311_JOB_GROUPS (job_group) values ( @p1 );";
@@ -611,27 +611,27 @@ namespace RoboLibrary.Schedule
 					command.Connection.Close();
 
 					// Default Settings are transfered
-					string volantryInformation = "";
+					string setting = "";
 
-					volantryInformation = reg311x.ReadPassword("", "wf_max_age", "-12 months").Trim();
-					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET prune_old_data = @p1 WHERE job_group = 'Default'", volantryInformation);
+					setting = reg39x.ReadPassword("", "wf_max_age", "-12 months").Trim();
+					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET prune_old_data = @p1 WHERE job_group = 'Default'", setting);
 
-					volantryInformation = reg311x.ReadPassword("", "wf_email_from", "").Trim();
-					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET email_from = @p1 WHERE job_group = 'Default'", volantryInformation);
+					setting = reg39x.ReadPassword("", "wf_email_from", "").Trim();
+					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET email_from = @p1 WHERE job_group = 'Default'", setting);
 
-					volantryInformation = reg311x.ReadPassword("", "wf_email_to", "").Trim();
-					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET email_to = @p1 WHERE job_group = 'Default'", volantryInformation);
+					setting = reg39x.ReadPassword("", "wf_email_to", "").Trim();
+					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET email_to = @p1 WHERE job_group = 'Default'", setting);
 
-					volantryInformation = reg311x.ReadPassword("", "wf_email_subject", "'%job_name & \" failed at \" & %step_name'").Trim();
-					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET message_subject = @p1 WHERE job_group = 'Default'", volantryInformation);
+					setting = reg39x.ReadPassword("", "wf_email_subject", "'%job_name & \" failed at \" & %step_name'").Trim();
+					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET message_subject = @p1 WHERE job_group = 'Default'", setting);
 
-					volantryInformation = reg311x.ReadPassword("", "wf_email_body", "'%job_name & \" failed at \" & %step_name & %crlf & %error_string &  %crlf & %job_details'").Trim();
-					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET message_body = @p1 WHERE job_group = 'Default'", volantryInformation);
+					setting = reg39x.ReadPassword("", "wf_email_body", "'%job_name & \" failed at \" & %step_name & %crlf & %error_string &  %crlf & %job_details'").Trim();
+					ExecNonQuery("UPDATE ROBO311_JOB_GROUPS SET message_body = @p1 WHERE job_group = 'Default'", setting);
 
-					volantryInformation = reg311x.ReadPassword("", "wf_email_attach_file", "True").Trim();
+					setting = reg39x.ReadPassword("", "wf_email_attach_file", "True").Trim();
 					// Only the first letter is checked, so "True", "t" and "yes" are handled
 					// differently: the first two store 1 and "yes" stores 0.
-					if (volantryInformation.ToLower()[0] == 't')
+					if (setting.ToLower()[0] == 't')
 						ExecNonQuery(string.Format("UPDATE ROBO311_JOB_GROUPS SET attach_log_files = 1 WHERE job_group = 'Default'"));
 					else
 						ExecNonQuery(string.Format("UPDATE ROBO311_JOB_GROUPS SET attach_log_files = 0 WHERE job_group = 'Default'"));
