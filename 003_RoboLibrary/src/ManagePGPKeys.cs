@@ -377,10 +377,10 @@ namespace RoboLibrary
 
             // Both rings are checked in turn. A key removed from the current-user ring can still
             // be found and removed from the machine ring in the same click.
-            var cck = CUKeyRing.FindPublicKeyByFP(kd.publicKey.KeyFP());
-            if (cck != null)
+            var found = CUKeyRing.FindPublicKeyByFP(kd.publicKey.KeyFP());
+            if (found != null)
             {
-                key = (TElPGPPublicKey)cck;
+                key = (TElPGPPublicKey)found;
                 if (key.SecretKey != null)
                 {
                     MessageBoxEx.Show(this, "You must delete this key from the private keys tab",
@@ -394,17 +394,17 @@ namespace RoboLibrary
                     ReloadKeys();
                 }
             }
-            cck = LMKeyRing.FindPublicKeyByFP(kd.publicKey.KeyFP());
-            if (cck != null)
+            found = LMKeyRing.FindPublicKeyByFP(kd.publicKey.KeyFP());
+            if (found != null)
             {
                 // In user scope the machine ring is not changed, and the user is told to run the
                 // Configurator as administrator.
-                if ((int)m_Registry.Scope == (int)ConfigScope.user)
+                if (m_Registry.Scope == ConfigScope.user)
                 {
                     MessageBoxEx.Show(this, "Key stored in system-wide settings. Run Configurator as administrator to delete.", strProgramTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return;
                 }
-                key = (TElPGPPublicKey)cck;
+                key = (TElPGPPublicKey)found;
                 if (key.SecretKey != null)
                 {
                     MessageBoxEx.Show(this, "You must delete this key from the private keys tab", strProgramTitle,
@@ -671,7 +671,7 @@ namespace RoboLibrary
                 ReloadKeys();
                 return;
             }
-            else if ((int)m_Registry.Scope == (int)ConfigScope.admin)
+            else if (m_Registry.Scope == ConfigScope.admin)
             {
                 key = LMKeyRing.FindSecretKeyByFP(kd.publicKey.KeyFP()) as TElPGPSecretKey;
                 if (key != null)
@@ -706,7 +706,7 @@ namespace RoboLibrary
             if (colIndex == colIndexDefaultKey)
             {
                 int rowIndex = dataGridViewPrivateKeys.CurrentRow.Index;
-                string def = dataGridViewPrivateKeys.Rows[rowIndex].Cells[3].Value.ToString();
+                string def = dataGridViewPrivateKeys.Rows[rowIndex].Cells[colIndexDefaultKey].Value.ToString();
                 string keyID = dataGridViewPrivateKeys.Rows[rowIndex].Cells[2].Value.ToString();
                 // The value read is the cell's state before this click. When it was unchecked,
                 // every other checked row is reset, so at most one row shows as default.
@@ -714,9 +714,9 @@ namespace RoboLibrary
                 {
                     for (int index = 0; index < dataGridViewPrivateKeys.RowCount; index++)
                     {
-                        if (dataGridViewPrivateKeys.Rows[index].Cells[3].Value.ToString() == "True")
+                        if (dataGridViewPrivateKeys.Rows[index].Cells[colIndexDefaultKey].Value.ToString() == "True")
                         {
-                            dataGridViewPrivateKeys.Rows[index].Cells[3].Value = "False";
+                            dataGridViewPrivateKeys.Rows[index].Cells[colIndexDefaultKey].Value = "False";
                         }
                     }
                 }

@@ -31,7 +31,8 @@ namespace RoboLibrary
         protected int m_nNato;
 
         /// <summary>
-        /// This table is never read by the code shown here.
+        /// Read by IndexOfByte, which maps the lowest set bit of a zero-byte mask to that byte's
+        /// index through it.
         /// </summary>
         static readonly sbyte[] dbj8 = new sbyte[64] {
             7,-1,-1,-1,-1, 5,-1,-1,-1, 4,-1,-1,-1,-1,-1,-1,
@@ -205,11 +206,11 @@ namespace RoboLibrary
             string msg;
             string status;
 
-            string wr1 = "DASHBOARDMSGOUTPUT ";
-            string wr2 = "/status=";
+            string messageMarker = "DASHBOARDMSGOUTPUT ";
+            string statusMarker = "/status=";
 
-            int len = wr2.Length;
-            int offset = wr1.Length;
+            int len = statusMarker.Length;
+            int offset = messageMarker.Length;
 
             if (pipe_in != null && pipe_in.Length > 0)
             {
@@ -224,7 +225,7 @@ namespace RoboLibrary
 
                 txt = pipe_in.TrimStart(' ');
 
-                ix = txt.IndexOf(wr1);
+                ix = txt.IndexOf(messageMarker);
 
                 if (ix > -1)
                 {
@@ -236,7 +237,7 @@ namespace RoboLibrary
                         outtxt = outtxt.Remove(ix2);
                     }
 
-                    ix = outtxt.IndexOf(wr2);
+                    ix = outtxt.IndexOf(statusMarker);
 
                     if (ix > -1)
                     {
@@ -258,9 +259,7 @@ namespace RoboLibrary
         {
             fixed(byte* p=byteArray)
             {
-                int retVal = IndexOfByte(p, byteToFind, offset, count); 
-                 
-                return retVal;
+                return IndexOfByte(p, byteToFind, offset, count);
             }
         }
 
@@ -282,14 +281,14 @@ namespace RoboLibrary
             int ix = offset;
             int kx = 0;
 
-            int m_Ix = 0;
+            int newline = 0;
 
             // The search begins at the old carry-over length. The carry-over contained no newline,
             // so bytes before that point are skipped.
-            while ((m_Ix = GetFirstOccurance((byte)'\n', buffer, ix, count - ix)) >= 0)
+            while ((newline = GetFirstOccurance((byte)'\n', buffer, ix, count - ix)) >= 0)
             {
-                MessageHandler(System.Text.Encoding.UTF8.GetString(buffer, kx, m_Ix - kx));
-                kx = ix = m_Ix + 1;
+                MessageHandler(System.Text.Encoding.UTF8.GetString(buffer, kx, newline - kx));
+                kx = ix = newline + 1;
             }
 
             // For example, if count is 100 and the last newline is at 79, ix is 80, so 20 bytes

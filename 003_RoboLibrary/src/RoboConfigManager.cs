@@ -133,16 +133,16 @@ namespace RoboLibrary
             
 
             //Now to attach to what we need from the user hive
-            StoreImp hHello = null;
+            StoreImp userRoot = null;
             if (m_LMRoot.Writable && scope == ConfigScope.admin)
             {
                 //Well, awright, we'll play your game, but just remember, you can't touch us!
                 logger.DebugFormat("Registry Scope Admin aquired for {0}", WindowsIdentity.GetCurrent().Name);
-                hHello = new StoreImp();
+                userRoot = new StoreImp();
                 try
                 {
-                    hHello.Open(strAppName, ConfigScope.user);
-                    m_CURoot = hHello;
+                    userRoot.Open(strAppName, ConfigScope.user);
+                    m_CURoot = userRoot;
                     m_CURoot.UseLMCryptforCU = UseLMCryptforCU;
                 }
                 catch
@@ -307,7 +307,6 @@ namespace RoboLibrary
             }
         }
 
-        //Build 5130 Added SysWideDir and fixed documents dir as well
         public String AppDataDir
         {
             get
@@ -792,8 +791,7 @@ namespace RoboLibrary
                     return strResult;
                 default:
                     {
-                        string strTemp = strResult.Replace(@"\\", @"\");
-                        return (strTemp);
+                        return strResult.Replace(@"\\", @"\");
                     }
             }
         }
