@@ -40,8 +40,7 @@ namespace RoboLibrary
         internal static byte[] DeCryptBlob(byte[] data)
         {
             string uid;
-            byte[] DecryptedData = DPAPI.Decrypt(data, ByteEntropy, out uid);
-            return DecryptedData;
+            return DPAPI.Decrypt(data, ByteEntropy, out uid);
         }
 
         internal static string GetInstallDir(string version = ConfigHelpers.c_strVersion)
@@ -192,8 +191,7 @@ namespace RoboLibrary
             UTF8Encoding utf8enc = new UTF8Encoding();
             byte[] ByteUnencryptedPassword = utf8enc.GetBytes(Password);                
             DPAPI.KeyType eKeyType = (eScope == ConfigScope.admin || bUseLMForCU) ? DPAPI.KeyType.MachineKey : DPAPI.KeyType.UserKey;
-            byte[] enc = DPAPI.Encrypt(eKeyType, ByteUnencryptedPassword, ByteEntropy, null);
-            return enc;
+            return DPAPI.Encrypt(eKeyType, ByteUnencryptedPassword, ByteEntropy, null);
         }
 
         /// <summary>

@@ -112,8 +112,7 @@ namespace RoboLibrary
 			if (record != null)
 			{
 				MethodInfo info = typeof(T).GetMethod("Factory", BindingFlags.Static | BindingFlags.Public);
-				T ret = info.Invoke(null, new object[] { this, record }) as T;
-				return ret;
+				return info.Invoke(null, new object[] { this, record }) as T;
 			}
 			return null;
 		}

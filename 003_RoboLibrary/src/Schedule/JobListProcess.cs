@@ -202,7 +202,7 @@ namespace RoboLibrary.Schedule
                         }
                         else 
                         {
-                            UpdateStatus(when, "bad", String.Format("Failed with {0} at {1}", (object)result, job.JobDataMap["LastTime"]));
+                            UpdateStatus(when, "bad", String.Format("Failed with {0} at {1}", result, job.JobDataMap["LastTime"]));
                         }
                     }
                     else if (m_JobRow != null)

@@ -82,8 +82,7 @@ namespace RoboLibrary.Schedule
                 foreach (IJobExecutionContext context in m_sched.CurrentlyExecutingJobs)
                     if (context.JobDetail.Key.Equals(jk))
                     {
-                        int currentrun = context.MergedJobDataMap.GetIntValueFromString("runid");
-                        return currentrun;
+                        return context.MergedJobDataMap.GetIntValueFromString("runid");
                     }
             }
             catch (Exception e)
