@@ -1207,36 +1207,32 @@ namespace RoboServerConsole
                     RSServerConfig cfg = roboConfig.Servers[1];
                     String commands = "";
                     commands = cfg.DisabledCommands.ToString().Trim();
-                    if (commands != null)
-                    {
-                        this.checkBoxCLNT.Checked = (commands.IndexOf("CLNT") >= 0);
-                        this.checkBoxCWD.Checked = (commands.IndexOf("CWD") >= 0);
-                        this.checkBoxDELE.Checked = (commands.IndexOf("DELE") >= 0);
-                        this.checkBoxFEAT.Checked = (commands.IndexOf("FEAT") >= 0);
-                        this.checkBoxLIST.Checked = (commands.IndexOf("LIST") >= 0);
-                        this.checkBoxMDTM.Checked = (commands.IndexOf("MDTM") >= 0);
-                        this.checkBoxMFMT.Checked = (commands.IndexOf("MFMT") >= 0);
-                        this.checkBoxMKD.Checked = (commands.IndexOf("MKD") >= 0);
-                        this.checkBoxMLSD.Checked = (commands.IndexOf("MLSD") >= 0);
-                        // MLST, MODE and OPTS are stored with their full argument text, and they
-                        // are matched with that same text.
-                        this.checkBoxMLST.Checked = (commands.IndexOf("MLST Type*;Size*;Create;Modify*;Perm") >= 0);
-                        this.checkBoxMODE.Checked = (commands.IndexOf("MODE Z") >= 0);
-                        this.checkBoxNLST.Checked = (commands.IndexOf("NLST") >= 0);
-                        this.checkBoxOPTS.Checked = (commands.IndexOf("OPTS MODE;UTF8;MLST") >= 0);
-                        this.checkBoxPASV.Checked = (commands.IndexOf("PASV") >= 0);
-                        this.checkBoxPBSZ.Checked = (commands.IndexOf("PBSZ") >= 0);
-                        this.checkBoxPORT.Checked = (commands.IndexOf("PORT") >= 0);
-                        this.checkBoxREST.Checked = (commands.IndexOf("REST") >= 0);
-                        this.checkBoxRETR.Checked = (commands.IndexOf("RETR") >= 0);
-                        this.checkBoxSIZE.Checked = (commands.IndexOf("SIZE") >= 0);
-                        this.checkBoxSTOR.Checked = (commands.IndexOf("STOR") >= 0);
-                        this.checkBoxUTF8.Checked = (commands.IndexOf("UTF8") >= 0);
-                        this.checkBoxXCRC.Checked = (commands.IndexOf("XCRC") >= 0);
-                        this.checkBoxXMD5.Checked = (commands.IndexOf("XMD5") >= 0);
-                        this.checkBoxXSHA1.Checked = (commands.IndexOf("XSHA1") >= 0);
-
-                    }
+                    this.checkBoxCLNT.Checked = (commands.IndexOf("CLNT") >= 0);
+                    this.checkBoxCWD.Checked = (commands.IndexOf("CWD") >= 0);
+                    this.checkBoxDELE.Checked = (commands.IndexOf("DELE") >= 0);
+                    this.checkBoxFEAT.Checked = (commands.IndexOf("FEAT") >= 0);
+                    this.checkBoxLIST.Checked = (commands.IndexOf("LIST") >= 0);
+                    this.checkBoxMDTM.Checked = (commands.IndexOf("MDTM") >= 0);
+                    this.checkBoxMFMT.Checked = (commands.IndexOf("MFMT") >= 0);
+                    this.checkBoxMKD.Checked = (commands.IndexOf("MKD") >= 0);
+                    this.checkBoxMLSD.Checked = (commands.IndexOf("MLSD") >= 0);
+                    // MLST, MODE and OPTS are stored with their full argument text, and they
+                    // are matched with that same text.
+                    this.checkBoxMLST.Checked = (commands.IndexOf("MLST Type*;Size*;Create;Modify*;Perm") >= 0);
+                    this.checkBoxMODE.Checked = (commands.IndexOf("MODE Z") >= 0);
+                    this.checkBoxNLST.Checked = (commands.IndexOf("NLST") >= 0);
+                    this.checkBoxOPTS.Checked = (commands.IndexOf("OPTS MODE;UTF8;MLST") >= 0);
+                    this.checkBoxPASV.Checked = (commands.IndexOf("PASV") >= 0);
+                    this.checkBoxPBSZ.Checked = (commands.IndexOf("PBSZ") >= 0);
+                    this.checkBoxPORT.Checked = (commands.IndexOf("PORT") >= 0);
+                    this.checkBoxREST.Checked = (commands.IndexOf("REST") >= 0);
+                    this.checkBoxRETR.Checked = (commands.IndexOf("RETR") >= 0);
+                    this.checkBoxSIZE.Checked = (commands.IndexOf("SIZE") >= 0);
+                    this.checkBoxSTOR.Checked = (commands.IndexOf("STOR") >= 0);
+                    this.checkBoxUTF8.Checked = (commands.IndexOf("UTF8") >= 0);
+                    this.checkBoxXCRC.Checked = (commands.IndexOf("XCRC") >= 0);
+                    this.checkBoxXMD5.Checked = (commands.IndexOf("XMD5") >= 0);
+                    this.checkBoxXSHA1.Checked = (commands.IndexOf("XSHA1") >= 0);
                     
                     AdvancedCommit = false;
                 }
