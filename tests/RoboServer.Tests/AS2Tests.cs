@@ -96,6 +96,8 @@ namespace RoboServer.Tests
                     Assert.Equal(500, client.Send(partner.Url, Ascii(MessageHeader + MessageBody), stream));
                     answer.Wait();
                     Assert.EndsWith("\r\n\r\nfailed", Encoding.ASCII.GetString(stream.ToArray()));
+                    // The using disposes the client a second time.
+                    client.Dispose();
                 }
             }
             finally

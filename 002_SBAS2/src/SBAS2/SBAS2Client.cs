@@ -291,6 +291,7 @@ namespace SBAS2
 						SBUtils.__Global.FreeAndNil(ref o);
 						FSender = o as TElHTTPSClient;
 					}
+					FDisposed = true;
 				}
 				finally
 				{
