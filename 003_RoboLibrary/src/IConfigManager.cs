@@ -16,6 +16,7 @@ namespace RoboLibrary
         TheType Read<TheType>(String strPath, TheType _default);
         void Write<TheType>(String strPath, TheType value);
         String ReadPassword(String strUserName, String strPath);
+        String ReadPassword(String strUserName, String strPath, String strDefault);
         String ReadPassword(String strUserName, String strPath, out Boolean bAllowShowPassword);
         void WritePassword(String strUserName, String strPath, String strPassword);
 

@@ -1177,8 +1177,9 @@ namespace RoboLibrary
                 "Snapshots", "Config", "Scripts", 
                 "WorkFlow\\ini"};
 
-            foreach (string strStore in strStores)
+            foreach (string strOldStore in strStores)
             {
+                string strStore = strOldStore;
                 //LMStore
                 try
                 {
@@ -1188,11 +1189,9 @@ namespace RoboLibrary
                     {
                         logger.Info("Importing store " + strStore);
 
-                        // Replace returns a new string and the result is discarded here, so
-                        // strStore keeps its "WorkFlow" name and the destination below is built
-                        // from the unchanged value.
+                        // The old WorkFlow folder is imported into FrameWork.
                         if (strStore.StartsWith("WorkFlow"))
-                            strStore.Replace("WorkFlow", "FrameWork");
+                            strStore = strStore.Replace("WorkFlow", "FrameWork");
 
                         string strDest = Path.Combine(AppDataDir, strStore);
                         CreateDirectoryCopy(strSource, strDest);
@@ -1857,7 +1856,7 @@ namespace RoboLibrary
                         {
                             // Values named like passwords are copied through the password API; if
                             // that read fails the raw value is copied instead.
-                            target.WritePassword("", Key, source.ReadPassword("", Key));
+                            target.WritePassword("", Key, source.ReadPassword("", Key, null) ?? throw new InvalidDataException(Key));
                         }
                         catch
                         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Win32;
 
 namespace RoboLibrary
@@ -89,14 +90,16 @@ namespace RoboLibrary
         }
 
         /// <summary>
-        /// Binary values hold DPAPI blobs; strings are in the older versions' own encoding.
+        /// Binary values hold DPAPI blobs, and one that cannot be decrypted throws; strings are in
+        /// the older versions' own encoding.
         /// </summary>
         public string ReadPassword(string strUserName, string strPath)
         {
             object value = Read<object>(strPath);
             byte[] bytes = value as byte[];
+            string password;
             if (bytes != null)
-                return ConfigHelpers.DeCrypt(bytes);
+                return ConfigHelpers.DeCrypt(bytes, out password) ? password : throw new InvalidDataException(strPath);
             return ConfigHelpers.DeCrypt(Convert.ToString(value));
         }
 

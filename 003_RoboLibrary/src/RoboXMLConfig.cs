@@ -433,15 +433,15 @@ namespace RoboLibrary
         }
 
         /// <summary>
-        /// Each string is written as ASCII bytes, followed by the '\0' appended to the text and
-        /// then one more zero byte. Non-ASCII characters become '?'.
+        /// Each string is written as ASCII bytes followed by one zero byte, which ends it for Read.
+        /// Non-ASCII characters become '?'.
         /// </summary>
         public void Write(string strPath, string[] values)
         {
             List<byte> b = new List<byte>();
             foreach (string val in values)
             {
-                b.AddRange(System.Text.Encoding.ASCII.GetBytes(val + '\0'));
+                b.AddRange(System.Text.Encoding.ASCII.GetBytes(val));
                 b.Add((byte)0);
             }
             Write(strPath, b.ToArray(), "MULTI_SZ");

@@ -121,13 +121,18 @@ namespace RoboServer.Tests
         }
 
         [Fact]
-        public void AnOlderVersionsRegistryDwordArrivesAsANumber()
+        public void AnOlderVersionsRegistryValuesAndWorkFlowIniArriveAsTheyWereStored()
         {
             RoboConfigManager<RoboXMLConfig> registry = new RoboConfigManager<RoboXMLConfig>(AppName);
+            string oldDir = TestInstall.NewFolder("old-3.7");
+            Directory.CreateDirectory(Path.Combine(oldDir, "WorkFlow", "ini"));
+            File.WriteAllText(Path.Combine(oldDir, "WorkFlow", "ini", "jobs.ini"), "[jobs]");
             using (RegistryKey old = Registry.LocalMachine.CreateSubKey(@"Software\Robo-FTP 3.7"))
             {
-                old.SetValue("InstallDir", TestInstall.NewFolder("old-3.7") + Path.DirectorySeparatorChar);
+                old.SetValue("InstallDir", oldDir + Path.DirectorySeparatorChar);
                 old.CreateSubKey(@"ServicesDefined\nightly").SetValue("StartService", 1, RegistryValueKind.DWord);
+                old.CreateSubKey("FTP").SetValue("Hosts", new[] { "one", "two" }, RegistryValueKind.MultiString);
+                old.CreateSubKey("FTP").SetValue("ProxyPassword", new byte[] { 1, 2, 3 }, RegistryValueKind.Binary);
             }
             try
             {
@@ -136,6 +141,10 @@ namespace RoboServer.Tests
 
                 Assert.Equal(1u, registry.Read<object>(@"ServicesDefined\nightly\StartService"));
                 Assert.True(registry.Read(@"ServicesDefined\nightly\StartService", false));
+                Assert.Equal(new[] { "one", "two" }, registry.Read<string[]>(@"FTP\Hosts"));
+                // A password that cannot be decrypted here is kept as it was stored.
+                Assert.Equal(new byte[] { 1, 2, 3 }, registry.Read<byte[]>(@"FTP\ProxyPassword"));
+                Assert.Equal("[jobs]", File.ReadAllText(Path.Combine(registry.FWINIDir, "jobs.ini")));
             }
             finally
             {
