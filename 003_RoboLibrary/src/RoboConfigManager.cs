@@ -282,7 +282,7 @@ namespace RoboLibrary
             m_LMRoot = _this.m_LMRoot;
             m_CURoot = new StoreImp();
             // The user store is opened by install dir and username.
-            m_CURoot.Open(m_strInstallDir, username);
+            m_CURoot.Open(_this.m_strInstallDir, username);
             m_CURoot.UseLMCryptforCU = UseLMCryptforCU = _this.UseLMCryptforCU;
             m_strAppName = _this.m_strAppName;
             m_strInstallDir = _this.m_strInstallDir;
