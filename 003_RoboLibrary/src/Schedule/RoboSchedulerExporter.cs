@@ -40,6 +40,7 @@ namespace RoboLibrary.Schedule
         {
             ChannelType = ChannelTypeTcp;
             TypeFilterLevel = TypeFilterLevel.Full;
+            RejectRemoteRequests = true;
             ChannelName = DefaultChannelName;
             BindName = DefaultBindName;
             log = LogManager.GetLogger(GetType());
