@@ -97,6 +97,10 @@ namespace RoboLibrary.Schedule
             DirectoryInfo root = new DirectoryInfo(path);
             foreach (DirectoryInfo di in root.EnumerateDirectories())
             {
+                // A job's folder is pruned with its own group's period; the folder of a job that
+                // is in no group any more is pruned in every group's pass.
+                if (!m_sched.CheckExists(new JobKey(di.Name, group)) && m_sched.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Any(k => k.Name == di.Name))
+                    continue;
                 FileInfo[] files = di.GetFiles();
                 int currentrun = GetCurrentRun(group, di.Name);
                 if (currentrun > 0)
@@ -145,6 +149,8 @@ namespace RoboLibrary.Schedule
             DirectoryInfo root = new DirectoryInfo(path);
             foreach (DirectoryInfo di in root.EnumerateDirectories())
             {
+                if (!m_sched.CheckExists(new JobKey(di.Name, group)) && m_sched.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Any(k => k.Name == di.Name))
+                    continue;
                 DirectoryInfo[] dirs = di.GetDirectories();
                 int currentrun = GetCurrentRun(group, di.Name);
 
@@ -226,7 +232,7 @@ namespace RoboLibrary.Schedule
                     prune_files(entry.Key, basejobdir, maxmod);
                     try
                     {
-                        ScheduleStore.Store.ExecNonQuery("DELETE from ROBO311_RUN WHERE ended < @p1", maxmod);
+                        ScheduleStore.Store.ExecNonQuery("DELETE from ROBO311_RUN WHERE ended < @p1 AND JOB_GROUP = @p2", maxmod, entry.Key);
                     }
                     catch (Exception e)
                     {
