@@ -32,6 +32,7 @@ namespace RoboLibrary
         private DataConfig m_dataConfig;
         private ILog logger = LogManager.GetLogger<ScheduledJobList>();
         private JobListProcess m_listManager;
+        private readonly object m_updating = new object();
 
         public ScheduledJobList()
         {
@@ -101,6 +102,12 @@ namespace RoboLibrary
 
         private void RemoveJobFromList(JobKey key)
         {
+            // The rows are looked through on the UI thread, which is the one that changes them.
+            if (dataGridJobs.InvokeRequired)
+            {
+                dataGridJobs.Invoke(new Action<JobKey>(RemoveJobFromList), key);
+                return;
+            }
 
             foreach (DataGridViewRow row in dataGridJobs.Rows)
             {
@@ -153,7 +160,22 @@ namespace RoboLibrary
             Dictionary<JobKey, DataGridViewRow> currentlist = new Dictionary<JobKey, DataGridViewRow>();
             // CurrentKey throws for a row whose Tag is neither a JobKey nor a JobEntryProcess, and
             // a duplicate key makes Add throw, so either case ends the whole sync.
-            foreach (DataGridViewRow row in dataGridJobs.Rows)
+            // The rows are read on the UI thread, which is the one that adds and removes them.
+            DataGridViewRow[] rows = null;
+            Action copyRows = () =>
+            {
+                rows = new DataGridViewRow[dataGridJobs.Rows.Count];
+                dataGridJobs.Rows.CopyTo(rows, 0);
+            };
+            if (dataGridJobs.InvokeRequired)
+            {
+                dataGridJobs.Invoke(copyRows);
+            }
+            else
+            {
+                copyRows();
+            }
+            foreach (DataGridViewRow row in rows)
             {
                 currentlist.Add(CurrentKey(row), row);
             }
@@ -210,7 +232,8 @@ namespace RoboLibrary
                 if (m_sched != null)
                 {
                     //Start the work in parallel
-                    ThreadPool.QueueUserWorkItem(UpdateList, m_sched.GetJobGroupNames().GetAwaiter().GetResult());
+                    // One refresh at a time, so a second one sees the rows the first has added.
+                    ThreadPool.QueueUserWorkItem(state => { lock (m_updating) UpdateList(state); }, m_sched.GetJobGroupNames().GetAwaiter().GetResult());
                 }
                 else
                 {

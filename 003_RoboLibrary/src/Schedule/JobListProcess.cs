@@ -85,7 +85,23 @@ namespace RoboLibrary.Schedule
                         continue;
                     }
 
-                    foreach (DataGridViewRow row in m_jobView.Rows)
+                    // The rows are read on the UI thread, which is the one that adds and removes them.
+                    DataGridViewRow[] rows = null;
+                    Action copyRows = () =>
+                    {
+                        rows = new DataGridViewRow[m_jobView.Rows.Count];
+                        m_jobView.Rows.CopyTo(rows, 0);
+                    };
+                    if (m_jobView.InvokeRequired)
+                    {
+                        m_jobView.Invoke(copyRows);
+                    }
+                    else
+                    {
+                        copyRows();
+                    }
+
+                    foreach (DataGridViewRow row in rows)
                     {
                         var connector = row.Tag as JobEntryProcess;
 
@@ -141,6 +157,7 @@ namespace RoboLibrary.Schedule
 
         IScheduler scheduler;
         long runid;
+        int m_resultChecks;
 
         public override int GetHashCode()
         {
@@ -192,6 +209,7 @@ namespace RoboLibrary.Schedule
                     if ((runid == 0) || (runid == Convert.ToInt64(job.JobDataMap.GetString("LastRun"))))
                     {
                         runid = 0;
+                        m_resultChecks = 0;
                         if ((String)result == "0")
                         {
                             UpdateStatus(when, "done", "Completed successfully at " + job.JobDataMap["LastTime"]);
@@ -207,6 +225,13 @@ namespace RoboLibrary.Schedule
                     }
                     else if (m_JobRow != null)
                     {
+                        // The run's own result is stored a moment after its pipe closes, so it is
+                        // looked for again; after ten looks the result that is stored is shown.
+                        Thread.Sleep(100);
+                        if (++m_resultChecks >= 10)
+                        {
+                            runid = 0;
+                        }
                         var dgv = m_JobRow.DataGridView;
                         if (dgv != null)
                         {
