@@ -102,14 +102,8 @@ namespace RoboLibrary
 
         private void RemoveJobFromList(JobKey key)
         {
-            // The rows are looked through on the UI thread, which is the one that changes them.
-            if (dataGridJobs.InvokeRequired)
-            {
-                dataGridJobs.Invoke(new Action<JobKey>(RemoveJobFromList), key);
-                return;
-            }
 
-            foreach (DataGridViewRow row in dataGridJobs.Rows)
+            foreach (DataGridViewRow row in JobListProcess.RowsOf(dataGridJobs))
             {
                 // Every row is expected to carry a job key or its JobEntryProcess; a row without one throws here.
                 if (CurrentKey(row).Equals(key))
@@ -160,22 +154,7 @@ namespace RoboLibrary
             Dictionary<JobKey, DataGridViewRow> currentlist = new Dictionary<JobKey, DataGridViewRow>();
             // CurrentKey throws for a row whose Tag is neither a JobKey nor a JobEntryProcess, and
             // a duplicate key makes Add throw, so either case ends the whole sync.
-            // The rows are read on the UI thread, which is the one that adds and removes them.
-            DataGridViewRow[] rows = null;
-            Action copyRows = () =>
-            {
-                rows = new DataGridViewRow[dataGridJobs.Rows.Count];
-                dataGridJobs.Rows.CopyTo(rows, 0);
-            };
-            if (dataGridJobs.InvokeRequired)
-            {
-                dataGridJobs.Invoke(copyRows);
-            }
-            else
-            {
-                copyRows();
-            }
-            foreach (DataGridViewRow row in rows)
+            foreach (DataGridViewRow row in JobListProcess.RowsOf(dataGridJobs))
             {
                 currentlist.Add(CurrentKey(row), row);
             }

@@ -85,23 +85,7 @@ namespace RoboLibrary.Schedule
                         continue;
                     }
 
-                    // The rows are read on the UI thread, which is the one that adds and removes them.
-                    DataGridViewRow[] rows = null;
-                    Action copyRows = () =>
-                    {
-                        rows = new DataGridViewRow[m_jobView.Rows.Count];
-                        m_jobView.Rows.CopyTo(rows, 0);
-                    };
-                    if (m_jobView.InvokeRequired)
-                    {
-                        m_jobView.Invoke(copyRows);
-                    }
-                    else
-                    {
-                        copyRows();
-                    }
-
-                    foreach (DataGridViewRow row in rows)
+                    foreach (DataGridViewRow row in RowsOf(m_jobView))
                     {
                         var connector = row.Tag as JobEntryProcess;
 
@@ -133,6 +117,28 @@ namespace RoboLibrary.Schedule
             catch (ThreadInterruptedException)
             {
             }
+        }
+
+        /// <summary>
+        /// The grid's rows, read on the UI thread, which is the one that adds and removes them.
+        /// </summary>
+        internal static DataGridViewRow[] RowsOf(DataGridView view)
+        {
+            DataGridViewRow[] rows = null;
+            Action copyRows = () =>
+            {
+                rows = new DataGridViewRow[view.Rows.Count];
+                view.Rows.CopyTo(rows, 0);
+            };
+            if (view.InvokeRequired)
+            {
+                view.Invoke(copyRows);
+            }
+            else
+            {
+                copyRows();
+            }
+            return rows;
         }
 
         public void Dispose()

@@ -92,14 +92,22 @@ namespace RoboLibrary.Schedule
             return 0;
         }
 
+        /// <summary>
+        /// A job's folder is pruned with its own group's period, so it is skipped in the pass of
+        /// any other group; the folder of a job that is in no group any more is pruned in every
+        /// group's pass.
+        /// </summary>
+        private bool InOtherGroup(string group, string job)
+        {
+            return !m_sched.CheckExists(new JobKey(job, group)) && m_sched.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Any(k => k.Name == job);
+        }
+
         private void prune_files(string group, string path, DateTime maxmod)
         {
             DirectoryInfo root = new DirectoryInfo(path);
             foreach (DirectoryInfo di in root.EnumerateDirectories())
             {
-                // A job's folder is pruned with its own group's period; the folder of a job that
-                // is in no group any more is pruned in every group's pass.
-                if (!m_sched.CheckExists(new JobKey(di.Name, group)) && m_sched.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Any(k => k.Name == di.Name))
+                if (InOtherGroup(group, di.Name))
                     continue;
                 FileInfo[] files = di.GetFiles();
                 int currentrun = GetCurrentRun(group, di.Name);
@@ -149,7 +157,7 @@ namespace RoboLibrary.Schedule
             DirectoryInfo root = new DirectoryInfo(path);
             foreach (DirectoryInfo di in root.EnumerateDirectories())
             {
-                if (!m_sched.CheckExists(new JobKey(di.Name, group)) && m_sched.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Any(k => k.Name == di.Name))
+                if (InOtherGroup(group, di.Name))
                     continue;
                 DirectoryInfo[] dirs = di.GetDirectories();
                 int currentrun = GetCurrentRun(group, di.Name);
